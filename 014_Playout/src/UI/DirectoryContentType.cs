@@ -1,0 +1,5 @@
+namespace Playout.UI {
+	public enum DirectoryContentType {
+		File, Folder
+	}
+}

@@ -1,0 +1,8 @@
+namespace Playout.UI {
+	public enum DurationFormat {
+		NoHours,
+		OneHourDigit,
+		TwoHourDigit,
+		ThreeMinuteDigit
+	}
+}

@@ -1,0 +1,10 @@
+namespace Witness.WitnessPresenter
+{
+    public enum DictionaryChangeType
+    {
+        ItemAdded,
+        ItemRemoved,
+        ItemValueReplaced,
+        Cleared,
+    }
+}
