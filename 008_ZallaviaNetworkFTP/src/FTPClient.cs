@@ -1,0 +1,86 @@
+using System;
+using FluentFTP;
+
+namespace Zallavia.Network.FTP
+{
+    public delegate void FTPEventHandler(object sender, FTPEventArgs e);
+
+    /// <summary>
+    /// How an FTPClient starts: Login connects and logs in at once.
+    /// </summary>
+    public enum InitializeType
+    {
+        None,
+        Login
+    }
+
+    /// <summary>
+    /// A client of the media FTP server.
+    /// </summary>
+    public class FTPClient : IDisposable
+    {
+        private FtpClient client;
+        private bool logged;
+
+        public FTPClient(string host, int port, string userName, string password, InitializeType initializeType)
+        {
+            client = new FtpClient(host, userName, password, port);
+            if (initializeType == InitializeType.Login)
+                Login();
+        }
+
+        /// <summary>
+        /// Connects and logs in; Logged tells whether the server took the user.
+        /// </summary>
+        public bool Login()
+        {
+            try
+            {
+                client.Connect();
+                logged = client.IsAuthenticated;
+            }
+            catch (Exception)
+            {
+                logged = false;
+            }
+            return logged;
+        }
+
+        public bool Logged
+        {
+            get { return logged; }
+        }
+
+        /// <summary>
+        /// The bytes of all files under the remote folder, its subfolders included. The handler, when given,
+        /// hears of each file counted.
+        /// </summary>
+        public ulong GetUsedSpace(string remotePath, FTPEventHandler progress)
+        {
+            ulong used = 0;
+            foreach (FtpListItem item in client.GetListing(remotePath.Replace('\\', '/'), FtpListOption.Recursive))
+            {
+                if (item.Type != FtpObjectType.File)
+                    continue;
+                used += (ulong)item.Size;
+                if (progress != null)
+                {
+                    FTPEventArgs e = new FTPEventArgs();
+                    e.FunctionName = "GetUsedSpace";
+                    e.FTPFile = item.FullName;
+                    e.Data = used;
+                    progress(this, e);
+                }
+            }
+            return used;
+        }
+
+        public void Dispose()
+        {
+            if (client != null)
+                client.Dispose();
+            client = null;
+            logged = false;
+        }
+    }
+}
