@@ -155,7 +155,7 @@ namespace Zallavia.Utility.Date
                 s = date.Split('/')[0] + "/" + s;
 
             if(p.Length == 3 && p[0].Length == 2)
-                s = date.Substring(0, 2) + "/" + p[1] + "/" + p[2];
+                s = date.Substring(0, 2) + p[0] + "/" + p[1] + "/" + p[2];
 
             try 
             {	// try

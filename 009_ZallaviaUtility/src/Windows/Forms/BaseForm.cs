@@ -67,26 +67,26 @@ namespace Zallavia.Utility.Windows.Forms
 			if (xml == null) return;
 			XmlElement xmlRoot = xml.DocumentElement;
 			foreach(XmlNode node in xmlRoot.ChildNodes)
-				if(node.Name == StringLookup.ac("RwB3AHMA"))
+				if(node.Name == XmlName(StringLookup.ac("RwB3AHMA")))
 				{
 					attnode = node;
 					break;
 				}
 			if(attnode == null)
 			{
-				attnode = xml.CreateElement(StringLookup.ac("RwB3AHMA"));
+				attnode = xml.CreateElement(XmlName(StringLookup.ac("RwB3AHMA")));
 				xmlRoot.AppendChild(attnode);
 			}
 
 			foreach(XmlNode node in attnode.ChildNodes)
-				if(node.Name == this.Name)
+				if(node.Name == XmlName(this.Name))
 				{
 					formnode = node;
 					break;
 				}
 			if(formnode == null)
 			{
-				formnode = xml.CreateElement(this.Name);
+				formnode = xml.CreateElement(XmlName(this.Name));
 				attnode.AppendChild(formnode);
 			}
 
@@ -96,16 +96,16 @@ namespace Zallavia.Utility.Windows.Forms
 				{
 					foreach (XmlAttribute attr in formnode.Attributes)
 					{
-						if (attr.Name == StringLookup.ac("bABlAGYAdAA="))
-							this.Left = System.Int32.Parse(formnode.Attributes[StringLookup.ac("bABlAGYAdAA=")].Value);
-						else if (attr.Name == StringLookup.ac("dABvAHAA"))
-							this.Top = System.Int32.Parse(formnode.Attributes[StringLookup.ac("dABvAHAA")].Value);
-						else if (attr.Name == StringLookup.ac("VwBpAGQAdABoAA=="))
-							this.Width = System.Int32.Parse(formnode.Attributes[StringLookup.ac("VwBpAGQAdABoAA==")].Value);
-						else if (attr.Name == StringLookup.ac("SABlAGkAZwBoAHQA"))
-							this.Height = System.Int32.Parse(formnode.Attributes[StringLookup.ac("SABlAGkAZwBoAHQA")].Value);
-						else if (attr.Name == StringLookup.ac("VwBpAG4AZABvAHcAUwB0AGEAdABlAA=="))
-							this.WindowState = (FormWindowState)System.Int32.Parse(formnode.Attributes[StringLookup.ac("VwBpAG4AZABvAHcAUwB0AGEAdABlAA==")].Value);
+						if (attr.Name == XmlName(StringLookup.ac("bABlAGYAdAA=")))
+							this.Left = System.Int32.Parse(formnode.Attributes[XmlName(StringLookup.ac("bABlAGYAdAA="))].Value);
+						else if (attr.Name == XmlName(StringLookup.ac("dABvAHAA")))
+							this.Top = System.Int32.Parse(formnode.Attributes[XmlName(StringLookup.ac("dABvAHAA"))].Value);
+						else if (attr.Name == XmlName(StringLookup.ac("VwBpAGQAdABoAA==")))
+							this.Width = System.Int32.Parse(formnode.Attributes[XmlName(StringLookup.ac("VwBpAGQAdABoAA=="))].Value);
+						else if (attr.Name == XmlName(StringLookup.ac("SABlAGkAZwBoAHQA")))
+							this.Height = System.Int32.Parse(formnode.Attributes[XmlName(StringLookup.ac("SABlAGkAZwBoAHQA"))].Value);
+						else if (attr.Name == XmlName(StringLookup.ac("VwBpAG4AZABvAHcAUwB0AGEAdABlAA==")))
+							this.WindowState = (FormWindowState)System.Int32.Parse(formnode.Attributes[XmlName(StringLookup.ac("VwBpAG4AZABvAHcAUwB0AGEAdABlAA=="))].Value);
 					}
 				}
 			}catch{}
@@ -130,24 +130,31 @@ namespace Zallavia.Utility.Windows.Forms
 			if(!Register.Registered)
 				return;
 			if (xml == null) return;
-			XmlAttribute attr = xml.CreateAttribute(StringLookup.ac("VwBpAG4AZABvAHcAUwB0AGEAdABlAA=="));
+			XmlAttribute attr = xml.CreateAttribute(XmlName(StringLookup.ac("VwBpAG4AZABvAHcAUwB0AGEAdABlAA==")));
 			attr.Value = ((int)WindowState).ToString();
 			formnode.Attributes.Append(attr);
 			if(WindowState != FormWindowState.Normal)
 				return;
 
-			attr = xml.CreateAttribute(StringLookup.ac("bABlAGYAdAA="));
+			attr = xml.CreateAttribute(XmlName(StringLookup.ac("bABlAGYAdAA=")));
 			attr.Value = this.Left.ToString();
 			formnode.Attributes.Append(attr);
-			attr = xml.CreateAttribute(StringLookup.ac("dABvAHAA"));
+			attr = xml.CreateAttribute(XmlName(StringLookup.ac("dABvAHAA")));
 			attr.Value = this.Top.ToString();
 			formnode.Attributes.Append(attr);
-			attr = xml.CreateAttribute(StringLookup.ac("VwBpAGQAdABoAA=="));
+			attr = xml.CreateAttribute(XmlName(StringLookup.ac("VwBpAGQAdABoAA==")));
 			attr.Value = this.Width.ToString();
 			formnode.Attributes.Append(attr);
-			attr = xml.CreateAttribute(StringLookup.ac("SABlAGkAZwBoAHQA"));
+			attr = xml.CreateAttribute(XmlName(StringLookup.ac("SABlAGkAZwBoAHQA")));
 			attr.Value = this.Height.ToString();
 			formnode.Attributes.Append(attr);
+		}
+		/// <summary>
+		/// A name as the settings XML can hold it.
+		/// </summary>
+		private static string XmlName(string name)
+		{
+			return XmlConvert.EncodeLocalName(name);
 		}
 		#endregion
 
