@@ -149,7 +149,7 @@ namespace AxPlayOutX {
             get {
                 if (((this.ocx != null) 
                             && this.PropsValid())) {
-                    return GetFontFromIFont(this.ocx.Font);
+                    return GetFontFromIFont(this.ocx.get_Font());
                 }
                 return base.Font;
             }
@@ -540,7 +540,7 @@ namespace AxPlayOutX {
                 throw new AxHost.InvalidActiveXStateException("GetItemValue", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
             value = null;
-            this.ocx.GetItemValue(iD, item, ref value);
+            this.ocx.GetItemValue(iD, item, out value);
         }
         
         public virtual void SetItemValue(long iD, sbyte item, string value) {
@@ -659,7 +659,7 @@ namespace AxPlayOutX {
             markOut = 0;
             studio = 0;
             strm = 0;
-            this.ocx.GetRecord(index, ref iD, ref fader, ref prg, ref status, ref state, ref title, ref start, ref duration, ref stop, ref class_, ref filePath, ref fileName, ref stopAction, ref source, ref fadeIn, ref fadeOut, ref comment, ref prgID, ref sliceID, ref cue, ref sent, ref markIn, ref markOut, ref studio, ref strm);
+            this.ocx.GetRecord(index, out iD, out fader, out prg, out status, out state, out title, out start, out duration, out stop, out class_, out filePath, out fileName, out stopAction, out source, out fadeIn, out fadeOut, out comment, out prgID, out sliceID, out cue, out sent, out markIn, out markOut, out studio, out strm);
         }
         
         /// <summary>
@@ -671,7 +671,7 @@ namespace AxPlayOutX {
                 throw new AxHost.InvalidActiveXStateException("Compile", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
             value = false;
-            this.ocx.Compile(ref value);
+            this.ocx.Compile(out value);
         }
         
         public virtual void ClearList() {

@@ -744,7 +744,7 @@ namespace ArchiveOCX
 		{
 			// Runs the finalizer's cleanup now. SuppressFinalize then keeps the garbage collector
 			// from running it a second time.
-			Finalize();
+			Cleanup();
 			GC.SuppressFinalize(this);
 		}
 	}
