@@ -43,7 +43,7 @@ namespace DaldaRa
 		}
 
 		private SampleRateHalferFilter sampleHalferFilter = new SampleRateHalferFilter();
-		private IVolumeable volumeFilter = new VolumeFilter();
+		private VolumeFilter volumeFilter = new VolumeFilter();
 		internal override void DeviceVolumeUpdated(float factor)
 		{
 			volumeFilter.Volume = factor;

@@ -179,7 +179,7 @@ namespace DaldaRa
         readonly int startPos;
         readonly int bytesToRead;
         /// <summary>
-        /// Despite its name this is bytes per hardware sample, for example 4 for Float32.
+        /// Despite its name this is bytes per hardware sample, for example 4 for Int32.
         /// </summary>
         readonly int hardwareBitsPerSample;
         MemoryStream streamReadBuffer;
@@ -198,14 +198,13 @@ namespace DaldaRa
         internal AsioOutputProcessor(ChannelStreamBinding[] streams, short bitsPerSample)
             : base(streams, bitsPerSample)
         {
-            //for the moment, only floating-point of size 4 is supported.
-            //All current sample boards supporting 'AsioOutputProcessor's Implementation'
-            //return sampletype = (floating-point with size 4).
+            //for the moment, only 32-bit integer samples are supported: the PCM is written
+            //left-aligned into each 4-byte hardware sample.
             foreach (InputOutputChannelPack p in Packs)
             {
                 // The alignment arithmetic below assumes 4-byte little-endian hardware samples, so
                 // any other sample type is rejected.
-                if (p.SampleType != SampleType.ASIOSTFloat32LSB)
+                if (p.SampleType != SampleType.ASIOSTInt32LSB)
                     throw new NotSupportedException("Sample type: " + p.SampleType + " is not supported.");
                 if (p.IsInput)
                     throw new ArgumentException("An input type channel, cannot be passed to the player.");
@@ -219,7 +218,7 @@ namespace DaldaRa
             //corresponding foramt is little endian
 
             bytesToRead = bitsPerSample / 8;
-            // For Float32 this gives 4, the step from one hardware sample to the next.
+            // For Int32 this gives 4, the step from one hardware sample to the next.
             hardwareBitsPerSample = AsioAudioManager.BufferHalfByteLength / AsioAudioManager.SamplesInEachBufferHalf;
             // Starts at one buffer half and is enlarged on demand in ProcessSamples, so later
             // buffer switches do not allocate.

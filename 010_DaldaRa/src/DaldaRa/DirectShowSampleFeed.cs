@@ -103,7 +103,7 @@ namespace DaldaRa
                     _mEvent.GetEventHandle(out eventHandler);
                     // Signals the graph event handle so the blocked WaitForCompletion call returns
                     // and its thread sees isDisposed and exits.
-                    SetEvent(eventHandler);
+                    new EventWaitHandle(false, EventResetMode.AutoReset) { SafeWaitHandle = new Microsoft.Win32.SafeHandles.SafeWaitHandle(eventHandler, false) }.Set();
                     // The join must finish before the filters are removed, because the completion
                     // thread still uses _mEvent.
                     completionThread.Join();
@@ -155,7 +155,7 @@ namespace DaldaRa
         {
             foreach (object o in objects)
             {
-                if (o != null)
+                if (o != null && Marshal.IsComObject(o))
                     Marshal.ReleaseComObject(o);
             }
         }

@@ -9,7 +9,10 @@ namespace DaldaRa
         Paused = 1,
         Playing = 2,
         Armed = 3,
-        Recording = 4
+        Recording = 4,
+        NotActive = Stopped,
+        Cleaned = Stopped,
+        Started = Playing
     }
 
     public enum Channels
@@ -29,7 +32,9 @@ namespace DaldaRa
         Stop = 3,
         Next = 4,
         PauseOnNext = 5,
-        Record = 6
+        Record = 6,
+        Nothing = None,
+        RewindCounterClockWiseThenNext = PauseOnNext
     }
 
     /// <summary>

@@ -283,14 +283,14 @@ namespace DaldaRa
         }
 
         /// <summary>
-        /// The filters are walked in forward order, the same as for output length. This gives the
-        /// right answer only when the per-filter conversions commute.
+        /// The input length the whole chain needs for an output length.
         /// </summary>
         public long QueryInputLength(long outputLength)
         {
-            foreach (ISoundFilter fil in filters)
+            // From the last filter back to the first, each giving the input its output needs.
+            for (int i = filters.Count - 1; i >= 0; i--)
             {
-                outputLength = fil.QueryInputLength(outputLength);
+                outputLength = filters[i].QueryInputLength(outputLength);
             }
             return outputLength;
         }

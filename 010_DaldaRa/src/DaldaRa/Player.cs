@@ -4,7 +4,6 @@ using System.IO;
 using System.Threading;
 using System.Collections.Generic;
 using XStreams;
-using Util;
 using System.Runtime.CompilerServices;
 
 namespace DaldaRa

@@ -34,7 +34,7 @@ namespace DaldaRa
 		{}
 
 		public WMPlayer(int bufferFillBlockSize, int bufferFillBlockCount)
-			:this(bufferFillBlockSize,bufferFillBlockCount,null)
+			:this(bufferFillBlockSize,bufferFillBlockCount,(ISynchronizeInvoke)null)
 		{}
 
 

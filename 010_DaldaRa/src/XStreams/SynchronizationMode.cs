@@ -13,6 +13,13 @@ namespace XStreams
         /// <summary>
         /// Sleeps and polls; a zero sleep polls without pausing.
         /// </summary>
-        BusyWaiting
+        BusyWaiting,
+
+        /// <summary>
+        /// How a waiting thread waits: ThreadBlock sleeps on a wait handle, while ThreadBusyWaiting
+        /// spins.
+        /// </summary>
+        ThreadBlock = 0,
+        ThreadBusyWaiting = 1
     }
 }
