@@ -18,10 +18,10 @@ static class Audio
         return folder;
     }
 
-    /// <summary>A test signal: a distinct value for each frame and channel, within the sample width.</summary>
+    /// <summary>A test signal: a distinct value for each frame (over 60000 frames) and channel.</summary>
     public static int Signal(int frame, int channel, int bits)
     {
-        int value = ((frame * 37 + channel * 5003) % 20000) - 10000;
+        int value = ((frame * 37 + channel * 5003) % 60000) - 30000;
         return bits == 24 ? value * 256 + channel : value;
     }
 

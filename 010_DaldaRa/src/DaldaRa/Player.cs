@@ -523,11 +523,14 @@ namespace DaldaRa
 
 			// While a Next is still queued, the position reported is the next item's mark-in, so
 			// callers see where playback is about to go.
-			foreach ( Message m in messageQueue )
+			lock ( messageQueue )
 			{
-				if ( m.ID == Message.MessageID.Next && nextItem != null )
-					try { return nextItem.MarkInSamplePos; }
-					catch { }
+				foreach ( Message m in messageQueue )
+				{
+					if ( m.ID == Message.MessageID.Next && nextItem != null )
+						try { return nextItem.MarkInSamplePos; }
+						catch { }
+				}
 			}
 			return InternalGetSamplePos();
 		}

@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using System.Threading;
+using DaldaRa;
+using Xunit;
+
+public class TransportTests
+{
+    readonly string folder = Audio.TempFolder();
+    string Output { get { return Path.Combine(folder, "waveout-out.wav"); } }
+
+    Player NewPlayer()
+    {
+        Environment.SetEnvironmentVariable("RADIO_AUDIO_OUT", folder);
+        return Player.CreatePlayer(16384, 32, WMPlayer.GetOutputChannels(false)[0]);
+    }
+
+    string File(string name, int frames, int offset = 0)
+    {
+        return Audio.Write(Path.Combine(folder, name), 48000, 16, 2, frames, (f, c) => Audio.Signal(f + offset, c, 16));
+    }
+
+    int[] Played()
+    {
+        int rate, bits, channels;
+        return Audio.Read(Output, out rate, out bits, out channels);
+    }
+
+    [Fact]
+    public void MarkInOutBoundTheItemAndTheNextItemFollowsWithoutAGap()
+    {
+        Player player = NewPlayer();
+        int ends = 0;
+        player.MediaReachedEnd += delegate { ends++; };
+        Assert.True(player.Load(new PlayItem(new MediaURI(File("a.wav", 48000)), 6000, 30000)));
+        var next = new PlayItem(new MediaURI(File("b.wav", 48000, 100000)));
+        player.SetNextItem(next);
+        player.Play();
+        Assert.True(Audio.WaitFor(() => ends == 2 && player.Status == AudioUnitStatus.Stopped, 15));
+        player.Dispose();
+        // Item a from its mark-in to its mark-out, then item b in full.
+        int[] played = Played();
+        Assert.Equal(0, Audio.Find(played, 2, (f, c) => Audio.Signal(f, c, 16), 2, 6000, 24000));
+        // Item b follows within one device half (4096 frames) of the end of item a.
+        Assert.InRange(Audio.Find(played, 2, (f, c) => Audio.Signal(f, c, 16), 2, 100000, 48000), 24000, 24000 + 4096);
+    }
+
+    [Fact]
+    public void SeekAndVolumeShapeWhatIsPlayed()
+    {
+        Player player = NewPlayer();
+        Assert.True(player.Load(new PlayItem(new MediaURI(File("a.wav", 96000)))));
+        bool seeked = false;
+        player.Seeked += delegate { seeked = true; };
+        player.Seek((uint)12000);
+        Assert.True(Audio.WaitFor(() => seeked));
+        player.Volume = 0.5f;
+        player.Play();
+        Assert.True(Audio.WaitFor(() => Audio.Read(Output, out _, out _, out _).Length >= 2 * 24000));
+        player.Stop(false);
+        Assert.True(Audio.WaitFor(() => player.Status == AudioUnitStatus.Stopped));
+        player.Dispose();
+        int[] played = Played();
+        for (int i = 0; i < 2 * 24000; i++)
+            Assert.InRange(played[i] - Audio.Signal(12000 + i / 2, i % 2, 16) / 2, -1, 1);
+    }
+
+    [Fact]
+    public void PauseHoldsThePlaceAndPlayGoesOnFromItStopEnds()
+    {
+        Player player = NewPlayer();
+        Assert.True(player.Load(new PlayItem(new MediaURI(File("a.wav", 96000)))));
+        player.Play();
+        Assert.True(Audio.WaitFor(() => Audio.Read(Output, out _, out _, out _).Length >= 2 * 12000));
+        player.Pause();
+        Assert.True(Audio.WaitFor(() => player.Status == AudioUnitStatus.Paused));
+        int paused = Played().Length;
+        Thread.Sleep(300);
+        Assert.Equal(paused, Played().Length);
+        player.Play();
+        Assert.True(Audio.WaitFor(() => Played().Length >= paused + 2 * 24000));
+        player.Stop(false);
+        Assert.True(Audio.WaitFor(() => player.Status == AudioUnitStatus.Stopped));
+        int stopped = Played().Length;
+        Thread.Sleep(300);
+        Assert.Equal(stopped, Played().Length);
+        player.Dispose();
+        Assert.Equal(0, Audio.Find(Played(), 2, (f, c) => Audio.Signal(f, c, 16), 2, 0, paused / 2 + 24000));
+    }
+
+    [Fact]
+    public void ALoopedItemPlaysItsMarkedPartAgain()
+    {
+        Player player = NewPlayer();
+        Assert.True(player.Load(new PlayItem(new MediaURI(File("a.wav", 48000)), 0, 20000)));
+        player.Loop = true;
+        player.Play();
+        Assert.True(Audio.WaitFor(() => Played().Length >= 2 * 45000, 15));
+        player.Stop(false);
+        player.Dispose();
+        // The marked part, and the same part again within two device halves (4096 frames each) of its end.
+        int[] played = Played();
+        Assert.Equal(0, Audio.Find(played, 2, (f, c) => Audio.Signal(f, c, 16), 2, 0, 20000));
+        int[] after = new int[played.Length - 2 * 20000];
+        Array.Copy(played, 2 * 20000, after, 0, after.Length);
+        Assert.InRange(Audio.Find(after, 2, (f, c) => Audio.Signal(f, c, 16), 2, 0, 20000), 0, 2 * 4096);
+    }
+}
