@@ -192,10 +192,8 @@ namespace DaldaRa
                         {
                             return false;
                         }
-                        // This reads only the low 16 bits of the 32-bit chunk size, so bext bodies
-                        // of 64 KB or more are cut short. The first 8 bytes of bwChunk stay zero
-                        // for the header.
-                        int chunkRemains = BitConverter.ToUInt16(bwChunk, 0);
+                        // The 32-bit chunk size; the first 8 bytes of bwChunk stay zero for the header.
+                        int chunkRemains = (int)BitConverter.ToUInt32(bwChunk, 0);
                         bwChunk = new byte[8+chunkRemains];
                         if (s.Read(bwChunk, 8, chunkRemains) != chunkRemains)
                         {
