@@ -11,7 +11,7 @@ namespace DaldaRa
 
         /// <summary>
         /// Builds the graph that decodes the media into PCM at the sample grabber, with a null renderer (and the AC3
-        /// decoder, where installed) instead of a sound device; reads the format and duration, and starts the graph
+        /// decoder, where installed) instead of a sound device on Windows; reads the format and duration, and starts the graph
         /// and the thread that waits for its completion.
         /// </summary>
         private bool OpenGraph(string url)
@@ -22,12 +22,16 @@ namespace DaldaRa
                 _mRot = new DsROTEntry(_mFilterGraph);
                 InitAudioSampleGrabber();
                 _mFilterGraph.AddFilter(_audioGrabberFilter, "Audio Grabber");
-                IBaseFilter ac3 = GetAC3Filter();
-                if (ac3 != null)
-                    _mFilterGraph.AddFilter(ac3, "AC3 Filter");
-                IBaseFilter nullRenderer = GetNullRendererFilter();
-                if (nullRenderer != null)
-                    _mFilterGraph.AddFilter(nullRenderer, "Null Renderer");
+                // The installed DirectShow filters are COM classes, which exist on Windows only.
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                {
+                    IBaseFilter ac3 = GetAC3Filter();
+                    if (ac3 != null)
+                        _mFilterGraph.AddFilter(ac3, "AC3 Filter");
+                    IBaseFilter nullRenderer = GetNullRendererFilter();
+                    if (nullRenderer != null)
+                        _mFilterGraph.AddFilter(nullRenderer, "Null Renderer");
+                }
                 if (_mFilterGraph.RenderFile(url, null) < 0)
                     return false;
                 RemoveFilter(DirectSoundRendererGuid);

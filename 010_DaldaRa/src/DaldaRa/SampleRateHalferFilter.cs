@@ -11,6 +11,8 @@ namespace DaldaRa
         WaveFormat inputFormat;
         WaveFormat outputFormat;
         byte[] buffer;
+        byte[] carry;
+        bool carried;
 
         public event EventHandler OutputFormatChanged;
 
@@ -38,15 +40,19 @@ namespace DaldaRa
         {
             int align = inputFormat.BlockAlign;
             int wanted = inputSampleBlockCountToProcess * align;
-            if (buffer == null || buffer.Length < wanted)
-                buffer = new byte[wanted];
-            int read = 0, len;
+            if (buffer == null || buffer.Length < wanted + align)
+                buffer = new byte[wanted + align];
+            // A block left over from the last call, whose pair comes first now.
+            int start = carried ? align : 0;
+            if (carried)
+                Array.Copy(carry, buffer, align);
+            int read = start, len;
             do
             {
-                len = input.Read(buffer, read, wanted - read);
+                len = input.Read(buffer, read, start + wanted - read);
                 read += len;
             }
-            while (len != 0 && read < wanted);
+            while (len != 0 && read < start + wanted);
 
             int bytes = inputFormat.BitsPerSample / 8;
             int blocks = read / align;
@@ -61,7 +67,14 @@ namespace DaldaRa
                 }
                 output.Write(buffer, b * align, align);
             }
-            return blocks;
+            carried = blocks % 2 == 1;
+            if (carried)
+            {
+                if (carry == null || carry.Length < align)
+                    carry = new byte[align];
+                Array.Copy(buffer, (blocks - 1) * align, carry, 0, align);
+            }
+            return (read - start) / align;
         }
 
         long Sample(int offset, int bytes)

@@ -168,11 +168,8 @@ namespace XStreams
 
 		private void AddRangeToRequest(HttpWebRequest httpReq,long newPosition )
 		{
-			Type httpType = typeof(HttpWebRequest);
-			// Calls the non-public AddRange(string, string, string) overload so that the range
-			// start can be a long.
-			System.Reflection.MethodInfo method = httpType.GetMethod("AddRange",System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.InvokeMethod|System.Reflection.BindingFlags.NonPublic);
-			method.Invoke(httpReq,new object[]{"bytes",newPosition.ToString(),""});
+			// A range from the new position to the end; the start can be a long.
+			httpReq.AddRange(newPosition);
 		}
 
 		private Stream responseStream;
