@@ -151,9 +151,9 @@ namespace DaldaRa{
 					origination = oDT;
 				}
 				version = (short)Helper.ExtractNumberFromRange(chunk,354,2);
-				// The last byte of the chunk is left out of the history, and its length becomes
-				// the new CodingHistoryLength, so ChunkSize follows what was read.
-				string history = Helper.ExtractString(chunk,610,chunk.Length-610-1).Trim('\0');
+				// The history runs to the end of the chunk (its padding byte trimmed), and its length
+				// becomes the new CodingHistoryLength, so ChunkSize follows what was read.
+				string history = Helper.ExtractString(chunk,610,chunk.Length-610).Trim('\0');
 				codingHistoryLength = history.Length;
 				codingHistory = history;
 			}

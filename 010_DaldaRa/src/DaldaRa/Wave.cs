@@ -179,10 +179,10 @@ namespace DaldaRa
         /// <param name="customChunkLength">the length of the custom chunk already in the file.</param>
         public static uint GetMaxWaveSampleBytes(int customChunkLength)
         {
-            // The RIFF size field holds at most uint.MaxValue, and adding 16 accounts for header
-            // bytes that the field does not cover, so the result is the sample bytes that remain
-            // after the headers and any custom chunk.
-            return (uint)(((long)uint.MaxValue + 16) - RiffAndFormatChunksLength - customChunkLength - DataChunkPreambleLength);
+            // The RIFF size field holds at most uint.MaxValue, and adding 8 accounts for the RIFF
+            // id and size that the field does not cover, so the result is the sample bytes that
+            // remain after the headers and any custom chunk.
+            return (uint)(((long)uint.MaxValue + 8) - RiffAndFormatChunksLength - customChunkLength - DataChunkPreambleLength);
         }
 
         /// <summary>

@@ -1,0 +1,72 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using DaldaRa;
+using Xunit;
+
+public class DeviceTests
+{
+    [Fact]
+    public void EachBindingListsItsDevice()
+    {
+        Assert.Single(WMPlayer.GetOutputChannels(false));
+        Assert.Equal(new[] { -1, 0 }, Array.ConvertAll(WMPlayer.GetOutputChannels(true), c => c.DeviceID));
+        Assert.Equal(new[] { -1, 0 }, Array.ConvertAll(WMRecorder.GetInputChannels(true), c => c.DeviceID));
+        Assert.True(WMRecorder.GetInputChannels(false)[0].IsInput);
+        Assert.Equal(Guid.Empty, DirectSoundPlayer.GetOutputChannels(true)[0].DeviceGuid);
+        Assert.NotEqual(Guid.Empty, DirectSoundPlayer.GetOutputChannels(false)[0].DeviceGuid);
+        Assert.Single(DirectSoundRecorder.GetInputChannels(false));
+
+        Assert.Equal(-1, AsioAudioManager.DriverManager.GetCurrentDriverIndex());
+        Assert.Empty(AsioPlayer.GetOutputChannels());
+        string driver = AsioAudioManager.DriverManager.GetDriverNames()[0];
+        Assert.True(AsioAudioManager.DriverManager.LoadDriver(driver));
+        try
+        {
+            AsioChannel output = AsioPlayer.GetOutputChannels(false)[0];
+            Assert.Equal(new[] { 0, 1 }, new[] { output.LeftChannel, output.RightChannel });
+            Assert.Equal(driver, output.DriverName);
+            Assert.Single(AsioRecorder.GetInputChannels());
+        }
+        finally
+        {
+            AsioAudioManager.CloseAudioDriver();
+        }
+        Assert.False(AsioAudioManager.DriverManager.LoadDriver("No such driver"));
+    }
+
+    [Fact]
+    public void TheMetersFollowWhatIsPlayedAndTheMeterShowsIt()
+    {
+        string folder = Audio.TempFolder();
+        Environment.SetEnvironmentVariable("RADIO_AUDIO_OUT", folder);
+        string loud = Audio.Write(Path.Combine(folder, "loud.wav"), 48000, 16, 2, 96000, (f, c) => c == 0 ? (f % 2 == 0 ? 20000 : -20000) : 0);
+        using (var form = new Form { ClientSize = new Size(60, 200) })
+        {
+            var meter = new Meter { Dock = DockStyle.Fill };
+            form.Controls.Add(meter);
+            form.Show();
+            Player player = Player.CreatePlayer(16384, 32, WMPlayer.GetOutputChannels(false)[0], form);
+            Assert.True(player.Load(new PlayItem(new MediaURI(loud))));
+            meter.Initialize(player.LeftMeter);
+            player.Play();
+            Assert.True(Audio.WaitFor(() => player.LeftMeter.GetRmsValue() > 10000));
+            Assert.Equal(0, player.RightMeter.GetMaxPeak());
+
+            // The meter is lit in its normal range, below the critical one.
+            Assert.True(Audio.WaitFor(() =>
+            {
+                using (var shot = new Bitmap(meter.Width, meter.Height))
+                {
+                    meter.DrawToBitmap(shot, new Rectangle(0, 0, meter.Width, meter.Height));
+                    return shot.GetPixel(meter.Width / 2, meter.Height * 3 / 4).G > 200;
+                }
+            }));
+            player.Stop(false);
+            Assert.True(Audio.WaitFor(() => player.LeftMeter.GetRmsValue() == 0));
+            meter.UnInitialize();
+            player.Dispose();
+        }
+    }
+}
