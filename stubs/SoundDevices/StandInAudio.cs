@@ -172,13 +172,15 @@ namespace DaldaRa.StandIn
 
         void Run()
         {
+            // Each step comes when its period has passed, as a device's buffer half does.
             var clock = Stopwatch.StartNew();
             for (long n = 1; running; n++)
             {
-                step();
                 double wait = n * periodMs - clock.Elapsed.TotalMilliseconds;
                 if (wait > 0)
                     Thread.Sleep((int)Math.Ceiling(wait));
+                if (running)
+                    step();
             }
         }
     }

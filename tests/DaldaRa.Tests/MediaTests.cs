@@ -45,7 +45,8 @@ public class MediaTests
         string file44 = Audio.Write(Path.Combine(folder, "44k.wav"), 44100, 16, 2, 44100);
         int[] played = PlayToEnd(WMPlayer.GetOutputChannels(false)[0], new PlayItem(new MediaURI(file44)), "waveout-out.wav", out rate);
         Assert.Equal(44100, rate);
-        Assert.Equal(0, Audio.Find(played, 2, (f, c) => Audio.Signal(f, c, 16), 2, 0, 30000));
+        // The graph's first samples may come a device half late.
+        Assert.InRange(Audio.Find(played, 2, (f, c) => Audio.Signal(f, c, 16), 2, 0, 30000), 0, 2 * 4096);
 
         AsioAudioManager.InitializeAudioDriver(AsioAudioManager.DriverManager.GetDriverNames()[0]);
         try

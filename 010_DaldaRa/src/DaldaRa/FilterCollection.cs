@@ -139,6 +139,10 @@ namespace DaldaRa
             {
                 item.SetInputFormat(filters[filters.Count - 2].OutputFormat);
             }
+            else
+            {
+                item.SetInputFormat(inputSampleFormat);
+            }
 
             if (!item.OutputFormat.Equals(currentOutputFormat))
             {

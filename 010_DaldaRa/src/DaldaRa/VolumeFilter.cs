@@ -75,8 +75,9 @@ namespace DaldaRa
 					{
 						for (int j = i + bytesPerSample - 1; j >= i; --j)
 						{
-							sum = sum * 256 + (int)(volumeFactor * internalBuffer[j]);
+							sum = sum * 256 + internalBuffer[j];
 						}
+						sum = (int)(sum * volumeFactor);
 						for (int j = i; j < i + bytesPerSample; ++j)
 						{
 							internalBuffer[j] = (byte)(sum % 256);

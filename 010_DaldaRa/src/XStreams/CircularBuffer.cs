@@ -1077,16 +1077,13 @@ namespace XStreams
                             byteCountToRead = 0;
                             return;
                         }
-
-                        i++;
                     }
                 }
             }
         }
 
         /// <summary>
-        /// Each raised handle is disposed and removed, so it fires only once. RemoveAt inside a
-        /// rising index skips the element that follows it in the same pass.
+        /// Each raised handle is disposed and removed, so it fires only once.
         /// </summary>
         private void RaiseNotifies()
         {
@@ -1098,7 +1095,7 @@ namespace XStreams
                     {
                         OnNotify(new NotificationEventArgs(notifications[i]));
                         notifications[i].Dispose();
-                        notifications.RemoveAt(i);
+                        notifications.RemoveAt(i--);
                     }
                 }
             }
