@@ -687,6 +687,7 @@ namespace ZenvoLix
         /// The operation was successful.
         /// </summary>
         Ok = 0,
+        Correct = Ok,
         /// <summary>
         /// The operation failed.
         /// </summary>

@@ -1553,7 +1553,7 @@ namespace Playout.Kernel {
                 underlyingPlayer = DaldaRa.Player.CreatePlayer(1024 * KernelSettings.Settings.BufferBlockSizeKBs, KernelSettings.Settings.BufferBlockCount, channel, owner);
                 underlyingPlayer.SetNextItemFunctionality(true);
 
-                underlyingPlayer.MediaReachedEnd += new EventHandler<PlayerEventArgs>(underlyingPlayer_MediaReachedEnd);
+                underlyingPlayer.MediaReachedEnd += new EventHandler<DaldaRa.PlayerEventArgs>(underlyingPlayer_MediaReachedEnd);
                 underlyingPlayer.StatusChanged += new EventHandler<StatusChangedEventArgs>(underlyingPlayer_StatusChanged);
                 underlyingPlayer.Seeked += new EventHandler<SeekedEventArgs>(underlyingPlayer_Seeked);
 
@@ -1751,7 +1751,7 @@ namespace Playout.Kernel {
                 nextLoadedItem = null;
         }
 
-        void underlyingPlayer_MediaReachedEnd(object sender, PlayerEventArgs e)
+        void underlyingPlayer_MediaReachedEnd(object sender, DaldaRa.PlayerEventArgs e)
         {
             //player has played to end while current item is null! This should not happen.
 

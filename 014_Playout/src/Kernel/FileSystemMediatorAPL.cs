@@ -4,10 +4,14 @@ using System.Collections.ObjectModel;
 
 namespace Playout.Kernel {
 	public enum FaderCloseActionInAPL {
-		Pause,JumpToNext,Loop
+		Pause,JumpToNext,Loop,
+		Switch = JumpToNext,
+		Continue = Pause
 	}
 	public enum ItemStatus {
-		InQueue,Next,Current,Played,Corrupt
+		InQueue,Next,Current,Played,Corrupt,
+		Playing = Current,
+		Loaded = Next
 	}
 	public class AplFaderPlayList {
 		int faderIndex = 1;

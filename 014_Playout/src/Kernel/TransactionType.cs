@@ -7,6 +7,12 @@ namespace Playout.Kernel {
 		/// <summary>
 		/// From Client To Server.
 		/// </summary>
-		Write
+		Write,
+		/// <summary>
+		/// The file arrives here from the other machine: Write.
+		/// </summary>
+		FileToBeTransferedToRemoteSystem = Write,
+		Receive = Write,
+		Send = Read
 	}
 }
