@@ -9,6 +9,8 @@ using System.Runtime.Remoting.Channels.Tcp;
 using System.Xml.Serialization;
 using DaldaRa;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Playout.Kernel.Tests")]
+
 namespace Playout.Kernel
 {
     /// <summary>

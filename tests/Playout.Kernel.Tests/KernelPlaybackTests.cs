@@ -1,0 +1,123 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using DaldaRa;
+using Playout.Kernel;
+using Xunit;
+using KernelPlayer = Playout.Kernel.Player;
+
+/// <summary>The kernel's two players, on the stand-in waveOut and DirectSound devices, in broadcast mode.</summary>
+public class BroadcastKernel : IDisposable
+{
+    public readonly string Folder = Audio.TempFolder();
+    public readonly string A, B, C;
+    readonly Form owner = new Form();
+
+    public BroadcastKernel()
+    {
+        Environment.SetEnvironmentVariable("RADIO_AUDIO_OUT", Folder);
+        IntPtr handle = owner.Handle;
+        A = Wave("a.wav", 0);
+        B = Wave("b.wav", 100000);
+        C = Wave("c.wav", 200000);
+        Assert.True(KernelPlayer.InitializePlayers(owner, null, WMPlayer.GetOutputChannels(false)[0], DirectSoundPlayer.GetOutputChannels(false)[0]));
+        Assert.True(SyncKernel.Kernel.StartBroadcast());
+    }
+
+    public string Output { get { return Path.Combine(Folder, "waveout-out.wav"); } }
+
+    public int[] Played()
+    {
+        return File.Exists(Output) ? Audio.Read(Output, out _, out _, out _) : new int[0];
+    }
+
+    public string Wave(string name, int offset)
+    {
+        return Audio.Write(Path.Combine(Folder, name), 48000, 16, 2, 96000, (f, c) => Audio.Signal(f + offset, c, 16));
+    }
+
+    public void Dispose()
+    {
+        SyncKernel.Kernel.Stop(0);
+        owner.Dispose();
+    }
+}
+
+public class KernelPlaybackTests : IClassFixture<BroadcastKernel>
+{
+    readonly BroadcastKernel kernel;
+    readonly string a, b, c;
+
+    public KernelPlaybackTests(BroadcastKernel kernel)
+    {
+        this.kernel = kernel;
+        a = kernel.A;
+        b = kernel.B;
+        c = kernel.C;
+    }
+
+    static string[] Paths()
+    {
+        return Array.ConvertAll(KernelPlayer.Players[0].GetPlayItems(), i => Path.GetFileName(i.Path));
+    }
+
+    [Fact]
+    public void AnAplIsLoadedIntoTheFadersPlayedAndItsStatusWrittenBack()
+    {
+        string apl = Apl.Write(Path.Combine(kernel.Folder, "list.apl"), new UTF8Encoding(false), new[] { a, b }, new[] { c });
+        Assert.True(KernelPlayer.LoadApl(apl));
+        Assert.Equal(new[] { "a.wav", "b.wav" }, Paths());
+        Assert.Equal(1, KernelPlayer.Players[1].PlaylistCount);
+        int before = kernel.Played().Length;
+        Assert.True(SyncKernel.Kernel.Play(0));
+        Assert.True(Audio.WaitFor(() => kernel.Played().Length >= before + 2 * 30000));
+        int[] played = kernel.Played();
+        int[] fresh = new int[played.Length - before];
+        Array.Copy(played, before, fresh, 0, fresh.Length);
+        Assert.NotEqual(-1, Audio.Find(fresh, 2, (f, ch) => Audio.Signal(f, ch, 16), 2, 0, 20000, 8));
+        SyncKernel.Kernel.Pause(0);
+
+        AplFaderPlayList fader = AplHandler.OpenApl(apl).FaderPlayList[0];
+        Assert.Equal(ItemStatus.Current, fader.Items[0].Status);
+        Assert.Equal(ItemStatus.Next, fader.Items[1].Status);
+    }
+
+    [Fact]
+    public void TheTransportMovesThroughTheFadersPlaylist()
+    {
+        Assert.True(KernelPlayer.LoadApl(Apl.Write(Path.Combine(kernel.Folder, "moves.apl"), new UTF8Encoding(false), new[] { a, b, c })));
+        KernelPlayer fader = KernelPlayer.Players[0];
+        Assert.Equal(0, fader.CurrentItem.Index);
+        Assert.True(SyncKernel.Kernel.Play(0));
+        Assert.True(Audio.WaitFor(() => fader.IsPlaying));
+        Assert.True(SyncKernel.Kernel.Pause(0));
+        Assert.True(Audio.WaitFor(() => !fader.IsPlaying));
+        Assert.True(SyncKernel.Kernel.Next(0));
+        Assert.Equal(1, fader.CurrentItem.Index);
+        Assert.True(SyncKernel.Kernel.Previous(0));
+        Assert.Equal(0, fader.CurrentItem.Index);
+        SyncKernel.Kernel.SetIndexAsCurrent(0, 2);
+        Assert.True(Audio.WaitFor(() => fader.CurrentItem.Index == 2));
+        Assert.True(SyncKernel.Kernel.Seek(0, 1000));
+        Assert.True(Audio.WaitFor(() => fader.GetPlayPosition() == 48000));
+        SyncKernel.Kernel.Stop(0);
+        Assert.False(fader.IsPlaying);
+    }
+
+    [Fact]
+    public void ThePlaylistTakesInsertsMovesRemovalsAndIsCleared()
+    {
+        Assert.True(KernelPlayer.LoadApl(Apl.Write(Path.Combine(kernel.Folder, "edit.apl"), new UTF8Encoding(false), new[] { a, b })));
+        SyncKernel.Kernel.InsertPlayItems(0, new[] { c }, 1, new[] { SoundPlaybackInfo.CreateNew() });
+        Assert.Equal(new[] { "a.wav", "c.wav", "b.wav" }, Paths());
+        SyncKernel.Kernel.ReorderPlayItem(0, 2, 1);
+        Assert.Equal(new[] { "a.wav", "b.wav", "c.wav" }, Paths());
+        SyncKernel.Kernel.RemovePlayItems(0, 1, 1);
+        Assert.Equal(new[] { "a.wav", "c.wav" }, Paths());
+        Assert.Equal(new[] { 0, 1 }, Array.ConvertAll(KernelPlayer.Players[0].GetPlayItems(), i => i.Index));
+        SyncKernel.Kernel.ClearPlaylist(false);
+        Assert.Equal(0, KernelPlayer.Players[0].PlaylistCount);
+    }
+}
