@@ -391,10 +391,10 @@ namespace Playout.Kernel
                 responseFrame.Tag = DateTime.Now;
 
                 int iResp = responseFrame.Fields["Status"].IntegerValue;
-                // Only the last digit of Status is read here, as the remote state; e.g. Status 21
-                // gives 1, a slave partner. Digits 4 to 9 leave the current availability
-                // unchanged.
-                switch (iResp % 10)
+                // Status is two hex digits: the last is the remote state, e.g. Status 21 gives 1;
+                // digits 4 to F leave the current availability unchanged. The first tells which
+                // machine has the output.
+                switch (iResp % 16)
                 {
                     case 0: RemoteSystemAvailable = false;
                         break;
@@ -410,9 +410,9 @@ namespace Playout.Kernel
 
                 oldIsOutputOnMe = isOutputOnMe;
                 if (systemType == SystemType.Master)
-                    isOutputOnMe = (iResp / 100 == 1);
+                    isOutputOnMe = (iResp / 16 == 1);
                 else
-                    isOutputOnMe = (iResp / 100 == 2);
+                    isOutputOnMe = (iResp / 16 == 2);
             }
 
             // The flag is only read by the corruptness thread, which raises OutputChannelChanged

@@ -9,7 +9,7 @@ namespace Playout.CommonComponents
     /// <summary>
     /// The sound desk's fader contacts, wired to the CD, DSR and CTS pins of a serial port: a fader is open while its
     /// pin is held. A change counts once it has held for DebounceTimeInterval ms; then the fader's open or close
-    /// action runs on its player and FaderOpened or FaderClosed is raised. A disabled fader is followed but does
+    /// action runs on its player (a close with no action pauses it) and FaderOpened or FaderClosed is raised. A disabled fader is followed but does
     /// nothing; changes during a critical section wait until it ends.
     /// </summary>
     public class SoundDeskAdapter
@@ -152,6 +152,9 @@ namespace Playout.CommonComponents
                 if (!enabled[pin])
                     return;
                 action = isOpen ? openActions[pin] : closeActions[pin];
+                // A closed fader silences its player unless its close action does more.
+                if (!isOpen && action == FaderAction.None)
+                    action = FaderAction.Pause;
                 int index = Array.IndexOf(pins, pin);
                 player = index < players.Length ? players[index] : null;
             }

@@ -45,7 +45,13 @@ public class BroadcastKernel : IDisposable
     }
 }
 
-public class KernelPlaybackTests : IClassFixture<BroadcastKernel>
+[CollectionDefinition("Kernel")]
+public class KernelCollection : ICollectionFixture<BroadcastKernel>
+{
+}
+
+[Collection("Kernel")]
+public class KernelPlaybackTests
 {
     readonly BroadcastKernel kernel;
     readonly string a, b, c;
