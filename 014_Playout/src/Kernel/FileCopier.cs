@@ -89,6 +89,7 @@ namespace Playout.Kernel
                 catch (Exception exp)
                 {
                     FileSystemMediator.Trace.Error("File copier:Could not reach source stream.", exp);
+                    lock (queue) queue.Dequeue();
                     continue;
                 }
                 #endregion
@@ -101,6 +102,7 @@ namespace Playout.Kernel
                 catch (Exception exp)
                 {
                     FileSystemMediator.Trace.Error("FileCopier:File copier:Could not reach destination stream.", exp);
+                    lock (queue) queue.Dequeue();
                     continue;
                 }
                 #endregion
