@@ -198,8 +198,9 @@ namespace Playout.Kernel {
                         aplItem.IsContinuous = pbInfo.Continuous;
                         aplItem.MarkIn = pbInfo.MarkIn;
                         aplItem.MarkOut = pbInfo.MarkOut;
-
+                        item.CorrespondingAplItem = aplItem;
                     }
+                    p.UpdateAplStatus();
                 }
                 currentLoadedApl = apl;
                 return true;

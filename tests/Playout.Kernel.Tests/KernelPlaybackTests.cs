@@ -40,7 +40,6 @@ public class BroadcastKernel : IDisposable
 
     public void Dispose()
     {
-        SyncKernel.Kernel.Stop(0);
         owner.Dispose();
     }
 }
@@ -88,6 +87,29 @@ public class KernelPlaybackTests
         AplFaderPlayList fader = AplHandler.OpenApl(apl).FaderPlayList[0];
         Assert.Equal(ItemStatus.Current, fader.Items[0].Status);
         Assert.Equal(ItemStatus.Next, fader.Items[1].Status);
+    }
+
+    [Fact]
+    public void APlaylistIsSavedToANewFileThatTakesTheStatusAndLosesAnItemInItsOwnEncoding()
+    {
+        string persian = Path.Combine(kernel.Folder, "\u062E\u0628\u0631.wav");
+        File.Copy(a, persian, true);
+        Encoding ansi = Encoding.GetEncoding(1256);
+        Assert.True(KernelPlayer.LoadApl(Apl.Write(Path.Combine(kernel.Folder, "ansi.apl"), ansi, new[] { persian, b })));
+        Assert.Equal(new[] { Path.GetFileName(persian), "b.wav" }, Paths());
+
+        string saved = Path.Combine(kernel.Folder, "saved.apl");
+        Assert.True(KernelPlayer.SavePlaylist(saved));
+        AplFaderPlayList fader = AplHandler.OpenApl(saved).FaderPlayList[0];
+        Assert.Equal(persian, fader.Items[0].FilePath);
+        Assert.Equal(ItemStatus.Current, fader.Items[0].Status);
+
+        File.WriteAllText(saved, File.ReadAllText(saved, Encoding.UTF8), ansi);
+        fader = AplHandler.OpenApl(saved).FaderPlayList[0];
+        fader.RemoveItem(1);
+        Assert.Equal(persian, AplHandler.OpenApl(saved).FaderPlayList[0].Items[0].FilePath);
+        Assert.Equal(1, AplHandler.OpenApl(saved).FaderPlayList[0].Items.Count);
+        Assert.Contains(persian, ansi.GetString(File.ReadAllBytes(saved)));
     }
 
     [Fact]

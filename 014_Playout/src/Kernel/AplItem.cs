@@ -237,7 +237,8 @@ namespace Playout.Kernel
             // Matches every [FaderN_k] header of the parent's current fader, ignoring case. The
             // underscore ends the fader number, so Fader1 does not match Fader10.
             System.Text.RegularExpressions.Regex regx = new System.Text.RegularExpressions.Regex(string.Format("\\[Fader{0}_(?<ItemIndex>\\d+)\\]", parentList.FaderIndex + 1), System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.ExplicitCapture | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-            string fileText = System.IO.File.ReadAllText(this.aplFilePath);
+            System.Text.Encoding encoding = AplHandler.FileEncoding(this.aplFilePath);
+            string fileText = System.IO.File.ReadAllText(this.aplFilePath, encoding);
             // Headers after the removed item move down by one. Removing item 2 turns [Fader1_3]
             // into [Fader1_2] and [Fader1_4] into [Fader1_3]. Only the file text changes here, and
             // the ItemNumber of other instances is left as it is.
@@ -255,7 +256,7 @@ namespace Playout.Kernel
                     }
                 }
                 );
-            System.IO.File.WriteAllText(this.aplFilePath, fileText);
+            System.IO.File.WriteAllText(this.aplFilePath, fileText, encoding);
         }
 
         /// <summary>
