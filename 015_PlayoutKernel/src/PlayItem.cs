@@ -619,26 +619,37 @@ namespace Playout.Kernel
             }
         }
 
+        [field: NonSerialized]
         public event EventHandler<PlayerEventArgs> CycleReached;
 
+        [field: NonSerialized]
         public event EventHandler<PlayerEventArgs> PlaybackStateChanged;
 
+        [field: NonSerialized]
         public event EventHandler<PlayerEventArgs> UpdateUI;
 
+        [field: NonSerialized]
         public event EventHandler IsCorruptChanged;
 
+        [field: NonSerialized]
         public event EventHandler IndexChanged;
 
+        [field: NonSerialized]
         public event EventHandler CurrentPlayCountChanged;
 
+        [field: NonSerialized]
         public event EventHandler SoundInfoChanged;
 
+        [field: NonSerialized]
         public event EventHandler RemoteCounterpartUpdated;
 
+        [field: NonSerialized]
         public event EventHandler<TransactionEventArgs> TransactionStarted;
 
+        [field: NonSerialized]
         public event EventHandler<TransactionEventArgs> TransactionEnd;
 
+        [field: NonSerialized]
         public event EventHandler FaderStatusChanged;
 #endregion
 

@@ -1259,6 +1259,8 @@ namespace Playout.Kernel {
 
             foreach (var item in counterpartItems)
                 playlist.Add(new PlayItem(item.Path, item.PlaybackInfo, item));
+            foreach (var item in playlist)
+                item.SetPlayer(this);
 
             RefreshItemIndexes();
             SyncKernel.Trace.Information("Playlist Loaded with counterpart items.");

@@ -26,9 +26,9 @@ public class FileRepairTests
         listener.Stop();
         var channel = new TcpChannel(new Dictionary<string, object> { { "port", port }, { "bindTo", "127.0.0.1" }, { "name", "repair" } }, null, null);
         ChannelServices.RegisterChannel(channel, false);
+        var served = new FileSystemMediator();
         try
         {
-            var served = new FileSystemMediator();
             RemotingServices.Marshal(served, "FileSystem.rem");
             var remote = (FileSystemMediator)Activator.GetObject(typeof(FileSystemMediator), "tcp://127.0.0.1:" + port + "/FileSystem.rem");
             Assert.True(RemotingServices.IsTransparentProxy(remote));
@@ -56,6 +56,7 @@ public class FileRepairTests
         }
         finally
         {
+            RemotingServices.Disconnect(served);
             ChannelServices.UnregisterChannel(channel);
         }
     }
