@@ -10,6 +10,7 @@ using System.Xml.Serialization;
 using DaldaRa;
 
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Playout.Kernel.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Playout.UI")]
 
 namespace Playout.Kernel
 {

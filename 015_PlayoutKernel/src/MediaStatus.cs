@@ -17,6 +17,15 @@ namespace Playout.Kernel
         /// </summary>
         RecievingFromRemoteSystem,
         UnableToLoadMediaOnPlayer,
-        MediaLengthMismatch
+        MediaLengthMismatch,
+        // The same states under the names the program's rows use.
+        CorruptBitsPerSample = BitsPerSampleNotAllowed,
+        CorruptFormat = FormatIsCorrupt,
+        CorruptSampleRate = SampleRateNotAllowed,
+        NetworkShareMode = OverNetworkDisabled,
+        FileNotFoundOnNetwork = UnableToReachMedia,
+        Loading = RecievingFromRemoteSystem,
+        PlayerError = UnableToLoadMediaOnPlayer,
+        IncompleteData = MediaLengthMismatch
     }
 }

@@ -865,6 +865,7 @@ namespace Playout.Kernel
     {
         Stopped,
         Playing,
-        Paused
+        Paused,
+        Started = Playing
     }
 }
