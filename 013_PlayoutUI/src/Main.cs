@@ -214,7 +214,13 @@ namespace Playout.UI
         {
             using (var dialog = new SaveFileDialog { Filter = "Playlists (*.apl)|*.apl" })
                 if (dialog.ShowDialog(this) == DialogResult.OK)
-                    KernelPlayer.SavePlaylist(dialog.FileName);
+                    Save(dialog.FileName);
+        }
+
+        /// <summary>Saves the faders' playlists to an APL file, which then takes their status.</summary>
+        public bool Save(string aplPath)
+        {
+            return KernelPlayer.SavePlaylist(aplPath);
         }
 
         /// <summary>The user name and password of a login.</summary>

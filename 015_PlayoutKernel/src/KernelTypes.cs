@@ -11,6 +11,7 @@ using DaldaRa;
 
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Playout.Kernel.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Playout.UI")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Playout.UI.Tests")]
 
 namespace Playout.Kernel
 {
