@@ -73,6 +73,43 @@ public class MediaTests
         Assert.Equal(0, Audio.Find(played, 2, (f, c) => Audio.Signal(f, c, 16), 2, 0, 30000));
     }
 
+    class FailingFeed : MemoryStream
+    {
+        public FailingFeed() : base(new byte[48000]) { }
+        public override int Read(byte[] buffer, int offset, int count)
+        {
+            if (Position >= Length) throw new IOException("feed lost");
+            return base.Read(buffer, offset, count);
+        }
+    }
+
+    [Fact]
+    public void AMediaThatCannotBeOpenedOrGoesOnReadingIsReported()
+    {
+        Player player = Player.CreatePlayer(16384, 32, WMPlayer.GetOutputChannels(false)[0]);
+        LoadFailedEventArgs failed = null;
+        PlayerErrorEventArgs readError = null;
+        player.LoadFailed += (s, e) => failed = e;
+        player.ReadSourceError += (s, e) => readError = e;
+        try
+        {
+            Assert.False(player.Load(new PlayItem(new MediaURI(Path.Combine(folder, "missing.wav")))));
+            Assert.Contains("missing.wav", failed.ProcessResult.CustomMessage);
+
+            var live = new LivePlayItem(new FailingFeed(), new WaveFormat(2, 16, 48000));
+            Assert.True(player.LoadLiveFeed(live));
+            player.Play();
+            Assert.True(Audio.WaitFor(() => readError != null));
+            Assert.Same(live, readError.Item);
+            Assert.Equal("feed lost", readError.Error.Message);
+        }
+        finally
+        {
+            player.Stop(false);
+            player.Dispose();
+        }
+    }
+
     [Fact]
     public void AFileOverHttpIsPlayedWithRangeRequests()
     {

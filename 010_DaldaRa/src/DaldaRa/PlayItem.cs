@@ -355,6 +355,11 @@ namespace DaldaRa
         /// <summary>
         /// Performs precise media processing.
         /// </summary>
+        /// <summary>
+        /// The message of the last failure in ProcessMedia, or null.
+        /// </summary>
+        internal string LoadError { get; private set; }
+
         internal bool ProcessMedia()
         {
             if (isMediaProcessed)
@@ -408,9 +413,10 @@ namespace DaldaRa
                 else
                     return isMediaProcessed = false;
             }
-            catch
+            catch (Exception ex)
             {
                 // Any failure is reported as not processed, and the item can be tried again.
+                LoadError = ex.Message;
                 return isMediaProcessed = false;
             }
          

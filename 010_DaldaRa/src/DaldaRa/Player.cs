@@ -368,6 +368,8 @@ namespace DaldaRa
 		public event EventHandler<SeekingEventArgs> Seeking;
 		public event EventHandler<PlayerEventArgs> LoopChanged;
 		public event EventHandler<NextItemLoadFailedEventArgs> NextItemLoadFailed;
+		public event EventHandler<LoadFailedEventArgs> LoadFailed;
+		public event EventHandler<PlayerErrorEventArgs> ReadSourceError;
 		public event EventHandler NextItemLoadedChanged;
 		public event EventHandler<PlayItemEventArgs> PlayingItemChanged;
 		public event EventHandler<PlayerEventArgs> SpeedChanged;
@@ -621,8 +623,17 @@ namespace DaldaRa
                                 if (!bufferingItem.IsLive)
                                     countOfBytesToRead = (int)Math.Min( len, bufferFillBlockSize );
 
-                                bytesReadFromSampleStream = bufferingItem.SampleStream.Read( bufferForFillingCircularBuffer, 0,
-                                    countOfBytesToRead );
+                                try
+                                {
+                                    bytesReadFromSampleStream = bufferingItem.SampleStream.Read( bufferForFillingCircularBuffer, 0,
+                                        countOfBytesToRead );
+                                }
+                                catch ( Exception ex )
+                                {
+                                    // A source that fails is ended here as if drained.
+                                    bytesReadFromSampleStream = 0;
+                                    RaiseEvent( ReadSourceError, new PlayerErrorEventArgs( bufferingItem, ex ) );
+                                }
 
                                 InBufferStream.Write( bufferForFillingCircularBuffer, 0, bytesReadFromSampleStream );
 
@@ -1019,7 +1030,10 @@ namespace DaldaRa
 			try
 			{
 				if ( !item.ProcessMedia() )
+				{
+					RaiseEvent( LoadFailed, new LoadFailedEventArgs( item, new ProcessResult( item.LoadError ) ) );
 					return false;
+				}
 
 				// The order matters here: the stream is positioned at mark-in and made the
 				// buffering item before it becomes the playing item. Events are attached last, so
@@ -1032,10 +1046,21 @@ namespace DaldaRa
 				OnStreamLoaded( new PlayerEventArgs( item ) );
 				return true;
 			}
-			catch
+			catch ( Exception ex )
 			{
+				RaiseEvent( LoadFailed, new LoadFailedEventArgs( item, new ProcessResult( ex.Message ) ) );
 				return false;
 			}
+		}
+
+		private void RaiseEvent<T>( EventHandler<T> handler, T e ) where T : EventArgs
+		{
+			if ( handler == null )
+				return;
+			if ( HasEventSynchronizer )
+				BeginInvokeDelegateOnEventSynchronizer( handler, this, e );
+			else
+				handler( this, e );
 		}
 
 		private void ProcessSeek( uint samplePos )

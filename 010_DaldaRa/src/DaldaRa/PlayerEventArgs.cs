@@ -62,6 +62,44 @@ namespace DaldaRa
     }
 
     /// <summary>
+    /// Why an item could not be loaded; CustomMessage is the failure's message, or null.
+    /// </summary>
+    public class ProcessResult
+    {
+        public ProcessResult(string customMessage)
+        {
+            CustomMessage = customMessage;
+        }
+
+        public string CustomMessage { get; private set; }
+    }
+
+    public class LoadFailedEventArgs : PlayerEventArgs
+    {
+        public LoadFailedEventArgs(PlayItem item, ProcessResult processResult)
+            : base(item)
+        {
+            ProcessResult = processResult;
+        }
+
+        public ProcessResult ProcessResult { get; private set; }
+    }
+
+    /// <summary>
+    /// Raised when reading the buffering item's source throws; the item is then ended.
+    /// </summary>
+    public class PlayerErrorEventArgs : PlayerEventArgs
+    {
+        public PlayerErrorEventArgs(PlayItem item, Exception error)
+            : base(item)
+        {
+            Error = error;
+        }
+
+        public Exception Error { get; private set; }
+    }
+
+    /// <summary>
     /// Carries the item whose loading failed, so a handler can skip or report it.
     /// </summary>
     public class NextItemLoadFailedEventArgs : EventArgs
