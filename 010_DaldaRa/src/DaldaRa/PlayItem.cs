@@ -353,13 +353,13 @@ namespace DaldaRa
         #region Processing
         internal bool IsMediaProcessed { get { return isMediaProcessed; } }
         /// <summary>
-        /// Performs precise media processing.
-        /// </summary>
-        /// <summary>
         /// The message of the last failure in ProcessMedia, or null.
         /// </summary>
         internal string LoadError { get; private set; }
 
+        /// <summary>
+        /// Performs precise media processing.
+        /// </summary>
         internal bool ProcessMedia()
         {
             if (isMediaProcessed)
