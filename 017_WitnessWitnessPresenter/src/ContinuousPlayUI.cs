@@ -5,7 +5,8 @@ using System.Windows.Forms;
 using ComponentFactory.Krypton.Toolkit;
 using Witness.WitnessPresenter.Properties;
 using DaldaRa;
-using Saat.Common.Remoting;
+using Galrovel.Common.Remoting;
+using Player = DaldaRa.Player;
 using Witness.Common;
 
 namespace Witness.WitnessPresenter

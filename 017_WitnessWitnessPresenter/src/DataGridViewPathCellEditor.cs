@@ -189,14 +189,14 @@ namespace Witness.WitnessPresenter
                 case Keys.Up:
                     // Up is kept when the text holds a line break and the selection ends at or
                     // after the first one.
-                    if (this.Text.IndexOf("\r\n") >= 0 && this.txtPath.SelectionStart + this.txtPath.SelectionLength >= this.txtPath.Text.IndexOf("\r\n"))
+                    if (this.txtPath.Text.IndexOf("\r\n") >= 0 && this.txtPath.SelectionStart + this.txtPath.SelectionLength >= this.txtPath.Text.IndexOf("\r\n"))
                         return true;
                     goto default;
 
                 case Keys.Right:
                     // Right mirrors Left: it passes to the grid only at the trailing edge with no
                     // selection.
-                    if (this.txtPath.RightToLeft == RightToLeft.No && (this.txtPath.SelectionLength != 0 || this.txtPath.SelectionStart != this.txtPath.Text.Length) || this.RightToLeft == RightToLeft.Yes && (this.txtPath.SelectionLength != 0 || this.txtPath.SelectionStart != 0))
+                    if (this.txtPath.RightToLeft == RightToLeft.No && (this.txtPath.SelectionLength != 0 || this.txtPath.SelectionStart != this.txtPath.Text.Length) || this.txtPath.RightToLeft == RightToLeft.Yes && (this.txtPath.SelectionLength != 0 || this.txtPath.SelectionStart != 0))
                         return true;
                     goto default;
 

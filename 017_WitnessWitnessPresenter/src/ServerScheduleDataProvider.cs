@@ -216,6 +216,7 @@ namespace Witness.WitnessPresenter
             }
 
             int[] ids = remoteScheduleProvider.Synchronize(modifiedList, deleteList);
+            deleteList = new DbScheduleAppointmentList();
             bool newAdded = false;
             for (int i = 0; i < ids.Length; i++)
             {
@@ -230,7 +231,7 @@ namespace Witness.WitnessPresenter
             }
             if (newAdded)
             {
-                ComponentFactory.Krypton.Toolkit.KryptonMessageBox.Show(MultiLang.ml.ml_string(202, "عدم موفقيت در ذخيره سازي تمامي يا برخي از اقلام."), MultiLang.ml.ml_string(111, "خطا"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                ComponentFactory.Krypton.Toolkit.KryptonMessageBox.Show(global::MultiLang.ml.ml_string(202, "عدم موفقيت در ذخيره سازي تمامي يا برخي از اقلام."), global::MultiLang.ml.ml_string(111, "خطا"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
         public override IScheduleAppointment NewScheduleAppointment()

@@ -74,8 +74,8 @@ namespace Witness.WitnessPresenter
             {
                 e.Cancel = true;
                 KryptonMessageBox.Show(this,
-                    grdAutoExport.Rows[e.RowIndex].ErrorText = MultiLang.ml.ml_string(190, "مسير ذخيره سازي مي بايست روي شبكه انتخاب شود."),
-                    MultiLang.ml.ml_string(89,"نقص اطلاعات"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    grdAutoExport.Rows[e.RowIndex].ErrorText = global::MultiLang.ml.ml_string(190, "مسير ذخيره سازي مي بايست روي شبكه انتخاب شود."),
+                    global::MultiLang.ml.ml_string(89,"نقص اطلاعات"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
         /// <summary>
@@ -109,8 +109,8 @@ namespace Witness.WitnessPresenter
                 {
                     e.Cancel = true;
                     kryptonNavigator1.SelectedIndex = 0;
-                    KryptonMessageBox.Show(this, row.ErrorText = MultiLang.ml.ml_string(191, "مقدار پوشه ذخيره سازي WAV ميبايست وارد شود."),
-                        MultiLang.ml.ml_string(89, "نقص اطلاعات"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    KryptonMessageBox.Show(this, row.ErrorText = global::MultiLang.ml.ml_string(191, "مقدار پوشه ذخيره سازي WAV ميبايست وارد شود."),
+                        global::MultiLang.ml.ml_string(89, "نقص اطلاعات"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     grdAutoExport.Focus();
                     // Selects column 4, the MP3 folder, even though the empty value checked is the
                     // WAV folder.
@@ -134,8 +134,8 @@ namespace Witness.WitnessPresenter
                 {
                     e.Cancel = true;
                     kryptonNavigator1.SelectedIndex = 3;
-                    KryptonMessageBox.Show(this, MultiLang.ml.ml_string(229, "عناوين راديوها تكراري است."),
-                        MultiLang.ml.ml_string(89, "نقص اطلاعات"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    KryptonMessageBox.Show(this, global::MultiLang.ml.ml_string(229, "عناوين راديوها تكراري است."),
+                        global::MultiLang.ml.ml_string(89, "نقص اطلاعات"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     dataGridView1.Focus();
 
                 }
@@ -144,8 +144,8 @@ namespace Witness.WitnessPresenter
 
         private void btnDeleteRadio_Click(object sender, EventArgs e)
         {
-            if (KryptonMessageBox.Show(this, MultiLang.ml.ml_string(254, "آيا از حدف آيتم انتخاب شده اطمينان داريد؟"),
-                MultiLang.ml.ml_string(216, "حذف"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
+            if (KryptonMessageBox.Show(this, global::MultiLang.ml.ml_string(254, "آيا از حدف آيتم انتخاب شده اطمينان داريد؟"),
+                global::MultiLang.ml.ml_string(216, "حذف"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
                 return;
             // Only removes the row locally; the service delete happens after OK, through
             // GetChangesToRadioList.
@@ -195,8 +195,8 @@ namespace Witness.WitnessPresenter
                 catch
                 {
                     KryptonMessageBox.Show(this,
-                                           MultiLang.ml.ml_string(228, "عدم توانايي در ذخيره فايل ليست راديوها."),
-                                           MultiLang.ml.ml_string(26, "عدم امكان"), MessageBoxButtons.OK,
+                                           global::MultiLang.ml.ml_string(228, "عدم توانايي در ذخيره فايل ليست راديوها."),
+                                           global::MultiLang.ml.ml_string(26, "عدم امكان"), MessageBoxButtons.OK,
                                            MessageBoxIcon.Error);
                     return;
                 }
@@ -233,8 +233,8 @@ namespace Witness.WitnessPresenter
                 {
                     e.Cancel = true;
                     kryptonNavigator1.SelectedIndex = 1;
-                    KryptonMessageBox.Show(this, row.ErrorText = MultiLang.ml.ml_string(227, "مقدار پوشه ذخيره سازي اطلاعات پشتيبان وارد نشده است."),
-                        MultiLang.ml.ml_string(89, "نقص اطلاعات"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    KryptonMessageBox.Show(this, row.ErrorText = global::MultiLang.ml.ml_string(227, "مقدار پوشه ذخيره سازي اطلاعات پشتيبان وارد نشده است."),
+                        global::MultiLang.ml.ml_string(89, "نقص اطلاعات"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     grdBackup.Focus();
                     row.Cells[4].Selected = true;
                     return;
@@ -243,8 +243,8 @@ namespace Witness.WitnessPresenter
                 {
                     e.Cancel = true;
                     kryptonNavigator1.SelectedIndex = 1;
-                    KryptonMessageBox.Show(this, row.ErrorText = MultiLang.ml.ml_string(190, "مسير ذخيره سازي مي بايست روي شبكه انتخاب شود."),
-                        MultiLang.ml.ml_string(89, "نقص اطلاعات"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    KryptonMessageBox.Show(this, row.ErrorText = global::MultiLang.ml.ml_string(190, "مسير ذخيره سازي مي بايست روي شبكه انتخاب شود."),
+                        global::MultiLang.ml.ml_string(89, "نقص اطلاعات"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     grdBackup.Focus();
                     row.Cells[4].Selected = true;
                     return;
@@ -381,7 +381,7 @@ namespace Witness.WitnessPresenter
             {
                 // The password is never shown; the column always shows a localized placeholder in
                 // brackets.
-                e.Value = "[" + MultiLang.ml.ml_string(282, "تغيير رمز") + "]";
+                e.Value = "[" + global::MultiLang.ml.ml_string(282, "تغيير رمز") + "]";
             }
         }
     }

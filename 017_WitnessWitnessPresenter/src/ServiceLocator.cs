@@ -150,7 +150,7 @@ namespace Witness.WitnessPresenter
 
         private void rce_ServerUnavailable(object sender, MethodCallFailureEventArgs e)
         {
-            if (ComponentFactory.Krypton.Toolkit.KryptonMessageBox.Show(MultiLang.ml.ml_string(280,"عمليات درخواستي به دليل عدم دسترسي به سرور امكانپذير نمي باشد."), MultiLang.ml.ml_string(281,"عدم دسترسي به سرور"),
+            if (ComponentFactory.Krypton.Toolkit.KryptonMessageBox.Show(global::MultiLang.ml.ml_string(280,"عمليات درخواستي به دليل عدم دسترسي به سرور امكانپذير نمي باشد."), global::MultiLang.ml.ml_string(281,"عدم دسترسي به سرور"),
                 MessageBoxButtons.RetryCancel, MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.Cancel)
             {
                 e.ActionToTake = ServerUnavailableAction.CancelCall;

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Galrovel.Common.Remoting;
 using Witness.Common;
 using ComponentFactory.Krypton.Toolkit;
-using ServiceLocator;
+using static Witness.WitnessPresenter.ServiceLocator;
 
 namespace Witness.WitnessPresenter
 {
@@ -191,9 +191,9 @@ namespace Witness.WitnessPresenter
         {
             if (!p)
             {
-                return MultiLang.ml.ml_string(103, "غير\u200Cفعال");
+                return global::MultiLang.ml.ml_string(103, "غير\u200Cفعال");
             }
-            return MultiLang.ml.ml_string(102, "فعال");
+            return global::MultiLang.ml.ml_string(102, "فعال");
         }
 
         private string GetRoleString(UserType userType)
@@ -201,13 +201,13 @@ namespace Witness.WitnessPresenter
             switch (userType)
             {
                 case UserType.Operator:
-                    return MultiLang.ml.ml_string(33, "اپراتور");
+                    return global::MultiLang.ml.ml_string(33, "اپراتور");
                 case UserType.Administrator:
-                    return MultiLang.ml.ml_string(32, "مدير");
+                    return global::MultiLang.ml.ml_string(32, "مدير");
                 case UserType.SystemAdministrator:
-                    return MultiLang.ml.ml_string(163, "مدير سيستم");
+                    return global::MultiLang.ml.ml_string(163, "مدير سيستم");
                 default:
-                    return MultiLang.ml.ml_string(71, "عادي");
+                    return global::MultiLang.ml.ml_string(71, "عادي");
             }
         }
 
@@ -222,7 +222,7 @@ namespace Witness.WitnessPresenter
             {
                 btnDeleteUser.Enabled = btnEditUser.Enabled = btnEnabled.Enabled = false;
                 // With nothing selected, the toggle button shows the disable label.
-                btnEnabled.Text = MultiLang.ml.ml_string(103, "غير\u200Cفعال");
+                btnEnabled.Text = global::MultiLang.ml.ml_string(103, "غير\u200Cفعال");
             }
             else
             {
@@ -241,7 +241,7 @@ namespace Witness.WitnessPresenter
                 }
                 // The label names the action, the opposite of the current state: an enabled user
                 // shows the "disable" text.
-                btnEnabled.Text = u.Enabled ? MultiLang.ml.ml_string(103, "غير\u200Cفعال") : MultiLang.ml.ml_string(102, "فعال");
+                btnEnabled.Text = u.Enabled ? global::MultiLang.ml.ml_string(103, "غير\u200Cفعال") : global::MultiLang.ml.ml_string(102, "فعال");
             }
         }
 
@@ -287,8 +287,8 @@ namespace Witness.WitnessPresenter
             {
                 return;
             }
-            if (KryptonMessageBox.Show(this, MultiLang.ml.ml_string(105, "آيا از حذف كاربر انتخاب شده اطمينان داريد؟"),
-                MultiLang.ml.ml_string(62, "حذف كاربر"),
+            if (KryptonMessageBox.Show(this, global::MultiLang.ml.ml_string(105, "آيا از حذف كاربر انتخاب شده اطمينان داريد؟"),
+                global::MultiLang.ml.ml_string(62, "حذف كاربر"),
                             MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
             {
                 return;
@@ -318,20 +318,20 @@ namespace Witness.WitnessPresenter
 
                 // Failure is shown as the user not existing; any other result shows no message.
                 case UserDeleteResult.Failure:
-                    KryptonMessageBox.Show(this, MultiLang.ml.ml_string(100, "كاربر انتخاب شده وجود ندارد."),
-                                MultiLang.ml.ml_string(101, "كاربر يافت نشد"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    KryptonMessageBox.Show(this, global::MultiLang.ml.ml_string(100, "كاربر انتخاب شده وجود ندارد."),
+                                global::MultiLang.ml.ml_string(101, "كاربر يافت نشد"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
                 case UserDeleteResult.Locked:
-                    KryptonMessageBox.Show(this, MultiLang.ml.ml_string(106, "كاربر قبلاً به سيستم ديگري (يا سيستم جاري( وارد شده است. \r\n امكان حذف كاربر انتخاب شده وجود ندارد."),
-                                MultiLang.ml.ml_string(107, "كاربر فعال"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    KryptonMessageBox.Show(this, global::MultiLang.ml.ml_string(106, "كاربر قبلاً به سيستم ديگري (يا سيستم جاري( وارد شده است. \r\n امكان حذف كاربر انتخاب شده وجود ندارد."),
+                                global::MultiLang.ml.ml_string(107, "كاربر فعال"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     break;
             }
         }
 
         private void btnEnabled_Click(object sender, EventArgs e)
         {
-            if (KryptonMessageBox.Show(this, MultiLang.ml.ml_string(108, "آيا از تغيير وضعيت كاربر انتخاب شده اطمينان داريد؟"),
-                MultiLang.ml.ml_string(109, "وضعيت كاربر"),
+            if (KryptonMessageBox.Show(this, global::MultiLang.ml.ml_string(108, "آيا از تغيير وضعيت كاربر انتخاب شده اطمينان داريد؟"),
+                global::MultiLang.ml.ml_string(109, "وضعيت كاربر"),
                             MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
             {
                 return;
@@ -347,8 +347,8 @@ namespace Witness.WitnessPresenter
                 if (uuse != UpdateUserResult.Success)
                 {
                     u.Enabled = !u.Enabled;
-                    KryptonMessageBox.Show(this, MultiLang.ml.ml_string(110, "به دليل اشكال نامشخص، تغيير وضعيت كاربر امكانپذير نمي باشد."),
-                                MultiLang.ml.ml_string(111, "خطا"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    KryptonMessageBox.Show(this, global::MultiLang.ml.ml_string(110, "به دليل اشكال نامشخص، تغيير وضعيت كاربر امكانپذير نمي باشد."),
+                                global::MultiLang.ml.ml_string(111, "خطا"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
             }

@@ -75,11 +75,12 @@ namespace Witness.WitnessPresenter
             }
             if (settings == null)
             {
-                // With no passed-in settings they are read from file. If the file fails and no
-                // userType is given, settings stay null and startup continues without the dialog.
+                // With no passed-in settings they are read from file. If the file fails and a
+                // userType is given, the host answers for the settings and startup continues
+                // without the dialog; a control that logs its user in asks for them.
                 if (!Settings.ReadSettingsFromFile())
                 {
-                    if (!userType.HasValue)
+                    if (userType.HasValue)
                     {
                         settings = null;
                     }

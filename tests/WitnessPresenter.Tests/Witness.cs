@@ -1,0 +1,120 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Witness.WitnessPresenter;
+using Xunit;
+
+/// <summary>
+/// The Witness server stand-in in an AppDomain of its own, as on another machine, and the
+/// presenter's settings pointing at it.
+/// </summary>
+public class WitnessServer : IDisposable
+{
+    public readonly string Folder = Audio.TempFolder();
+    readonly AppDomain domain;
+    readonly Witness.Server.Host host;
+
+    public WitnessServer()
+    {
+        domain = AppDomain.CreateDomain("witness server", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+        host = (Witness.Server.Host)domain.CreateInstanceAndUnwrap("WitnessServer", "Witness.Server.Host");
+        host.Start("localhost");
+        Environment.SetEnvironmentVariable("RADIO_AUDIO_OUT", Folder);
+        Settings.SetSettings(new Settings { ServerName = "localhost", WorkingFolder = Folder, Culture = "fa-IR" }, true);
+    }
+
+    public void Dispose()
+    {
+        host.Stop();
+        AppDomain.Unload(domain);
+    }
+}
+
+[CollectionDefinition("Witness")]
+public class WitnessCollection : ICollectionFixture<WitnessServer>
+{
+}
+
+static class Ui
+{
+    /// <summary>Answers each showing of a modal window that matches, while the result is not disposed.</summary>
+    public static IDisposable Answer(Func<Form, bool> match, Action<Form> answer)
+    {
+        var timer = new Timer { Interval = 100 };
+        timer.Tick += delegate
+        {
+            Form shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Modal && match(f));
+            if (shown != null)
+                answer(shown);
+        };
+        timer.Start();
+        return timer;
+    }
+
+    public static IDisposable Answer(string name, Action<Form> answer)
+    {
+        return Answer(f => f.Name == name, answer);
+    }
+
+    /// <summary>Answers each message box with the button of that text, keeping its message.</summary>
+    public static IDisposable AnswerMessages(string button, System.Collections.Generic.List<string> messages)
+    {
+        return Answer(f => f.GetType().Name == "MessageBoxForm", box =>
+        {
+            messages.Add(Message(box));
+            box.Controls.Cast<Control>().OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
+        });
+    }
+
+    public static string Message(Form box)
+    {
+        FieldInfo text = box.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).First(f => f.FieldType == typeof(string) && f.Name.Contains("text"));
+        return (string)text.GetValue(box);
+    }
+
+    public static T Find<T>(Control parent, string name) where T : Control
+    {
+        return (T)parent.Controls.Find(name, true)[0];
+    }
+
+    public static void Click(Control control)
+    {
+        control.GetType().GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
+    }
+}
+
+[Collection("Witness")]
+public class SettingsTests
+{
+    [Fact]
+    public void TheSettingsDialogTestsTheConnectionAndRefusesAMissingFolder()
+    {
+        var messages = new System.Collections.Generic.List<string>();
+        Settings result;
+        using (Ui.AnswerMessages("OK", messages))
+        using (Ui.Answer("SettingsUI", form =>
+        {
+            var server = Ui.Find<TextBox>(form, "txtServer");
+            var folder = Ui.Find<TextBox>(form, "txtSavePath");
+            if (messages.Count == 0)
+            {
+                Ui.Find<Button>(form, "btnTest").PerformClick();
+                server.Text = "no-such-server.invalid";
+                Ui.Find<Button>(form, "btnTest").PerformClick();
+                folder.Text = Path.Combine(folder.Text, "missing");
+                Ui.Find<Button>(form, "btnOK").PerformClick();
+                server.Text = "localhost";
+                folder.Text = Path.GetTempPath();
+                Ui.Find<Button>(form, "btnOK").PerformClick();
+            }
+        }))
+        {
+            result = new SettingsUI().ShowDialog(null, Settings.Current);
+        }
+        Assert.Equal(new[] { "ارتباط انجام شد.", "ارتباط ناموفق است.", "مسير ذخيره سازي وارد شده وجود ندارد." }, messages);
+        Assert.Equal(Path.GetTempPath(), result.WorkingFolder);
+        Assert.NotEqual(Path.GetTempPath(), Settings.Current.WorkingFolder);
+    }
+}
