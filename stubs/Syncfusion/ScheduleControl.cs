@@ -68,7 +68,7 @@ namespace Syncfusion.Windows.Forms.Schedule
             Culture = CultureInfo.CurrentCulture;
             menu.Items.Add("New", null, delegate { EditAppointment(null); }).Name = "mnuNew";
             menu.Items.Add("Edit", null, delegate { if (SelectedAppointment != null) EditAppointment(SelectedAppointment); }).Name = "mnuEdit";
-            menu.Items.Add("Delete", null, delegate { if (SelectedAppointment != null) { dataSource.RemoveItem(SelectedAppointment); RefreshView(); } }).Name = "mnuDelete";
+            menu.Items.Add("Delete", null, delegate { if (SelectedAppointment != null) { dataSource.RemoveItem(SelectedAppointment); dataSource.IsDirty = true; RefreshView(); } }).Name = "mnuDelete";
             menu.Opening += (s, e) => e.Cancel = !ShowContextMenu || dataSource == null;
             dayView.ContextMenuStrip = menu;
             dayView.DoubleClick += delegate { if (ShowContextMenu && SelectedAppointment != null) EditAppointment(SelectedAppointment); };
@@ -135,7 +135,7 @@ namespace Syncfusion.Windows.Forms.Schedule
             }
         }
 
-        /// <summary>Opens the appointment editor; a new appointment (null) is added on OK.</summary>
+        /// <summary>Opens the appointment editor; a new appointment (null) is added on OK. An edit makes the data source dirty.</summary>
         private void EditAppointment(IScheduleAppointment appointment)
         {
             DateTime day = Calendar.SelectedDates.Count == 0 ? DateTime.Today : (DateTime)Calendar.SelectedDates[0];
@@ -157,6 +157,7 @@ namespace Syncfusion.Windows.Forms.Schedule
                 target.EndTime = end.Value;
                 if (appointment == null)
                     dataSource.AddItem(target);
+                dataSource.IsDirty = true;
             }
             RefreshView();
         }

@@ -74,6 +74,23 @@ static class Ui
         return (string)text.GetValue(box);
     }
 
+    /// <summary>A private field of the window, such as a menu item.</summary>
+    public static T Field<T>(object owner, string name)
+    {
+        return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+    }
+
+    /// <summary>Logs on as user/password in the Login window that shows next.</summary>
+    public static IDisposable LogOn(string user, string password)
+    {
+        return Answer("Login", login =>
+        {
+            Find<TextBox>(login, "txtUsername").Text = user;
+            Find<TextBox>(login, "txtPassword").Text = password;
+            Find<Button>(login, "btnOK").PerformClick();
+        });
+    }
+
     public static T Find<T>(Control parent, string name) where T : Control
     {
         return (T)parent.Controls.Find(name, true)[0];
