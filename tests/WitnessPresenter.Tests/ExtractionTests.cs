@@ -75,7 +75,7 @@ public class ExtractionTests
         Assert.Equal("00:00:02", xml.SelectSingleNode("/Metadata/File/Duration").InnerText);
 
         var messages = new List<string>();
-        using (Ui.AnswerMessages("OK", messages))
+        using (Ui.AnswerMessages(messages))
             Assert.Equal(".هيچ برنامه اي استخراج نشد", Extract(presenter, tomorrow));
         Assert.Equal(new[] { "ضبط شاهدي براي اين راديو وجود ندارد." }, messages);
         presenter.FindForm().Close();

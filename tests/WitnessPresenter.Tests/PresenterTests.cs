@@ -21,7 +21,7 @@ public class PresenterTests
         string[] radios = null;
         string user = null;
         int tries = 0;
-        using (Ui.AnswerMessages("OK", messages))
+        using (Ui.AnswerMessages(messages))
         using (Ui.Answer("Login", login =>
         {
             Ui.Find<TextBox>(login, "txtUsername").Text = "admin";

@@ -9,17 +9,6 @@ using Xunit;
 [Collection("Witness")]
 public class UserTests
 {
-    /// <summary>Answers message boxes with Yes where they ask, else OK.</summary>
-    static IDisposable AnswerMessages(List<string> messages)
-    {
-        return Ui.Answer(f => f.GetType().Name == "MessageBoxForm", box =>
-        {
-            messages.Add(Ui.Message(box));
-            Button[] buttons = box.Controls.OfType<Button>().ToArray();
-            (buttons.FirstOrDefault(b => b.Text.Replace("&", "") == "Yes") ?? buttons.First(b => b.Text == "OK")).PerformClick();
-        });
-    }
-
     /// <summary>Runs each step once on the window, one per showing of the timer, never while a step runs.</summary>
     static IDisposable Steps(string name, params Action<Form>[] steps)
     {
@@ -64,7 +53,7 @@ public class UserTests
         var messages = new List<string>();
         var rows = new List<string[]>();
         Func<Form, string[]> row = form => Ui.Find<ListView>(form, "lstUsers").SelectedItems[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray();
-        using (AnswerMessages(messages))
+        using (Ui.AnswerMessages(messages))
         using (Steps("UserDetails",
             Details("Sara", "admin", UserType.Operator),
             Details("Sara", "sara", UserType.Operator),

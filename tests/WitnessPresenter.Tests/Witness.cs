@@ -58,14 +58,25 @@ static class Ui
         return Answer(f => f.Name == name, answer);
     }
 
-    /// <summary>Answers each message box with the button of that text, keeping its message.</summary>
-    public static IDisposable AnswerMessages(string button, System.Collections.Generic.List<string> messages)
+    /// <summary>Answers each message box with Yes where it asks, else OK, keeping its message.</summary>
+    public static IDisposable AnswerMessages(System.Collections.Generic.List<string> messages)
     {
         return Answer(f => f.GetType().Name == "MessageBoxForm", box =>
         {
             messages.Add(Message(box));
-            box.Controls.Cast<Control>().OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
+            Button[] buttons = box.Controls.OfType<Button>().ToArray();
+            (buttons.FirstOrDefault(b => b.Text.Replace("&", "") == "Yes") ?? buttons.First(b => b.Text == "OK")).PerformClick();
         });
+    }
+
+    public static System.Collections.Generic.IEnumerable<Control> AllControls(Control parent)
+    {
+        foreach (Control control in parent.Controls)
+        {
+            yield return control;
+            foreach (Control child in AllControls(control))
+                yield return child;
+        }
     }
 
     public static string Message(Form box)
@@ -110,7 +121,7 @@ public class SettingsTests
     {
         var messages = new System.Collections.Generic.List<string>();
         Settings result;
-        using (Ui.AnswerMessages("OK", messages))
+        using (Ui.AnswerMessages(messages))
         using (Ui.Answer("SettingsUI", form =>
         {
             var server = Ui.Find<TextBox>(form, "txtServer");
