@@ -137,7 +137,7 @@ namespace Witness.WitnessPresenter
 				txtPassword.Focus();
 				return false;
 			}
-            else if (entity.Radios.Count == 0)
+            else if (entity.Radios.Count == 0 && !User.IsDefaultAdmin(entity))
             {
                 KryptonMessageBox.Show(this, ml.ml_string(96, "حداقل يك راديو بايد به كاربر اختصاص داده شود."), ml.ml_string(89, "نقص اطلاعات"), MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 lstRadios.Focus();

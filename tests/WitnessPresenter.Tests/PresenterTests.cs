@@ -87,4 +87,18 @@ public class PresenterTests
         Assert.Equal("Radio 1", Chosen(presenter));
         presenter.FindForm().Close();
     }
+
+    [Fact]
+    public void TheServerLogAndTheAboutBoxAreShownFromTheMenus()
+    {
+        WitnessPresentorUI presenter = Open();
+        string log = null, about = null;
+        using (Ui.Answer("LogViewer", form => { log = Ui.Find<TextBox>(form, "txtLog").Text; form.Close(); }))
+            Ui.Field<ToolStripMenuItem>(presenter, "toolStrMnuServerLog").PerformClick();
+        using (Ui.Answer("AboutDialog", form => { about = Ui.Find<Label>(form, "name").Text; form.Close(); }))
+            Ui.Field<ToolStripMenuItem>(presenter, "btnAbout").PerformClick();
+        presenter.FindForm().Close();
+        Assert.Contains("admin logged on", log);
+        Assert.Equal("Audio Logger", about);
+    }
 }

@@ -57,13 +57,17 @@ public class UserTests
         using (Steps("UserDetails",
             Details("Sara", "admin", UserType.Operator),
             Details("Sara", "sara", UserType.Operator),
-            details => { Type(details, "txtName", "Sarah"); Ui.Find<Button>(details, "btnOK").PerformClick(); }))
+            details => { Type(details, "txtName", "Sarah"); Ui.Find<Button>(details, "btnOK").PerformClick(); },
+            // The default admin, who has no radios of his own, is edited too.
+            details => { Type(details, "txtName", "Root"); Ui.Find<Button>(details, "btnOK").PerformClick(); },
+            details => Ui.Find<Button>(details, "btnCancel").PerformClick()))
         using (Steps("UserManager",
             form => Ui.Find<Button>(form, "btnNewUser").PerformClick(),
             form => { rows.Add(row(form)); Ui.Find<Button>(form, "btnEditUser").PerformClick(); },
             form => { rows.Add(row(form)); Ui.Find<Button>(form, "btnEnabled").PerformClick(); },
             form => { rows.Add(row(form)); Ui.Find<Button>(form, "btnDeleteUser").PerformClick(); },
-            form => { rows.Add(Ui.Find<ListView>(form, "lstUsers").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray()); form.Close(); }))
+            form => { rows.Add(Ui.Find<ListView>(form, "lstUsers").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray()); Ui.Find<Button>(form, "btnEditUser").PerformClick(); },
+            form => { rows.Add(row(form)); form.Close(); }))
             Ui.Field<ToolStripMenuItem>(presenter, "mnuUserManagement").PerformClick();
         presenter.FindForm().Close();
 
@@ -71,6 +75,7 @@ public class UserTests
         Assert.Equal("Sarah", rows[1][1]);
         Assert.Equal("غير\u200Cفعال", rows[2][4]);
         Assert.Equal(new[] { "admin" }, rows[3]);
+        Assert.Equal("Root", rows[4][1]);
         Assert.Equal(new[] { "نام كاربري وارد شده قبلاً به كاربر ديگري اختصاص داده شده است", "آيا از تغيير وضعيت كاربر انتخاب شده اطمينان داريد؟", "آيا از حذف كاربر انتخاب شده اطمينان داريد؟" }, messages);
     }
 }
