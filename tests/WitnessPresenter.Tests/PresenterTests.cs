@@ -21,6 +21,18 @@ public class PresenterTests
         string[] radios = null;
         string user = null;
         int tries = 0;
+        // The first start: no settings saved yet, so the settings dialog asks for them.
+        Settings saved = Settings.Current;
+        string stores = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+        foreach (string file in System.IO.Directory.GetFiles(stores, "AudioLoggerSettings", System.IO.SearchOption.AllDirectories))
+            System.IO.File.Delete(file);
+        Assert.False(Settings.ReadSettingsFromFile());
+        using (Ui.Answer("SettingsUI", form =>
+        {
+            Ui.Type(form, "txtServer", saved.ServerName);
+            Ui.Type(form, "txtSavePath", saved.WorkingFolder);
+            Ui.Find<Button>(form, "btnOK").PerformClick();
+        }))
         using (Ui.AnswerMessages(messages))
         using (Ui.Answer("Login", login =>
         {
@@ -43,6 +55,8 @@ public class PresenterTests
         Assert.Equal(new[] { "نام كاربري يا كلمه عبور نادرست است." }, messages);
         Assert.Equal(new[] { "Radio 1", "Radio 2" }, radios);
         Assert.Equal("System Administrator", user);
+        Assert.True(Settings.ReadSettingsFromFile());
+        Assert.Equal(saved.WorkingFolder, Settings.Current.WorkingFolder);
     }
 
     /// <summary>The presenter on a window of its own, logged on as user, as a host that lets it log its user on.</summary>

@@ -24,22 +24,14 @@ public class UserTests
         });
     }
 
-    /// <summary>Types into a bound box and leaves it, which writes the text to the user.</summary>
-    static void Type(Form form, string box, string text)
-    {
-        TextBox textBox = Ui.Find<TextBox>(form, box);
-        textBox.Text = text;
-        textBox.DataBindings[0].WriteValue();
-    }
-
     static Action<Form> Details(string name, string userName, UserType role)
     {
         return details =>
         {
-            Type(details, "txtName", name);
-            Type(details, "txtFamily", "Ahmadi");
-            Type(details, "txtUsername", userName);
-            Type(details, "txtPassword", "secret");
+            Ui.Type(details, "txtName", name);
+            Ui.Type(details, "txtFamily", "Ahmadi");
+            Ui.Type(details, "txtUsername", userName);
+            Ui.Type(details, "txtPassword", "secret");
             Ui.Find<ComboBox>(details, "cmbRole").SelectedValue = role;
             Ui.Find<ListView>(details, "lstRadios").Items.Cast<ListViewItem>().First(i => i.Text == "Radio 1").Checked = true;
             Ui.Find<Button>(details, "btnOK").PerformClick();
@@ -57,9 +49,9 @@ public class UserTests
         using (Steps("UserDetails",
             Details("Sara", "admin", UserType.Operator),
             Details("Sara", "sara", UserType.Operator),
-            details => { Type(details, "txtName", "Sarah"); Ui.Find<Button>(details, "btnOK").PerformClick(); },
+            details => { Ui.Type(details, "txtName", "Sarah"); Ui.Find<Button>(details, "btnOK").PerformClick(); },
             // The default admin, who has no radios of his own, is edited too.
-            details => { Type(details, "txtName", "Root"); Ui.Find<Button>(details, "btnOK").PerformClick(); },
+            details => { Ui.Type(details, "txtName", "Root"); Ui.Find<Button>(details, "btnOK").PerformClick(); },
             details => Ui.Find<Button>(details, "btnCancel").PerformClick()))
         using (Steps("UserManager",
             form => Ui.Find<Button>(form, "btnNewUser").PerformClick(),

@@ -102,6 +102,14 @@ static class Ui
         });
     }
 
+    /// <summary>Types into a bound box and leaves it, which writes the text to what it is bound to.</summary>
+    public static void Type(Form form, string box, string text)
+    {
+        TextBox textBox = Find<TextBox>(form, box);
+        textBox.Text = text;
+        textBox.DataBindings[0].WriteValue();
+    }
+
     public static T Find<T>(Control parent, string name) where T : Control
     {
         return (T)parent.Controls.Find(name, true)[0];
@@ -124,17 +132,15 @@ public class SettingsTests
         using (Ui.AnswerMessages(messages))
         using (Ui.Answer("SettingsUI", form =>
         {
-            var server = Ui.Find<TextBox>(form, "txtServer");
-            var folder = Ui.Find<TextBox>(form, "txtSavePath");
             if (messages.Count == 0)
             {
                 Ui.Find<Button>(form, "btnTest").PerformClick();
-                server.Text = "no-such-server.invalid";
+                Ui.Type(form, "txtServer", "no-such-server.invalid");
                 Ui.Find<Button>(form, "btnTest").PerformClick();
-                folder.Text = Path.Combine(folder.Text, "missing");
+                Ui.Type(form, "txtSavePath", Path.Combine(Settings.Current.WorkingFolder, "missing"));
                 Ui.Find<Button>(form, "btnOK").PerformClick();
-                server.Text = "localhost";
-                folder.Text = Path.GetTempPath();
+                Ui.Type(form, "txtServer", "localhost");
+                Ui.Type(form, "txtSavePath", Path.GetTempPath());
                 Ui.Find<Button>(form, "btnOK").PerformClick();
             }
         }))
