@@ -75,6 +75,37 @@ namespace Zallavia.Network.FTP
             return used;
         }
 
+        /// <summary>The files in the remote folder (made when missing), by name, with their sizes.</summary>
+        public System.Collections.Generic.SortedDictionary<string, ulong> GetFiles(string remotePath)
+        {
+            remotePath = remotePath.Replace('\\', '/');
+            client.CreateDirectory(remotePath);
+            System.Collections.Generic.SortedDictionary<string, ulong> files = new System.Collections.Generic.SortedDictionary<string, ulong>();
+            foreach (FtpListItem item in client.GetListing(remotePath))
+            {
+                if (item.Type == FtpObjectType.File)
+                    files[item.Name] = (ulong)item.Size;
+            }
+            return files;
+        }
+
+        /// <summary>Sends a local file to the remote path; true when it arrived.</summary>
+        public bool SendFile(string localPath, string remotePath)
+        {
+            return client.UploadFile(localPath, remotePath.Replace('\\', '/'), FtpRemoteExists.Overwrite, true) == FtpStatus.Success;
+        }
+
+        /// <summary>Receives the remote file into the local path; true when it arrived.</summary>
+        public bool ReceiveFile(string remotePath, string localPath)
+        {
+            return client.DownloadFile(localPath, remotePath.Replace('\\', '/')) == FtpStatus.Success;
+        }
+
+        public void DeleteFile(string remotePath)
+        {
+            client.DeleteFile(remotePath.Replace('\\', '/'));
+        }
+
         public void Dispose()
         {
             if (client != null)

@@ -309,9 +309,11 @@ namespace DaldaRa
                 if (isClosed) return 0;
                 if (parent.isMediaEnded) return 0;
 
-                bufferToFill = buffer;
+                // The buffer is published last: the producer starts copying as soon as it sees one,
+                // so the count and offset must already be the request's.
                 countToReadIntoBuffer = count;
                 offsetInBuffer = offset;
+                bufferToFill = buffer;
 
                 // Publishes the request and blocks until BufferCB fills it, or until a seek, close
                 // or end of media wakes the reader.

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
+using System.Windows.Forms;
 using Zallavia.Data;
+using Zallavia.Network.FTP;
 
 namespace Microsoft.Module.Forms
 {
@@ -43,6 +46,119 @@ namespace Microsoft.Module.Forms
                 "SELECT Id FROM Character WHERE UserName = @UserName AND Password = @Password AND Active = 1",
                 new string[] { "@UserName", "@Password" }, new object[] { userName, password });
             return row != null;
+        }
+    
+        /// <summary>The tables the windows show; see Load.</summary>
+        public static ModuleData the = new ModuleData();
+
+        /// <summary>The logged-on character.</summary>
+        public static UserState UserState = new UserState();
+
+        /// <summary>The FTP server of the users' folders (host, or host:port), and the account the program uses there.</summary>
+        public static string Host = "";
+        public static string FtpUserName = "";
+        public static string FtpPassword = "";
+
+        /// <summary>
+        /// Fills the tables from the database; while the libraries are unregistered the data provider
+        /// answers nothing and they stay as they are.
+        /// </summary>
+        public static void Load()
+        {
+            DataProvider provider = new DataProvider(ConnectionString);
+            foreach (DataTable table in the.@global.Tables)
+            {
+                string[] columns = new string[table.Columns.Count];
+                for (int i = 0; i < columns.Length; i++)
+                    columns[i] = table.Columns[i].ColumnName;
+                DataTable loaded = table.Clone();
+                provider.RunQuery(loaded, "SELECT " + string.Join(", ", columns) + " FROM " + table.TableName);
+                if (Register.Registered)
+                {
+                    table.Clear();
+                    table.Merge(loaded);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Runs a statement with its parameters; true when it changed a row. While the libraries are
+        /// unregistered nothing runs and the answer is false.
+        /// </summary>
+        public static bool Execute(string sql, string[] names, object[] values)
+        {
+            object count = new DataProvider(ConnectionString).RunQuery(sql + "; SELECT @@ROWCOUNT", CommandType.Text, names, values, true);
+            return count != null && Convert.ToInt32(count) > 0;
+        }
+
+        /// <summary>Runs an INSERT with its parameters; the new row's Id, or 0 when nothing was stored.</summary>
+        public static long Insert(string sql, string[] names, object[] values)
+        {
+            object id = new DataProvider(ConnectionString).RunQuery(sql + "; SELECT CAST(SCOPE_IDENTITY() AS bigint)", CommandType.Text, names, values, true);
+            return id == null ? 0 : Convert.ToInt64(id);
+        }
+
+        /// <summary>
+        /// Writes the table's added, changed and deleted rows to its database table, the values as
+        /// parameters; a row the database takes is accepted (an added one gets its Id). Says so and
+        /// answers false when a row was not taken; that row stays as it is.
+        /// </summary>
+        public static bool Save(DataTable table)
+        {
+            string[] columns = new string[table.Columns.Count - 1];
+            for (int i = 0; i < columns.Length; i++)
+                columns[i] = table.Columns[i + 1].ColumnName;
+            string[] names = Array.ConvertAll(columns, c => "@" + c);
+            string[] sets = Array.ConvertAll(columns, c => c + " = @" + c);
+            bool allSaved = true;
+            foreach (DataRow row in table.Select("", "", DataViewRowState.Added | DataViewRowState.ModifiedCurrent | DataViewRowState.Deleted))
+            {
+                bool saved;
+                if (row.RowState == DataRowState.Deleted)
+                {
+                    saved = Execute("DELETE FROM " + table.TableName + " WHERE Id = @Id", new[] { "@Id" }, new object[] { row["Id", DataRowVersion.Original] });
+                }
+                else
+                {
+                    object[] values = Array.ConvertAll(columns, c => row[c]);
+                    if (row.RowState == DataRowState.Added)
+                    {
+                        long id = Insert("INSERT INTO " + table.TableName + " (" + string.Join(", ", columns) + ") VALUES (" + string.Join(", ", names) + ")", names, values);
+                        saved = id != 0;
+                        if (saved)
+                            row["Id"] = id;
+                    }
+                    else
+                    {
+                        saved = Execute("UPDATE " + table.TableName + " SET " + string.Join(", ", sets) + " WHERE Id = @Id",
+                            new List<string>(names) { "@Id" }.ToArray(), new List<object>(values) { row["Id"] }.ToArray());
+                    }
+                }
+                if (saved)
+                    row.AcceptChanges();
+                allSaved &= saved;
+            }
+            if (!allSaved)
+                ShowMessage("The database did not take the change.", "Not saved", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            return allSaved;
+        }
+
+        public static DialogResult ShowMessage(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return MessageBox.Show(text, caption, buttons, icon);
+        }
+
+        /// <summary>A client of the FTP server at Host, logged in when type is Login; progress reports the transfers.</summary>
+        public static FTPClient CreateFTP(FTPEventHandler progress, InitializeType type)
+        {
+            string[] hostAndPort = Host.Split(':');
+            return new FTPClient(hostAndPort[0], hostAndPort.Length > 1 ? int.Parse(hostAndPort[1]) : 21, FtpUserName, FtpPassword, type);
+        }
+
+        /// <summary>The logged-on character's folder on the FTP server.</summary>
+        public static string UserFolder
+        {
+            get { return "/Users/" + UserState.Id; }
         }
     }
 }
