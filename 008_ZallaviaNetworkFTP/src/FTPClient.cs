@@ -58,6 +58,9 @@ namespace Zallavia.Network.FTP
         public ulong GetUsedSpace(string remotePath, FTPEventHandler progress)
         {
             ulong used = 0;
+            // A folder not made yet holds nothing.
+            if (!client.DirectoryExists(remotePath.Replace('\\', '/')))
+                return 0;
             foreach (FtpListItem item in client.GetListing(remotePath.Replace('\\', '/'), FtpListOption.Recursive))
             {
                 if (item.Type != FtpObjectType.File)

@@ -114,7 +114,7 @@ public class WindowsTests : IClassFixture<FtpServer>
     [Fact]
     public void TheFtpFolderSendsReceivesAndDeletesFilesAndRefusesOneThatPassesTheSpace()
     {
-        string remote = Path.Combine(ftp.Root, "Users", "7");
+        string remote = Path.Combine(ftp.Root, DataModule.UserFolder);
         Directory.CreateDirectory(remote);
         File.WriteAllBytes(Path.Combine(remote, "there.wav"), new byte[300]);
         string local = Path.Combine(Path.GetTempPath(), "local-" + Guid.NewGuid().ToString("N"));
@@ -154,8 +154,8 @@ public class WindowsTests : IClassFixture<FtpServer>
     [Fact]
     public void TheWorkListReceivesAWorkFileAndKeepsOneTheDatabaseDoesNotDelete()
     {
-        Directory.CreateDirectory(Path.Combine(ftp.Root, "Users", "7"));
-        File.WriteAllBytes(Path.Combine(ftp.Root, "Users", "7", "intro.wav"), new byte[200]);
+        Directory.CreateDirectory(Path.Combine(ftp.Root, DataModule.UserFolder));
+        File.WriteAllBytes(Path.Combine(ftp.Root, DataModule.UserFolder, "intro.wav"), new byte[200]);
         data.WorkFile.Rows.Add(1L, 7L, "Intro", "intro.wav");
         data.WorkFile.Rows.Add(2L, 8L, "Not mine", "other.wav");
         data.AcceptChanges();

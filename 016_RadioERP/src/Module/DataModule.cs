@@ -36,18 +36,117 @@ namespace Microsoft.Module.Forms
         }
 
         /// <summary>
-        /// Checks the user name and password against the Character table; true when they match an active user.
-        /// While the libraries are unregistered the data provider answers nothing, so every login is refused.
+        /// Checks the user name and password against the Character table. When they match an active user,
+        /// that user becomes UserState and the server configuration and the tables are loaded. While the
+        /// libraries are unregistered the data provider answers nothing, so every login is refused.
         /// </summary>
         public static bool Login(string userName, string password)
         {
             DataProvider provider = new DataProvider(ConnectionString);
             DataRow row = provider.RunQueryR(
-                "SELECT Id FROM Character WHERE UserName = @UserName AND Password = @Password AND Active = 1",
+                "SELECT Id, UserName, IsProductionManager, IsPlayManager, IsSystemAdmin, AllowedSpace, ProductionGroup FROM Character WHERE UserName = @UserName AND Password = @Password AND Active = 1",
                 new string[] { "@UserName", "@Password" }, new object[] { userName, password });
-            return row != null;
+            if (row == null)
+                return false;
+            UserState = new UserState
+            {
+                Id = (long)row["Id"], UserName = (string)row["UserName"], IsProductionManager = (bool)row["IsProductionManager"],
+                IsPlayManager = (bool)row["IsPlayManager"], IsSystemAdmin = (bool)row["IsSystemAdmin"], AllowedSpace = (int)row["AllowedSpace"]
+            };
+            ProductionGroupText = (string)row["ProductionGroup"];
+            LoadServerConfig();
+            Load();
+            return true;
         }
-    
+
+        /// <summary>The folder the program runs from.</summary>
+        public static string ExecPath
+        {
+            get { return AppDomain.CurrentDomain.BaseDirectory; }
+        }
+
+        /// <summary>The names of this station and of the organisation it belongs to, and the logged-on user's production group.</summary>
+        public static string LocalUnitName = "";
+        public static string BaseUnitName = "";
+        public static string ProductionGroupText = "";
+
+        /// <summary>The playout's delay, from the user's settings.</summary>
+        public static int PlayOutDelay;
+
+        /// <summary>The server configuration: the managers, the media and live folders, and the FTP space each user may use (GB).</summary>
+        public static long ProductionManagerId;
+        public static long PlayoutManagerId;
+        public static long ArchiveManagerId;
+        public static long SyncManagerId;
+        public static long SystemAdminId;
+        public static string MediaPath = "";
+        public static string LivePath = "";
+        public static int UserFTPLimit = 10;
+
+        private static readonly string[] serverConfigColumns = { "ProductionManagerId", "PlayoutManagerId", "ArchiveManagerId", "SyncManagerId", "SystemAdminId",
+            "MediaPath", "Host", "FtpUserName", "FtpPassword", "LocalUnitName", "UserFTPLimit", "LivePath" };
+
+        /// <summary>Reads the server configuration (one row) and the base unit's name.</summary>
+        public static void LoadServerConfig()
+        {
+            DataRow row = new DataProvider(ConnectionString).RunQueryR("SELECT " + string.Join(", ", serverConfigColumns) + ", BaseUnitName FROM ServerConfig", null, null);
+            if (row == null)
+                return;
+            ProductionManagerId = (long)row["ProductionManagerId"];
+            PlayoutManagerId = (long)row["PlayoutManagerId"];
+            ArchiveManagerId = (long)row["ArchiveManagerId"];
+            SyncManagerId = (long)row["SyncManagerId"];
+            SystemAdminId = (long)row["SystemAdminId"];
+            MediaPath = (string)row["MediaPath"];
+            Host = (string)row["Host"];
+            FtpUserName = (string)row["FtpUserName"];
+            FtpPassword = (string)row["FtpPassword"];
+            LocalUnitName = (string)row["LocalUnitName"];
+            UserFTPLimit = (int)row["UserFTPLimit"];
+            LivePath = (string)row["LivePath"];
+            BaseUnitName = (string)row["BaseUnitName"];
+        }
+
+        /// <summary>
+        /// Stores the server configuration; an empty FTP user, password or unit name keeps the stored one.
+        /// Takes effect here only when the database took it.
+        /// </summary>
+        public static void SaveServerConfig(long productionManagerId, long playoutManagerId, long archiveManagerId, long syncManagerId, long systemAdminId,
+            string mediaPath, string host, string ftpUserName, string ftpPassword, string localUnitName, long userFTPLimit, string livePath)
+        {
+            object[] values = { productionManagerId, playoutManagerId, archiveManagerId, syncManagerId, systemAdminId, mediaPath, host, ftpUserName, ftpPassword, localUnitName, (int)userFTPLimit, livePath };
+            string[] sets = Array.ConvertAll(serverConfigColumns, c => c == "FtpUserName" || c == "FtpPassword" || c == "LocalUnitName"
+                ? c + " = COALESCE(NULLIF(@" + c + ", ''), " + c + ")" : c + " = @" + c);
+            if (!Execute("UPDATE ServerConfig SET " + string.Join(", ", sets), Array.ConvertAll(serverConfigColumns, c => "@" + c), values))
+            {
+                ShowMessage("The database did not take the change.", "Not saved", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            LoadServerConfig();
+        }
+
+        /// <summary>The user's window settings (an XML document), or null when there are none.</summary>
+        public static string GetCharacterSettings(long id)
+        {
+            return (string)new DataProvider(ConnectionString).RunQuery("SELECT Settings FROM Character WHERE Id = @Id", new[] { "@Id" }, new object[] { id }, true);
+        }
+
+        public static void SetCharacterSettings(long id, string settings)
+        {
+            Execute("UPDATE Character SET Settings = @Settings WHERE Id = @Id", new[] { "@Settings", "@Id" }, new object[] { settings, id });
+        }
+
+        /// <summary>Shows the program's about box.</summary>
+        public static void ShowAboutus()
+        {
+            using (Galrovel.Common.Dialogs.AboutDialog about = new Galrovel.Common.Dialogs.AboutDialog())
+            {
+                about.SoftwareName = "Radio_ERP";
+                about.PackageVersion = typeof(DataModule).Assembly.GetName().Version.ToString();
+                about.ShowDialog(null);
+            }
+        }
+
         /// <summary>The tables the windows show; see Load.</summary>
         public static ModuleData the = new ModuleData();
 
@@ -155,10 +254,10 @@ namespace Microsoft.Module.Forms
             return new FTPClient(hostAndPort[0], hostAndPort.Length > 1 ? int.Parse(hostAndPort[1]) : 21, FtpUserName, FtpPassword, type);
         }
 
-        /// <summary>The logged-on character's folder on the FTP server.</summary>
+        /// <summary>The logged-on character's folder on the FTP server, as the main window names it for the space check.</summary>
         public static string UserFolder
         {
-            get { return "/Users/" + UserState.Id; }
+            get { return f.t("XABVAHMAZQByAHMAXAA=") + UserState.Id; }
         }
     }
 }

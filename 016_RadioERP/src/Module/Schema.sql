@@ -8,7 +8,26 @@ CREATE TABLE Character (
     IsPlayManager bit NOT NULL DEFAULT 0,
     IsSystemAdmin bit NOT NULL DEFAULT 0,
     AllowedSpace int NOT NULL DEFAULT 1,
-    Active bit NOT NULL DEFAULT 1
+    Active bit NOT NULL DEFAULT 1,
+    ProductionGroup nvarchar(100) NOT NULL DEFAULT '',
+    Settings nvarchar(max) NULL
+);
+
+-- One row: the managers, folders, FTP server and account, and the unit names.
+CREATE TABLE ServerConfig (
+    ProductionManagerId bigint NOT NULL,
+    PlayoutManagerId bigint NOT NULL,
+    ArchiveManagerId bigint NOT NULL,
+    SyncManagerId bigint NOT NULL,
+    SystemAdminId bigint NOT NULL,
+    MediaPath nvarchar(260) NOT NULL,
+    Host nvarchar(100) NOT NULL,
+    FtpUserName nvarchar(50) NOT NULL,
+    FtpPassword nvarchar(50) NOT NULL,
+    LocalUnitName nvarchar(100) NOT NULL,
+    BaseUnitName nvarchar(100) NOT NULL,
+    UserFTPLimit int NOT NULL,
+    LivePath nvarchar(260) NOT NULL
 );
 
 CREATE TABLE Program (

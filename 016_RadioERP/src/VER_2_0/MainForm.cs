@@ -113,7 +113,7 @@ namespace Radio_ERP.VER_2_0
             }
             catch
             {
-                this.settingsDocument.LoadXml(f.t("PABTAGUAdAB0AGkAbgBnAHMALwA+AA=="));
+                this.settingsDocument.AppendChild(this.settingsDocument.CreateElement(XmlConvert.EncodeLocalName(f.t("PABTAGUAdAB0AGkAbgBnAHMALwA+AA=="))));
             }
             this.LoadSettings();
             this.Text = DataModule.LocalUnitName + f.t("IAAtACAA") + DataModule.BaseUnitName;
@@ -271,7 +271,7 @@ namespace Radio_ERP.VER_2_0
             // 
             // imageList
             // 
-            this.imageList.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject(f.t(""))));
+            this.imageList.Images.AddRange(new System.Drawing.Image[] { new System.Drawing.Bitmap(16, 16), new System.Drawing.Bitmap(16, 16) });
             this.imageList.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList.Images.SetKeyName(0, "");
             this.imageList.Images.SetKeyName(1, "");
