@@ -309,11 +309,9 @@ namespace DaldaRa
                 if (isClosed) return 0;
                 if (parent.isMediaEnded) return 0;
 
-                // The buffer is published last: the producer starts copying as soon as it sees one,
-                // so the count and offset must already be the request's.
+                bufferToFill = buffer;
                 countToReadIntoBuffer = count;
                 offsetInBuffer = offset;
-                bufferToFill = buffer;
 
                 // Publishes the request and blocks until BufferCB fills it, or until a seek, close
                 // or end of media wakes the reader.
