@@ -1557,6 +1557,10 @@ namespace DaldaRa
 			else
 			{
 				notificationHandle = CircularBuffer.SetNotification( 0 );
+				// With the buffer already played out, no read can pass that notification: the
+				// end has come now.
+				if ( CircularBuffer.AvailableBytesToRead == 0 && CircularBuffer.RemoveNotification( notificationHandle ) )
+					EnqueueMessage( new Message( Message.MessageID.BufferTrigger ) );
 			}
 
 			bufferedToEnd = true;
