@@ -58,10 +58,11 @@ namespace Zallavia.Network.FTP
         public ulong GetUsedSpace(string remotePath, FTPEventHandler progress)
         {
             ulong used = 0;
+            remotePath = RemotePath(remotePath);
             // A folder not made yet holds nothing.
-            if (!client.DirectoryExists(remotePath.Replace('\\', '/')))
+            if (!client.DirectoryExists(remotePath))
                 return 0;
-            foreach (FtpListItem item in client.GetListing(remotePath.Replace('\\', '/'), FtpListOption.Recursive))
+            foreach (FtpListItem item in client.GetListing(remotePath, FtpListOption.Recursive))
             {
                 if (item.Type != FtpObjectType.File)
                     continue;
@@ -81,7 +82,7 @@ namespace Zallavia.Network.FTP
         /// <summary>The files in the remote folder (made when missing), by name, with their sizes.</summary>
         public System.Collections.Generic.SortedDictionary<string, ulong> GetFiles(string remotePath)
         {
-            remotePath = remotePath.Replace('\\', '/');
+            remotePath = RemotePath(remotePath);
             client.CreateDirectory(remotePath);
             System.Collections.Generic.SortedDictionary<string, ulong> files = new System.Collections.Generic.SortedDictionary<string, ulong>();
             foreach (FtpListItem item in client.GetListing(remotePath))
@@ -95,18 +96,24 @@ namespace Zallavia.Network.FTP
         /// <summary>Sends a local file to the remote path; true when it arrived.</summary>
         public bool SendFile(string localPath, string remotePath)
         {
-            return client.UploadFile(localPath, remotePath.Replace('\\', '/'), FtpRemoteExists.Overwrite, true) == FtpStatus.Success;
+            return client.UploadFile(localPath, RemotePath(remotePath), FtpRemoteExists.Overwrite, true) == FtpStatus.Success;
         }
 
         /// <summary>Receives the remote file into the local path; true when it arrived.</summary>
         public bool ReceiveFile(string remotePath, string localPath)
         {
-            return client.DownloadFile(localPath, remotePath.Replace('\\', '/')) == FtpStatus.Success;
+            return client.DownloadFile(localPath, RemotePath(remotePath)) == FtpStatus.Success;
         }
 
         public void DeleteFile(string remotePath)
         {
-            client.DeleteFile(remotePath.Replace('\\', '/'));
+            client.DeleteFile(RemotePath(remotePath));
+        }
+
+        /// <summary>The server's form of a path, which may be written with backslashes.</summary>
+        private static string RemotePath(string path)
+        {
+            return path.Replace('\\', '/');
         }
 
         public void Dispose()

@@ -158,10 +158,7 @@ namespace Microsoft.Module.Forms
         public static string FtpUserName = "";
         public static string FtpPassword = "";
 
-        /// <summary>
-        /// Fills the tables from the database; while the libraries are unregistered the data provider
-        /// answers nothing and they stay as they are.
-        /// </summary>
+        /// <summary>Fills the tables from the database, after a login it accepted.</summary>
         public static void Load()
         {
             DataProvider provider = new DataProvider(ConnectionString);
@@ -170,13 +167,8 @@ namespace Microsoft.Module.Forms
                 string[] columns = new string[table.Columns.Count];
                 for (int i = 0; i < columns.Length; i++)
                     columns[i] = table.Columns[i].ColumnName;
-                DataTable loaded = table.Clone();
-                provider.RunQuery(loaded, "SELECT " + string.Join(", ", columns) + " FROM " + table.TableName);
-                if (Register.Registered)
-                {
-                    table.Clear();
-                    table.Merge(loaded);
-                }
+                table.Clear();
+                provider.RunQuery(table, "SELECT " + string.Join(", ", columns) + " FROM " + table.TableName);
             }
         }
 

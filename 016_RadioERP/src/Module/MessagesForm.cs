@@ -39,7 +39,9 @@ namespace Microsoft.Module.Forms
 
         private void Message_RowChanged(object sender, DataRowChangeEventArgs e)
         {
-            FillMessages();
+            // Accepting a change the list already shows changes nothing.
+            if (e.Action != DataRowAction.Commit)
+                FillMessages();
         }
 
         private void FillMessages()
