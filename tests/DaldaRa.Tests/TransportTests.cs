@@ -105,4 +105,53 @@ public class TransportTests
         Array.Copy(played, 2 * 20000, after, 0, after.Length);
         Assert.InRange(Audio.Find(after, 2, (f, c) => Audio.Signal(f, c, 16), 2, 0, 20000), 0, 2 * 4096);
     }
+
+    [Fact]
+    public void CallsMadeWhileAnItemEndsDoNotEndThePlayer()
+    {
+        Player player = NewPlayer();
+        Assert.True(player.Load(new PlayItem(new MediaURI(File("a.wav", 9600)))));
+        // While the item's end cancels what is queued, Next is called over and over.
+        int nexts = 0;
+        var caller = new Thread(() => { for (; nexts < 20000; nexts++) player.Next(false); });
+        player.MediaReachedEnd += delegate
+        {
+            caller.Start();
+            Assert.True(SpinWait.SpinUntil(() => nexts >= 2000, 5000));
+        };
+        player.Play();
+        Assert.True(Audio.WaitFor(() => !caller.IsAlive && player.Status == AudioUnitStatus.Stopped));
+        player.Dispose();
+    }
+
+    [Fact]
+    public void AStopCancelledByAnItemsEndDoesNotHoldBackTheNextStop()
+    {
+        Player player = NewPlayer();
+        Assert.True(player.Load(new PlayItem(new MediaURI(File("a.wav", 9600)))));
+        var stopper = new Thread(() => player.Stop(false));
+        player.MediaReachedEnd += delegate
+        {
+            stopper.Start();
+            Thread.Sleep(300);
+        };
+        player.Play();
+        Assert.True(Audio.WaitFor(() => !stopper.IsAlive && player.Status == AudioUnitStatus.Stopped));
+        Assert.True(player.Load(new PlayItem(new MediaURI(File("b.wav", 96000)))));
+        player.Play();
+        player.Stop(false);
+        Assert.Equal(AudioUnitStatus.Stopped, player.Status);
+        player.Dispose();
+    }
+
+    [Fact]
+    public void AWriterReleasedJustBeforeItWaitsOnAFullBufferIsReleased()
+    {
+        var buffer = new XStreams.CircularBuffer(8);
+        buffer.Write(new byte[8], 0, 8);
+        buffer.ReleaseWriterThread();
+        var writer = new Thread(() => buffer.Write(new byte[4], 0, 4));
+        writer.Start();
+        Assert.True(writer.Join(5000));
+    }
 }

@@ -424,16 +424,14 @@ namespace DaldaRa
 				return;
 
 			// A Stop that is still pending is not queued again; this call returns at once without
-			// waiting for it.
-			if ( stopMessage != null && !stopMessage.IsProcessed )
+			// waiting for it. A Stop that was bypassed is no longer pending.
+			if ( stopMessage != null && !stopMessage.IsProcessed && !stopMessage.IsBypassed )
 				return;
-
-			stopMessage = new Message( Message.MessageID.Stop, reloadAfterStop );
-			EnqueueMessage( stopMessage );
 
 			// The writer thread may be blocked on a full buffer. Releasing it lets the message
 			// thread reach the queued Stop, and only then is it safe to wait for the result.
-			CircularBuffer.ReleaseWriterThread();
+			stopMessage = new Message( Message.MessageID.Stop, reloadAfterStop );
+			EnqueueMessage( stopMessage, true );
 
 			// Blocks the caller until the stop has been applied, so playingItem is in its final
 			// state when Stop returns.
@@ -443,18 +441,16 @@ namespace DaldaRa
 		public virtual void Next( bool pauseOnNext )
 		{
 			Message m = new Message( Message.MessageID.Next, pauseOnNext );
-			CircularBuffer.ReleaseWriterThread();
-			EnqueueMessage( m );
+			EnqueueMessage( m, true );
 		}
 
 		public bool Load( PlayItem item )
 		{
 			Message m = new Message( Message.MessageID.LoadItem, item );
-			EnqueueMessage( m );
+			EnqueueMessage( m, true );
 
 			OnStreamLoading( new PlayerEventArgs( item ) );
 
-			CircularBuffer.ReleaseWriterThread();
 			// Wakes the message thread if it is idle waiting for a LoadItem.
 			aResetEvent.Set();
 
@@ -657,7 +653,7 @@ namespace DaldaRa
                         {
                             EnqueueMessage( new Message( Message.MessageID.NoMoreDataOnCurrent, bufferingItemMarkoutSamplePosSTL ) );
                         }
-                        ProcessMessages( null );
+                        ProcessMessages( true );
                     }
                     else
                     {
@@ -681,25 +677,38 @@ namespace DaldaRa
 		{
 			// Runs on the message thread and also through CallByBlockedWriterThread from callers,
 			// so messages are always applied in the order they were queued.
-			while ( messageQueue.Count > 0 )
+			while ( true )
 			{
 				Message m;
 
 				// Synchronize dequeue ops.
 				lock ( messageQueue )
 				{
+					if ( messageQueue.Count == 0 )
+					{
+						// On the message thread's own pass (userData true) a writer release still
+						// set was made for messages now processed, or by their processing: it is
+						// cleared here, under the lock a release is queued with, so it can't make a
+						// later Write drop its data, and a release queued after this stays set.
+						if ( userData is true )
+							CircularBuffer.ClearWriterThreadRelease();
+						return;
+					}
 					m = messageQueue.Dequeue();
 				}
 				ProcessMessage( m );
 			}
 		}
 
-		private void EnqueueMessage( Message m )
+		private void EnqueueMessage( Message m, bool releaseWriterThread = false )
 		{
-			// Synchronize enqueue ops for other
+			// Synchronize enqueue ops for other; a release of the writer thread is made under the
+			// same lock, so the message thread can't clear it between the two.
 			lock ( messageQueue )
 			{
 				messageQueue.Enqueue( m );
+				if ( releaseWriterThread )
+					CircularBuffer.ReleaseWriterThread();
 			}
 		}
 
@@ -1286,10 +1295,13 @@ namespace DaldaRa
 
 			// Everything but a pending LoadItem is cancelled, because it would refer to the state
 			// that was just torn down.
-			foreach ( Message m in messageQueue )
+			lock ( messageQueue )
 			{
-				if ( m.ID != Message.MessageID.LoadItem )
-					m.Bypass();
+				foreach ( Message m in messageQueue )
+				{
+					if ( m.ID != Message.MessageID.LoadItem )
+						m.Bypass();
+				}
 			}
 
 			Status = AudioUnitStatus.Stopped;

@@ -462,6 +462,12 @@ namespace XStreams
             }
         }
 
+        // a release made while no write was waiting is dropped, so that it can't end a later write.
+        public void ClearWriterThreadRelease()
+        {
+            this.releaseWriterThread = false;
+        }
+
         /// <summary>
         /// Calls callback from the writing thread.
         /// </summary>
@@ -828,8 +834,6 @@ namespace XStreams
                 return;
             }
 
-            this.releaseWriterThread = false;
-
             while (internalBuffer.Length - availableBytesToRead < size)
             {
                 if (nonConfiningWriterThread)
@@ -917,8 +921,6 @@ namespace XStreams
             {
                 return 0;
             }
-
-            this.releaseWriterThread = false;
 
             while (internalBuffer.Length - availableBytesToRead < size)
             {
