@@ -534,6 +534,8 @@ namespace Playout.Kernel
             {
                 LoadIntoPlayer();
             }
+            else
+                underlyingPlayItem = underlyingPlayer.CurrentPlayingItem;
             
             underlyingPlayer.MediaReachedEnd += underlyingPlayer_MediaReachedEnd;
             underlyingPlayer.StatusChanged += underlyingPlayer_StatusChanged;
@@ -579,7 +581,7 @@ namespace Playout.Kernel
         /// Shares its lock with TimerTick so a tick never reads a player that is being cleared; a
         /// second call returns early.
         /// </summary>
-        internal void DetachFromPlayer()
+        internal void DetachFromPlayer(bool stopPlayer = true)
         {
             lock (lockForDetach)
             {
@@ -588,8 +590,9 @@ namespace Playout.Kernel
                     return;
                 }
                 // Playback is stopped before unsubscribing, so no end or status event reaches an
-                // item that has let go of the player.
-                underlyingPlayer.Stop(false);
+                // item that has let go of the player; a player that went on to the next item plays on.
+                if (stopPlayer)
+                    underlyingPlayer.Stop(false);
                 underlyingPlayer.MediaReachedEnd -= underlyingPlayer_MediaReachedEnd;
                 underlyingPlayer.StatusChanged -= underlyingPlayer_StatusChanged;
                 this.player.FaderStatusChanged -= new EventHandler(Player_FaderStatusChanged);

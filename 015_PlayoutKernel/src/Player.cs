@@ -197,7 +197,8 @@ namespace Playout.Kernel {
                         }
                         aplItem.IsContinuous = pbInfo.Continuous;
                         aplItem.MarkIn = pbInfo.MarkIn;
-                        aplItem.MarkOut = pbInfo.MarkOut;
+                        // An item without a mark-out (TimeSpan.MaxValue) is written as the APL's 0.
+                        aplItem.MarkOut = pbInfo.MarkOut == TimeSpan.MaxValue ? TimeSpan.Zero : pbInfo.MarkOut;
                         item.CorrespondingAplItem = aplItem;
                     }
                     p.UpdateAplStatus();
@@ -750,22 +751,23 @@ namespace Playout.Kernel {
 
                 SyncKernel.Trace.Information("Forcibly Setting Index As Current:{0}", index);
 
+                newItem = playlist[index];
+                // When the player plays another item than the current one's, it has gone on by
+                // itself to the queued next item: it is left playing it, and the item is not reloaded.
+                bool playerWentOn = currentItem != null && index == currentItem.Index + 1 && underlyingPlayer.CurrentPlayingItem != null &&
+                    underlyingPlayer.CurrentPlayingItem != currentItem.UnderlyingPlayItem;
+
                 if (currentItem != null)
                 {
                     // The handler is moved from the old current item to the new one, so only the
                     // current item's corrupt state enables or disables the fader.
                     currentItem.IsCorruptChanged -= item_IsCorruptChanged;
-                    currentItem.DetachFromPlayer();
+                    currentItem.DetachFromPlayer(!playerWentOn);
                 }
 
-                newItem = playlist[index];
                 newItem.IsCorruptChanged += item_IsCorruptChanged;
 
-                //avoid reloading item, if we are plannig to go to next and there's already loaded item.
-                if (newItem.Equals(nextLoadedItem))
-                    newItem.AttachToPlayer(underlyingPlayer, false);
-                else
-                    newItem.AttachToPlayer(underlyingPlayer, true);
+                newItem.AttachToPlayer(underlyingPlayer, !playerWentOn);
 
                 if (underlyingPlayer.CurrentPlayingItem != null)
                 {

@@ -103,6 +103,8 @@ public class KernelPlaybackTests
         AplFaderPlayList fader = AplHandler.OpenApl(saved).FaderPlayList[0];
         Assert.Equal(persian, fader.Items[0].FilePath);
         Assert.Equal(ItemStatus.Current, fader.Items[0].Status);
+        // An item without a mark-out is saved as the APL's 0, so it plays whole when opened again.
+        Assert.Equal(TimeSpan.Zero, fader.Items[1].MarkOut);
 
         File.WriteAllText(saved, File.ReadAllText(saved, Encoding.UTF8), ansi);
         fader = AplHandler.OpenApl(saved).FaderPlayList[0];
@@ -110,6 +112,24 @@ public class KernelPlaybackTests
         Assert.Equal(persian, AplHandler.OpenApl(saved).FaderPlayList[0].Items[0].FilePath);
         Assert.Equal(1, AplHandler.OpenApl(saved).FaderPlayList[0].Items.Count);
         Assert.Contains(persian, ansi.GetString(File.ReadAllBytes(saved)));
+    }
+
+    [Fact]
+    public void ContinuousItemsFollowEachOtherAndEachPlaysWhole()
+    {
+        string apl = Apl.Write(Path.Combine(kernel.Folder, "continuous.apl"), new UTF8Encoding(false), new[] { a, b, c });
+        File.WriteAllText(apl, File.ReadAllText(apl).Replace("gtState=0", "gtState=1"));
+        Assert.True(KernelPlayer.LoadApl(apl));
+        KernelPlayer fader = KernelPlayer.Players[0];
+        int before = kernel.Played().Length;
+        Assert.True(SyncKernel.Kernel.Play(0));
+        Assert.True(Audio.WaitFor(() => fader.CurrentItem.Index == 2 && kernel.Played().Length >= before + 2 * 3 * 96000, 20));
+        int[] played = kernel.Played();
+        int[] fresh = new int[played.Length - before];
+        Array.Copy(played, before, fresh, 0, fresh.Length);
+        foreach (int offset in new[] { 0, 100000, 200000 })
+            Assert.NotEqual(-1, Audio.Find(fresh, 2, (f, ch) => Audio.Signal(f, ch, 16), 2, offset, 96000, 8));
+        SyncKernel.Kernel.Stop(0);
     }
 
     [Fact]
