@@ -745,7 +745,7 @@ namespace ZenvoLix
         /// <param name="recievedFrame">The response frame to fill in.</param>
         public void FillResponseFrame(ref SerialFrame recievedFrame)
         {
-            recievedFrame.SetFrameValue(frameString);
+            recievedFrame.lastResponseStatus = recievedFrame.SetFrameValue(frameString);
             recievedFrame.IsRecievedFrame = true;
         }
     }

@@ -96,7 +96,7 @@ namespace ZenvoLix
             protected set { lastErrorMessage = value; }
         }
 
-        ResponseStatus lastResponseStatus;
+        internal ResponseStatus lastResponseStatus;
         /// <summary>
         /// <para>Last state of the frame, after trying to send. </para>
         /// <para>Waiting for an invalid response, or an internal error while parsing will result in Status = Error</para>

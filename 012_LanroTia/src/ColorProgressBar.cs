@@ -36,7 +36,7 @@ namespace LanroTia
             }
         }
 
-        /// <summary>A click sets the value.</summary>
+        /// <summary>A click sets the value, or asks for it; without this a click does nothing.</summary>
         public bool AllowUserClick { get; set; }
 
         /// <summary>A click asks for the value through ValueChangeRequested instead of setting it.</summary>
@@ -103,13 +103,15 @@ namespace LanroTia
         protected override void OnMouseClick(MouseEventArgs e)
         {
             base.OnMouseClick(e);
+            if (!AllowUserClick)
+                return;
             uint requested = ValueAt(e.X);
             if (UserClickGeneratesRequest)
             {
                 if (ValueChangeRequested != null)
                     ValueChangeRequested(this, new ValueChangeRequestedEventArgs(requested));
             }
-            else if (AllowUserClick)
+            else
                 Value = requested;
         }
 

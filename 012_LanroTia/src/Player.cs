@@ -190,7 +190,7 @@ namespace LanroTia
             numVolum = new NumericUpDown { Minimum = 0, Maximum = 100, Value = 100 };
             meterLeft = new Meter();
             meterRight = new Meter();
-            cpbPlaying = new ColorProgressBar { UserClickGeneratesRequest = true };
+            cpbPlaying = new ColorProgressBar { UserClickGeneratesRequest = true, AllowUserClick = true };
             tmvElapsed = new TimeViewer();
             tmvRemaining = new TimeViewer();
 

@@ -114,7 +114,13 @@ namespace Playout.UI
             if (!KernelPlayer.InitializePlayers(this, settings.AsioDriverName, FaderChannels(settings)))
                 status.Text = "The players could not be started.";
             if (settings.FaderPort > 0)
-                KernelPlayer.ReInitializeFaders(new SerialPort("COM" + settings.FaderPort));
+            {
+                // The changeover switch talks over the data lines of the port whose pins the faders
+                // use; the faders open it.
+                var port = new SerialPort("COM" + settings.FaderPort);
+                KernelPlayer.ReInitializeFaders(port);
+                ChangeOver.ReInitializeChangeover(port);
+            }
             preview.Channel = settings.LocalPlayOutputChannel ?? DeviceEnumerator.WaveoutDevices[0];
             SyncKernel.Kernel.PerformLogin += (s, e) => BeginInvoke(new MethodInvoker(Login));
             SyncKernel.Kernel.CurrentUserChanged += (s, e) => BeginInvoke(new MethodInvoker(ShowState));
@@ -205,7 +211,15 @@ namespace Playout.UI
         /// <summary>Loads an APL playlist into the faders.</summary>
         public void Open(string aplPath)
         {
-            KernelPlayer.LoadApl(aplPath);
+            try
+            {
+                KernelPlayer.LoadApl(aplPath);
+            }
+            catch (Exception ex)
+            {
+                status.Text = "The playlist could not be opened: " + ex.Message;
+                return;
+            }
             foreach (KernelPlayer fader in KernelPlayer.Players)
                 ShowPlaylist(fader);
         }

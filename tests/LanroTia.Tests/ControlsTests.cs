@@ -58,6 +58,10 @@ public class ControlsTests
         Click(bar, 160);
         Assert.Equal(750u, requested);
         Assert.Equal(1000u, bar.Value);
+        // While clicks are not allowed, a click asks for nothing.
+        bar.AllowUserClick = false;
+        Click(bar, 60);
+        Assert.Equal(750u, requested);
     }
 
     [Fact]

@@ -119,6 +119,12 @@ public class PlayoutWindowTests
         Assert.Equal(new[] { PlayItemMode.Current, PlayItemMode.Next, PlayItemMode.InQueue }, window.Rows(0).Select(r => r.Mode).ToArray());
         Assert.Equal(new[] { PlayItemMode.Current }, window.Rows(1).Select(r => r.Mode).ToArray());
         Assert.Equal("w1.wav", Path.GetFileName(window.Row(0, PlayItemMode.Next).Item.Path));
+
+        // A playlist that isn't there is reported in the status bar, and the rows stay.
+        window.Main.Open(Path.Combine(window.Folder, "missing.apl"));
+        var status = (ToolStripStatusLabel)typeof(Main).GetField("status", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window.Main);
+        Assert.Contains("not found", status.Text);
+        Assert.Equal(3, window.Rows(0).Length);
     }
 
     [Fact]

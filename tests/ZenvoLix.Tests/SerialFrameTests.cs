@@ -74,9 +74,11 @@ public class SerialFrameTests
         Assert.Equal("K", frame.Fields[0].Value);
         Assert.Equal(0x0A, frame.Fields[1].IntegerValue);
         Assert.Equal("1B", frame.Fields[2].Value);
+        Assert.Equal(ResponseStatus.Ok, frame.RecievedFrameStatus);
 
         var tooShort = Frame(2, 4);
         received.FillResponseFrame(ref tooShort);
         Assert.Null(tooShort.Fields[0].Value);
+        Assert.Equal(ResponseStatus.Error, tooShort.RecievedFrameStatus);
     }
 }
