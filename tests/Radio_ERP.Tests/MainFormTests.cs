@@ -59,6 +59,20 @@ public class MainFormTests : IClassFixture<FtpServer>
             Assert.False(Field<ExplorerPane>(form, "epanAdmin").Visible);
             Assert.False(Field<ExplorerPane>(form, "epanProductionManager").Visible);
             Assert.False(Field<ToolStripMenuItem>(form, "mnuProductionManager").Available);
+            Assert.False(Field<ToolStripMenuItem>(form, "mnuAdmin").Available);
+
+            // Each open pane's panel lies below its caption and holds its buttons; a caption click closes the pane.
+            foreach (string name in new[] { "epanSpecial", "epanCommon", "epanPlay" })
+            {
+                var pane = Field<ExplorerPane>(form, name);
+                Assert.Equal(25, pane.Panel.Top);
+                foreach (Button button in pane.Panel.Controls.OfType<Button>())
+                    Assert.True(button.Bottom <= pane.Panel.Height, name + ": " + button.Bounds + " in " + pane.Panel.Bounds);
+            }
+            var play = Field<ExplorerPane>(form, "epanPlay");
+            typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(play, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 20, 10, 0) });
+            Assert.False(play.Open);
             Assert.Equal(new[] { typeof(CharacterJobsForm), typeof(MessagesForm) }, form.MdiChildren.Select(c => c.GetType()).OrderBy(t => t.Name));
 
             var clock = Field<Timer>(form, "tmrClock");
@@ -75,6 +89,22 @@ public class MainFormTests : IClassFixture<FtpServer>
     }
 
     [Fact]
+    public void AMainWindowThatClosedItselfWhenTheFtpServerRefusedItIsNotShown()
+    {
+        DataModule.FtpPassword = "wrong";
+        var messages = new List<string>();
+        using (Ui.AnswerMessages(messages))
+        using (var login = new UserLoginForm())
+        {
+            login.Show();
+            // As after a login the database accepted.
+            typeof(UserLoginForm).GetMethod("ShowMainWindow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(login, null);
+            Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is MainForm);
+        }
+        Assert.Equal(1, messages.Count);
+    }
+
+    [Fact]
     public void AnAdministratorSeesTheAdminPaneAndAUserPastTheFtpSpaceIsWarned()
     {
         DataModule.UserState = new UserState { Id = 8, UserName = "reza", IsProductionManager = true, IsSystemAdmin = true, AllowedSpace = 0 };
@@ -86,6 +116,7 @@ public class MainFormTests : IClassFixture<FtpServer>
             Assert.True(Field<ExplorerPane>(form, "epanAdmin").Visible);
             Assert.True(Field<ExplorerPane>(form, "epanProductionManager").Visible);
             Assert.True(Field<ToolStripMenuItem>(form, "mnuProductionManager").Available);
+            Assert.True(Field<ToolStripMenuItem>(form, "mnuAdmin").Available);
             Assert.False(Field<ExplorerPane>(form, "epanCommon").Open);
             Assert.Contains(form.MdiChildren, c => c is SuspendProgramsForm);
             form.Dispose();

@@ -23,6 +23,10 @@ public class StartTests
             Assert.NotEqual(DialogResult.OK, form.DialogResult);
             Assert.True(form.Visible);
             Assert.NotEqual("", form.Controls["lblMessage"].Text);
+
+            // Cancel (which Escape presses) closes the window, and so ends the program.
+            ((Button)form.Controls["btnCancel"]).PerformClick();
+            Assert.True(form.IsDisposed);
         }
     }
 }

@@ -71,3 +71,13 @@ CREATE TABLE WorkFile (
     Title nvarchar(200) NOT NULL,
     FileName nvarchar(260) NOT NULL
 );
+
+-- The first administrator (user name admin, password admin: change it after the first login), who makes the
+-- other users, and the one ServerConfig row, naming that user as each manager until the configuration is saved.
+DECLARE @admin bigint;
+INSERT INTO Character (Name, UserName, Password, IsProductionManager, IsPlayManager, IsSystemAdmin)
+    VALUES (N'Administrator', N'admin', N'admin', 1, 1, 1);
+SET @admin = SCOPE_IDENTITY();
+INSERT INTO ServerConfig (ProductionManagerId, PlayoutManagerId, ArchiveManagerId, SyncManagerId, SystemAdminId, MediaPath,
+    Host, FtpUserName, FtpPassword, LocalUnitName, BaseUnitName, UserFTPLimit, LivePath)
+    VALUES (@admin, @admin, @admin, @admin, @admin, N'', N'localhost', N'', N'', N'', N'', 1, N'');

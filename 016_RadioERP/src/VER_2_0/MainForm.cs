@@ -686,6 +686,7 @@ namespace Radio_ERP.VER_2_0
             this.mnuServerConfiguration});
             this.mnuAdmin.Name = f.t("");
             resources.ApplyResources(this.mnuAdmin, f.t(""));
+            this.mnuAdmin.Visible = false;
             // 
             // mnuUserManagement
             // 

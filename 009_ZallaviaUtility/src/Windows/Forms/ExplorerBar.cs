@@ -80,6 +80,16 @@ namespace Zallavia.Utility.Windows.Forms
             }
         }
 
+        /// <summary>
+        /// The Panel lies below the title and fills the rest, whatever its own layout says.
+        /// </summary>
+        protected override void OnLayout(LayoutEventArgs levent)
+        {
+            base.OnLayout(levent);
+            if (panel != null)
+                panel.SetBounds(0, CaptionHeight, Width, Math.Max(0, Height - CaptionHeight - Padding.Bottom));
+        }
+
         protected override void OnMouseClick(MouseEventArgs e)
         {
             base.OnMouseClick(e);
