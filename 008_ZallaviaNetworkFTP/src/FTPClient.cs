@@ -96,18 +96,32 @@ namespace Zallavia.Network.FTP
         /// <summary>Sends a local file to the remote path; true when it arrived.</summary>
         public bool SendFile(string localPath, string remotePath)
         {
-            return client.UploadFile(localPath, RemotePath(remotePath), FtpRemoteExists.Overwrite, true) == FtpStatus.Success;
+            return Transfer(() => client.UploadFile(localPath, RemotePath(remotePath), FtpRemoteExists.Overwrite, true) == FtpStatus.Success);
         }
 
         /// <summary>Receives the remote file into the local path; true when it arrived.</summary>
         public bool ReceiveFile(string remotePath, string localPath)
         {
-            return client.DownloadFile(localPath, RemotePath(remotePath)) == FtpStatus.Success;
+            return Transfer(() => client.DownloadFile(localPath, RemotePath(remotePath)) == FtpStatus.Success);
         }
 
-        public void DeleteFile(string remotePath)
+        /// <summary>Deletes the remote file; true when it was deleted.</summary>
+        public bool DeleteFile(string remotePath)
         {
-            client.DeleteFile(RemotePath(remotePath));
+            return Transfer(() => { client.DeleteFile(RemotePath(remotePath)); return true; });
+        }
+
+        /// <summary>A transfer's result, false when the server or the connection failed it.</summary>
+        private static bool Transfer(Func<bool> transfer)
+        {
+            try
+            {
+                return transfer();
+            }
+            catch (Exception ex) when (ex is FluentFTP.Exceptions.FtpException || ex is System.IO.IOException || ex is TimeoutException)
+            {
+                return false;
+            }
         }
 
         /// <summary>The server's form of a path, which may be written with backslashes.</summary>

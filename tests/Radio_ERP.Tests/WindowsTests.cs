@@ -169,13 +169,14 @@ public class WindowsTests : IClassFixture<FtpServer>
             Assert.True(form.Receive(files[0].File));
             Assert.Equal(200, new FileInfo(Path.Combine(CharacterJobsForm.LocalFolder, "intro.wav")).Length);
             File.Delete(Path.Combine(CharacterJobsForm.LocalFolder, "intro.wav"));
+            // A work file the server lacks is reported by the window.
+            Assert.False(form.Receive(new Microsoft.Module.Forms.File { FileName = "missing.wav" }));
             files[0].lnkDelete.Links[0].Enabled = true;
             typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .Invoke(files[0].lnkDelete, new object[] { new LinkLabelLinkClickedEventArgs(files[0].lnkDelete.Links[0]) });
             Assert.Single(Find<FlowLayoutPanel>(form, "pnlFiles").Controls);
         }
-        Assert.Equal(2, messages.Count);
-        Assert.Equal("The database did not take the change.", messages[1]);
+        Assert.Equal(new[] { "missing.wav could not be received.", "Delete Intro from your work list?", "The database did not take the change." }, messages);
         Assert.Equal(DataRowState.Unchanged, data.WorkFile.Rows.Find(1L).RowState);
     }
 
@@ -194,6 +195,17 @@ public class WindowsTests : IClassFixture<FtpServer>
             DataRowView added = ((DataView)grid.DataSource).AddNew();
             Assert.Equal(day, added["StartTime"]);
             Assert.Equal((int)CondactorListMode.Master, added["Mode"]);
+            added.CancelEdit();
+
+            // Programs show by title and modes by name; a chosen program is kept by its id.
+            Assert.Equal("News", grid.Rows[0].Cells["ProgramId"].FormattedValue);
+            Assert.Equal("Master", grid.Rows[0].Cells["Mode"].FormattedValue);
+            grid.CurrentCell = grid.Rows[0].Cells["ProgramId"];
+            grid.BeginEdit(true);
+            ((ComboBox)grid.EditingControl).SelectedItem = "Music";
+            grid.NotifyCurrentCellDirty(true);
+            grid.EndEdit();
+            Assert.Equal(2L, grid.Rows[0].Cells["ProgramId"].Value);
         }
     }
 
@@ -212,6 +224,7 @@ public class WindowsTests : IClassFixture<FtpServer>
             readOnly.Show();
             form.Show();
             readOnly.ShowOrder(day, CondactorListMode.Live);
+            Assert.False(Find<Control>(readOnly, "dateInput").Bounds.IntersectsWith(Find<ComboBox>(readOnly, "cmbMode").Bounds));
             Assert.True(Find<DataGridView>(readOnly, "grdOrder").ReadOnly);
             Assert.False(Find<Button>(readOnly, "btnSave").Visible);
             Assert.Equal(new object[] { "Music", 45 }, new[] { Find<DataGridView>(readOnly, "grdOrder").Rows[0].Cells["Program"].Value, Find<DataGridView>(readOnly, "grdOrder").Rows[0].Cells["Minutes"].Value });
@@ -266,5 +279,48 @@ public class WindowsTests : IClassFixture<FtpServer>
             var grid = Find<DataGridView>(form, "grdPrograms");
             Assert.Equal(new object[] { "Music", true, "News", false }, grid.Rows.Cast<DataGridViewRow>().SelectMany(r => new[] { r.Cells["Title"].Value, r.Cells["Suspended"].Value }));
         }
+    }
+
+    [Fact]
+    public void SavingWithTheNewRowEnteredCommitsItOnlyOnceFilled()
+    {
+        DateTime day = new DateTime(2026, 3, 21);
+        data.Schedule.Rows.Add(1L, 1L, day.AddHours(8), 30, 0);
+        data.AcceptChanges();
+        var messages = new List<string>();
+        using (Ui.AnswerMessages(messages))
+        using (var schedule = new SchedulingTableForm(settings))
+        using (var users = new UserManagementForm())
+        using (var suspended = new SuspendProgramsForm(settings))
+        {
+            schedule.Show();
+            schedule.Day = day;
+            var grid = Find<DataGridView>(schedule, "grdSchedule");
+            grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["Duration"];
+            Find<Button>(schedule, "btnSave").PerformClick();
+            Assert.Equal(1, data.Schedule.Rows.Count);
+            grid.CurrentCell.Value = 45;
+            Find<Button>(schedule, "btnSave").PerformClick();
+            Assert.Equal(new object[] { 30, 45 }, data.Schedule.Rows.Cast<DataRow>().Select(r => r["Duration"]));
+
+            users.Show();
+            grid = Find<DataGridView>(users, "grdUsers");
+            grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["Name"];
+            Find<Button>(users, "btnSave").PerformClick();
+            Assert.Equal(2, data.Character.Rows.Count);
+            // A filled new user takes the schema's defaults.
+            grid.CurrentCell.Value = "Ali";
+            Find<Button>(users, "btnSave").PerformClick();
+            DataRow ali = data.Character.Select("Name = 'Ali'").Single();
+            Assert.Equal(new object[] { false, false, false, 1, true }, new[] { ali["IsProductionManager"], ali["IsPlayManager"], ali["IsSystemAdmin"], ali["AllowedSpace"], ali["Active"] });
+
+            suspended.Show();
+            grid = Find<DataGridView>(suspended, "grdPrograms");
+            grid.Rows[1].Cells["Suspended"].Value = true;
+            Find<Button>(suspended, "btnSave").PerformClick();
+            Assert.Equal(2, data.Program.Rows.Count);
+        }
+        // Only the filled rows and the suspension were sent, and the unregistered database refused each.
+        Assert.Equal(3, messages.Count);
     }
 }

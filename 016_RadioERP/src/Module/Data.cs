@@ -25,6 +25,14 @@ namespace Microsoft.Module.Forms
         {
             DataSetName = "global";
             Tables.AddRange(new[] { Character, Program, Schedule, Archive, Message, WorkFile });
+            // New rows take the schema's defaults: each bit 0 but Active, one GB of FTP space, the master mode.
+            foreach (DataTable table in Tables)
+                foreach (DataColumn column in table.Columns)
+                    if (column.DataType == typeof(bool))
+                        column.DefaultValue = false;
+            Character.Columns["Active"].DefaultValue = true;
+            Character.Columns["AllowedSpace"].DefaultValue = 1;
+            Schedule.Columns["Mode"].DefaultValue = 0;
         }
 
         private static DataTable Table(string name, params object[] columns)

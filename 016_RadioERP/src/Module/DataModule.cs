@@ -190,6 +190,48 @@ namespace Microsoft.Module.Forms
         }
 
         /// <summary>
+        /// Ends the grid's edit before a Save: a new row the user hasn't filled (it holds what a new
+        /// row starts with) stays pending, any other row is committed.
+        /// </summary>
+        public static void EndEdit(DataGridView grid)
+        {
+            grid.EndEdit();
+            BindingManagerBase rows = grid.BindingContext[grid.DataSource];
+            DataRowView current = rows.Position < 0 ? null : rows.Current as DataRowView;
+            if (current == null || !current.IsNew || !IsBlank(current.Row))
+                rows.EndCurrentEdit();
+        }
+
+        /// <summary>
+        /// A view whose AddNew hands back the new row still pending while the user hasn't filled it,
+        /// rather than committing it and starting another.
+        /// </summary>
+        public class EditView : DataView
+        {
+            private DataRowView pending;
+
+            public EditView(DataTable table, string rowFilter, string sort) : base(table, rowFilter, sort, DataViewRowState.CurrentRows)
+            {
+            }
+
+            public override DataRowView AddNew()
+            {
+                if (pending == null || !pending.IsNew || !IsBlank(pending.Row))
+                    pending = base.AddNew();
+                return pending;
+            }
+        }
+
+        private static bool IsBlank(DataRow row)
+        {
+            DataRow blank = row.Table.NewRow();
+            foreach (DataColumn column in row.Table.Columns)
+                if (!column.AutoIncrement && !Equals(row[column], blank[column]))
+                    return false;
+            return true;
+        }
+
+        /// <summary>
         /// Writes the table's added, changed and deleted rows to its database table, the values as
         /// parameters; a row the database takes is accepted (an added one gets its Id). Says so and
         /// answers false when a row was not taken; that row stays as it is.
@@ -205,25 +247,33 @@ namespace Microsoft.Module.Forms
             foreach (DataRow row in table.Select("", "", DataViewRowState.Added | DataViewRowState.ModifiedCurrent | DataViewRowState.Deleted))
             {
                 bool saved;
-                if (row.RowState == DataRowState.Deleted)
+                try
                 {
-                    saved = Execute("DELETE FROM " + table.TableName + " WHERE Id = @Id", new[] { "@Id" }, new object[] { row["Id", DataRowVersion.Original] });
-                }
-                else
-                {
-                    object[] values = Array.ConvertAll(columns, c => row[c]);
-                    if (row.RowState == DataRowState.Added)
+                    if (row.RowState == DataRowState.Deleted)
                     {
-                        long id = Insert("INSERT INTO " + table.TableName + " (" + string.Join(", ", columns) + ") VALUES (" + string.Join(", ", names) + ")", names, values);
-                        saved = id != 0;
-                        if (saved)
-                            row["Id"] = id;
+                        saved = Execute("DELETE FROM " + table.TableName + " WHERE Id = @Id", new[] { "@Id" }, new object[] { row["Id", DataRowVersion.Original] });
                     }
                     else
                     {
-                        saved = Execute("UPDATE " + table.TableName + " SET " + string.Join(", ", sets) + " WHERE Id = @Id",
-                            new List<string>(names) { "@Id" }.ToArray(), new List<object>(values) { row["Id"] }.ToArray());
+                        object[] values = Array.ConvertAll(columns, c => row[c]);
+                        if (row.RowState == DataRowState.Added)
+                        {
+                            long id = Insert("INSERT INTO " + table.TableName + " (" + string.Join(", ", columns) + ") VALUES (" + string.Join(", ", names) + ")", names, values);
+                            saved = id != 0;
+                            if (saved)
+                                row["Id"] = id;
+                        }
+                        else
+                        {
+                            saved = Execute("UPDATE " + table.TableName + " SET " + string.Join(", ", sets) + " WHERE Id = @Id",
+                                new List<string>(names) { "@Id" }.ToArray(), new List<object>(values) { row["Id"] }.ToArray());
+                        }
                     }
+                }
+                catch (Exception)
+                {
+                    // A row the provider refuses with an error is not taken either.
+                    saved = false;
                 }
                 if (saved)
                     row.AcceptChanges();

@@ -20,7 +20,7 @@ namespace Microsoft.Module.Forms
             grdPrograms.Columns.Add(new DataGridViewTextBoxColumn { Name = "Title", DataPropertyName = "Title", HeaderText = "Program", ReadOnly = true, Width = 300 });
             grdPrograms.Columns.Add(new DataGridViewCheckBoxColumn { Name = "Suspended", DataPropertyName = "Suspended", HeaderText = "Suspended" });
             btnSave = new Button { Name = "btnSave", Text = "Save", Dock = DockStyle.Bottom };
-            btnSave.Click += delegate { grdPrograms.EndEdit(); BindingContext[grdPrograms.DataSource].EndCurrentEdit(); DataModule.Save(DataModule.the.@global.Program); };
+            btnSave.Click += delegate { DataModule.EndEdit(grdPrograms); DataModule.Save(DataModule.the.@global.Program); };
             Controls.AddRange(new Control[] { grdPrograms, btnSave });
             Name = "SuspendProgramsForm";
             Text = "Suspended programs";
