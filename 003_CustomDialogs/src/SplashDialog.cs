@@ -42,6 +42,10 @@ namespace CustomDialogs
             progressBar.Value = current;
             lblMessage.Text = message;
             Refresh();
+            // Under Mono the form's repaint leaves its labels, whose windows paint on their own, until
+            // the caller's busy thread gets back to the message loop.
+            lblVersion.Update();
+            lblMessage.Update();
         }
     }
 }

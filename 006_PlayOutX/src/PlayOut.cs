@@ -17,6 +17,16 @@ namespace PlayOutX
     [ComEventInterface(typeof(IPlayOutEvents), typeof(IPlayOutEvents_EventProvider)), ComVisible(false)]
     public interface IPlayOutEvents_Event
     {
+        event IPlayOutEvents_PlayEventHandler Play;
+        event IPlayOutEvents_OnSendToStudioEventHandler OnSendToStudio;
+        event IPlayOutEvents_OnPaintEventHandler OnPaint;
+        event IPlayOutEvents_OnKeyPressEventHandler OnKeyPress;
+        event IPlayOutEvents_OnDeactivateEventHandler OnDeactivate;
+        event IPlayOutEvents_OnDestroyEventHandler OnDestroy;
+        event IPlayOutEvents_OnDblClickEventHandler OnDblClick;
+        event IPlayOutEvents_OnCreateEventHandler OnCreate;
+        event IPlayOutEvents_OnClickEventHandler OnClick;
+        event IPlayOutEvents_OnActivateEventHandler OnActivate;
     }
 
     /// <summary>
@@ -104,6 +114,18 @@ namespace PlayOutX
 
     internal sealed partial class IPlayOutEvents_EventProvider
     {
+        // The interface's events, through the provider's add_ and remove_ methods.
+        event IPlayOutEvents_PlayEventHandler IPlayOutEvents_Event.Play { add { add_Play(value); } remove { remove_Play(value); } }
+        event IPlayOutEvents_OnSendToStudioEventHandler IPlayOutEvents_Event.OnSendToStudio { add { add_OnSendToStudio(value); } remove { remove_OnSendToStudio(value); } }
+        event IPlayOutEvents_OnPaintEventHandler IPlayOutEvents_Event.OnPaint { add { add_OnPaint(value); } remove { remove_OnPaint(value); } }
+        event IPlayOutEvents_OnKeyPressEventHandler IPlayOutEvents_Event.OnKeyPress { add { add_OnKeyPress(value); } remove { remove_OnKeyPress(value); } }
+        event IPlayOutEvents_OnDeactivateEventHandler IPlayOutEvents_Event.OnDeactivate { add { add_OnDeactivate(value); } remove { remove_OnDeactivate(value); } }
+        event IPlayOutEvents_OnDestroyEventHandler IPlayOutEvents_Event.OnDestroy { add { add_OnDestroy(value); } remove { remove_OnDestroy(value); } }
+        event IPlayOutEvents_OnDblClickEventHandler IPlayOutEvents_Event.OnDblClick { add { add_OnDblClick(value); } remove { remove_OnDblClick(value); } }
+        event IPlayOutEvents_OnCreateEventHandler IPlayOutEvents_Event.OnCreate { add { add_OnCreate(value); } remove { remove_OnCreate(value); } }
+        event IPlayOutEvents_OnClickEventHandler IPlayOutEvents_Event.OnClick { add { add_OnClick(value); } remove { remove_OnClick(value); } }
+        event IPlayOutEvents_OnActivateEventHandler IPlayOutEvents_Event.OnActivate { add { add_OnActivate(value); } remove { remove_OnActivate(value); } }
+
         ~IPlayOutEvents_EventProvider()
         {
             Cleanup();

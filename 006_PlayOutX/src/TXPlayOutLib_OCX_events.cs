@@ -176,6 +176,18 @@ namespace PlayOutX
 		[DispId(237)]
 		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void GetItemValue([In] long ID, [In] sbyte Item, [Out, MarshalAs(UnmanagedType.BStr)] out string Value);
+
+		// The events of IPlayOutEvents_Event, which the runtime hands to its event provider.
+		public virtual extern event IPlayOutEvents_PlayEventHandler Play;
+		public virtual extern event IPlayOutEvents_OnSendToStudioEventHandler OnSendToStudio;
+		public virtual extern event IPlayOutEvents_OnPaintEventHandler OnPaint;
+		public virtual extern event IPlayOutEvents_OnKeyPressEventHandler OnKeyPress;
+		public virtual extern event IPlayOutEvents_OnDeactivateEventHandler OnDeactivate;
+		public virtual extern event IPlayOutEvents_OnDestroyEventHandler OnDestroy;
+		public virtual extern event IPlayOutEvents_OnDblClickEventHandler OnDblClick;
+		public virtual extern event IPlayOutEvents_OnCreateEventHandler OnCreate;
+		public virtual extern event IPlayOutEvents_OnClickEventHandler OnClick;
+		public virtual extern event IPlayOutEvents_OnActivateEventHandler OnActivate;
 	}
 	/// <summary>
 	/// These delegates exist only for .NET event wiring and are hidden from COM.

@@ -68,7 +68,6 @@ namespace LanroTia
                 player.StatusChanged += (s, e) => ShowStatus();
                 meterLeft.Initialize(player.LeftMeter);
                 meterRight.Initialize(player.RightMeter);
-                player.Volume = (float)numVolum.Value / 100;
             }
             else
                 player.Stop(false);
@@ -80,6 +79,8 @@ namespace LanroTia
                 lblDuration.Text = "";
                 return false;
             }
+            // The device takes a volume once an item is loaded.
+            player.Volume = (float)numVolum.Value / 100;
             WaveFormat format = player.MediaInfo;
             lblName.Text = Path.GetFileName(path);
             lblDuration.Text = item.Duration.ToString(@"hh\:mm\:ss");

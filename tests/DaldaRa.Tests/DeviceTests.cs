@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using DaldaRa;
 using Xunit;
@@ -66,6 +67,14 @@ public class DeviceTests
             player.Stop(false);
             Assert.True(Audio.WaitFor(() => player.LeftMeter.GetRmsValue() == 0));
             meter.UnInitialize();
+
+            // Below full volume the meters read each sample scaled as a whole: a square of 500 at 0.3 reads 150.
+            player.Volume = 0.3f;
+            Assert.True(player.Load(new PlayItem(new MediaURI(Audio.Write(Path.Combine(folder, "quiet.wav"), 48000, 16, 2, 96000, (f, c) => f % 2 == 0 ? 500 : -500)))));
+            player.Play();
+            Assert.True(Audio.WaitFor(() => player.LeftMeter.GetRmsValue() > 0));
+            Thread.Sleep(300);
+            Assert.InRange(player.LeftMeter.GetRmsValue(), 145, 155);
             player.Dispose();
         }
     }

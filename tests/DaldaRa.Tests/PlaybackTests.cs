@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using DaldaRa;
 using Xunit;
@@ -21,6 +22,8 @@ public class PlaybackTests
                 setUp(player);
             player.Play();
             Assert.True(Audio.WaitFor(() => ended && player.Status == AudioUnitStatus.Stopped));
+            // What the device still holds plays out.
+            Thread.Sleep(300);
             player.Dispose();
         }
         return Audio.Read(output, out rate, out bits, out channels);
@@ -42,7 +45,7 @@ public class PlaybackTests
         string mono24 = Audio.Write(Path.Combine(folder, "mono24.wav"), 48000, 24, 1, 48000);
         played = PlayToEnd(DirectSoundPlayer.GetOutputChannels(false)[0], Path.Combine(folder, "directsound-out.wav"), mono24, out rate, out bits, out channels);
         Assert.Equal(new[] { 48000, 24, 1 }, new[] { rate, bits, channels });
-        Assert.Equal(0, Audio.Find(played, 1, (f, c) => Audio.Signal(f, c, 24), 1, 0, 36000));
+        Assert.Equal(0, Audio.Find(played, 1, (f, c) => Audio.Signal(f, c, 24), 1, 0, 48000));
 
         AsioAudioManager.InitializeAudioDriver(AsioAudioManager.DriverManager.GetDriverNames()[0]);
         try

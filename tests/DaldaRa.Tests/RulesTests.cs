@@ -119,5 +119,11 @@ public class RulesTests
         byte[] wav = File.ReadAllBytes(Audio.Write(Path.Combine(Audio.TempFolder(), "w.wav"), 48000, 16, 2, 10));
         Array.Resize(ref wav, 30);
         Assert.True(WaveInfo.OpenWave(new MemoryStream(wav)).IsFormatCorrupt);
+
+        // An odd-sized chunk before the samples is followed by its pad byte, which is stepped over.
+        byte[] odd = { (byte)'j', (byte)'u', (byte)'n', (byte)'k', 3, 0, 0, 0, 1, 2, 3, 0 };
+        WaveInfo padded = WaveInfo.OpenWave(new MediaURI(Audio.Write(Path.Combine(Audio.TempFolder(), "odd.wav"), 48000, 16, 2, 10, null, odd)));
+        Assert.False(padded.IsFormatCorrupt);
+        Assert.Equal(56u, padded.FirstSamplePosInStream);
     }
 }

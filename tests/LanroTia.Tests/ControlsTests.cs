@@ -143,6 +143,8 @@ public class ControlsTests
             form.Controls.Add(player);
             form.Show();
             player.Channel = DaldaRa.WMPlayer.GetOutputChannels(false)[0];
+            // The volume, moved before anything was opened, is taken by the file opened.
+            ((NumericUpDown)typeof(LanroTia.Player).GetField("numVolum", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(player)).Value = 50;
             Assert.True(player.Open(file));
             player.Play();
             string output = Path.Combine(folder, "waveout-out.wav");
@@ -154,7 +156,8 @@ public class ControlsTests
             }
             byte[] played = File.ReadAllBytes(output);
             Assert.True(played.Length >= 44 + 96000);
-            Assert.Equal(new ArraySegment<byte>(data, 0, 96000), new ArraySegment<byte>(played, 44, 96000));
+            for (int i = 0; i < 96000; i += 2)
+                Assert.InRange(BitConverter.ToInt16(played, 44 + i) - BitConverter.ToInt16(data, i) / 2, -1, 1);
             player.Stop();
         }
     }

@@ -58,12 +58,15 @@ public class InteropTests
     public void PlayOutProviderAdvisesOneSinkAHandlerAndDisposeUnadvisesThemAll()
     {
         var point = new FakeConnectionPoint();
-        object provider = Provider(typeof(PlayOutX.IPlayOutEvents_Event), point);
+        var provider = (PlayOutX.IPlayOutEvents_Event)Provider(typeof(PlayOutX.IPlayOutEvents_Event), point);
         string played = null;
-        provider.GetType().GetMethod("add_Play").Invoke(provider, new object[] { new PlayOutX.IPlayOutEvents_PlayEventHandler((f, i) => played = f + i) });
-        provider.GetType().GetMethod("add_OnClick").Invoke(provider, new object[] { new PlayOutX.IPlayOutEvents_OnClickEventHandler(() => { }) });
+        provider.Play += (f, i) => played = f + i;
+        PlayOutX.IPlayOutEvents_OnClickEventHandler clicked = () => { };
+        provider.OnClick += clicked;
         Assert.Equal(new Guid("4BEDBDF7-2030-4C47-B596-AC39E8DAA122"), point.Asked);
         Assert.Equal(2, point.Sinks.Count);
+        provider.OnClick -= clicked;
+        Assert.Equal(1, point.Sinks.Count);
 
         foreach (PlayOutX.IPlayOutEvents sink in point.Sinks.Values)
             sink.Play("a.wav", 1);

@@ -22,6 +22,9 @@ namespace DaldaRa
         private int bufferHalfLength;
         private byte[] buffer;
         private bool isThreadStarted;
+        // An item's end that stops the player lets the halves already written play out, as the other devices do.
+        private volatile bool endReached;
+        private volatile int halvesToPlayOut;
 
         public DirectSoundPlayer(int bufferFillBlockSize, int bufferFillBlockCount, DirectSoundChannel channel, Control owner)
             : base(bufferFillBlockSize, bufferFillBlockCount, channel, owner)
@@ -60,9 +63,18 @@ namespace DaldaRa
             base.OnStreamLoaded(e);
         }
 
+        protected override void OnMediaReachedEnd(PlayerEventArgs e)
+        {
+            endReached = true;
+            base.OnMediaReachedEnd(e);
+        }
+
         protected override void OnStatusChanged(StatusChangedEventArgs e)
         {
             base.OnStatusChanged(e);
+            bool atEnd = endReached;
+            endReached = false;
+            halvesToPlayOut = 0;
             if (secondaryBuffer == null)
                 return;
             switch (e.CurrentStatus)
@@ -75,6 +87,10 @@ namespace DaldaRa
                         FillHalf(1);
                     }
                     secondaryBuffer.Play(0, true);
+                    break;
+                case AudioUnitStatus.Stopped when atEnd:
+                    // The half being played and the one written after it.
+                    halvesToPlayOut = 2;
                     break;
                 case AudioUnitStatus.Paused:
                 case AudioUnitStatus.Stopped:
@@ -132,14 +148,23 @@ namespace DaldaRa
         {
             Array.Clear(buffer, 0, bufferHalfLength);
             if (Status == AudioUnitStatus.Playing)
+            {
                 OutBufferStream.Read(buffer, 0, bufferHalfLength);
+                // A next item plays on after an end.
+                endReached = false;
+            }
             secondaryBuffer.Write(index * bufferHalfLength, buffer, 0, bufferHalfLength);
         }
 
         private void FillSecondaryBuffer()
         {
             while (true)
-                FillHalf(WaitHandle.WaitAny(halfPlayed));
+            {
+                int played = WaitHandle.WaitAny(halfPlayed);
+                if (halvesToPlayOut > 0 && --halvesToPlayOut == 0)
+                    secondaryBuffer.Stop();
+                FillHalf(played);
+            }
         }
 
         /// <param name="includePrimary">whether the primary device comes first, with an empty device id</param>

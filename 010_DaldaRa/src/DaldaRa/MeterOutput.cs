@@ -151,10 +151,11 @@ namespace DaldaRa {
 							sum = sum / 256;
 						}
 					} else {
-						// Positive values are scaled byte by byte rather than as one whole number.
+						// Positive values are scaled as one whole number.
 						for(int j=this.iWrite + this.bytesPerSample-1;j>=this.iWrite;j--) {
-							sum = sum * 256 + (int)(this.volumeFactor * this.internalBuffer[j]); 
+							sum = sum * 256 + this.internalBuffer[j]; 
 						}
+						sum = (int)(sum * this.volumeFactor);
 						for (int j=this.iWrite;j<this.iWrite+this.bytesPerSample;j++) {
 							this.internalBuffer[j] = (byte)(sum % 256);
 							sum = sum / 256;

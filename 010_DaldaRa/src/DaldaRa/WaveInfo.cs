@@ -229,7 +229,8 @@ namespace DaldaRa
             byte[] buffer = new byte[4];
             while (true)
             {
-                if (strm.Length == currentPos)
+                // A last odd-sized chunk may lack its pad byte, which puts the next position past the end.
+                if (strm.Length <= currentPos)
                 {
                     yield break;
                 }
@@ -244,14 +245,14 @@ namespace DaldaRa
                 {
                     yield break;
                 }
-                // Adds the chunk size to the position after the size field. This ignores the RIFF
-                // pad byte after odd-sized chunks.
+                // Adds the chunk size, and the RIFF pad byte after an odd-sized chunk, to the position
+                // after the size field.
                 currentPos = (long)(uint)Helper.ExtractNumberFromRange(buffer, 0, 4);
                 if (currentPos >= maxLengthInStream)
                 {
                     yield break;
                 }
-                currentPos = strm.Seek(currentPos, SeekOrigin.Current);
+                currentPos = strm.Seek(currentPos + (currentPos & 1), SeekOrigin.Current);
             }
         }
 
