@@ -86,7 +86,8 @@ namespace Witness.WitnessPresenter
                     }
                     else
                     {
-                        settings = new Settings();
+                        // A first start has the host's culture chosen, else the first language.
+                        settings = new Settings { Culture = String.IsNullOrEmpty(cultureName) ? "fa-IR" : cultureName };
                         SettingsUI sui = new SettingsUI();
                         settings = sui.ShowDialog(this, settings);
                         if (settings == null)

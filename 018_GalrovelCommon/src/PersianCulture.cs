@@ -9,6 +9,11 @@ namespace Galrovel.Common
     /// </summary>
     public class PersianCulture : CultureInfo
     {
+        private static readonly string[] PersianMonthNames =
+        {
+            "فروردین", "اردیبهشت", "خرداد", "تیر", "مرداد", "شهریور",
+            "مهر", "آبان", "آذر", "دی", "بهمن", "اسفند", ""
+        };
         private readonly Calendar calendar = new PersianCalendar();
         private DateTimeFormatInfo format;
 
@@ -39,7 +44,11 @@ namespace Galrovel.Common
                     if (Array.Exists(plain.OptionalCalendars, c => c is PersianCalendar))
                         f.Calendar = calendar;
                     else
+                    {
                         typeof(DateTimeFormatInfo).GetField("calendar", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(f, calendar);
+                        // Its month names are then the Gregorian months', so the Persian calendar's are given.
+                        f.MonthNames = f.AbbreviatedMonthNames = f.MonthGenitiveNames = f.AbbreviatedMonthGenitiveNames = PersianMonthNames;
+                    }
                     format = f;
                 }
                 return format;

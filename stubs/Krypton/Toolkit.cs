@@ -90,9 +90,10 @@ namespace ComponentFactory.Krypton.Toolkit
         public PaletteState StateCommon { get; private set; }
     }
 
+    /// <summary>A label that sizes itself to its text.</summary>
     public class KryptonWrapLabel : Label
     {
-        public KryptonWrapLabel() { StateCommon = new PaletteState(this); }
+        public KryptonWrapLabel() { AutoSize = true; StateCommon = new PaletteState(this); }
         public PaletteState StateCommon { get; private set; }
     }
 
@@ -150,6 +151,12 @@ namespace ComponentFactory.Krypton.Toolkit
         public ContentValues Values { get; private set; }
         public KryptonPanel Panel { get; private set; }
         public PaletteBackStyle GroupBackStyle { get; set; }
+        /// <summary>The Panel fills the group below its heading, also where Mono lays nothing out after a resize.</summary>
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            Panel.Bounds = DisplayRectangle;
+        }
         public void BeginInit() { }
         public void EndInit() { }
     }

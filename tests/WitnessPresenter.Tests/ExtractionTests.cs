@@ -42,7 +42,10 @@ public class ExtractionTests
             if (!started)
             {
                 started = true;
-                Ui.Find<Button>(form, "btnRebuild").PerformClick();
+                // The group's panel fills the group, so its buttons lie on it.
+                var rebuild = Ui.Find<Button>(form, "btnRebuild");
+                Assert.True(rebuild.Parent.ClientRectangle.Contains(rebuild.Bounds), rebuild.Bounds + " on " + rebuild.Parent.Bounds);
+                rebuild.PerformClick();
             }
             else if (link.Visible)
             {

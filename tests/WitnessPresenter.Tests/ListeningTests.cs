@@ -33,7 +33,8 @@ public class ListeningTests
             }
             else if (stop.Enabled && DateTime.Now - since > TimeSpan.FromSeconds(1.5))
             {
-                clockShown = Ui.Find<Label>(form, "lblDate").Text.Contains(":");
+                Label date = Ui.Find<Label>(form, "lblDate");
+                clockShown = date.Text.Contains(":") && date.Height >= date.PreferredHeight && date.Width >= date.PreferredWidth;
                 stop.PerformClick();
             }
             else if (start.Enabled && since != DateTime.MaxValue)

@@ -27,10 +27,16 @@ public class PresenterTests
         foreach (string file in System.IO.Directory.GetFiles(stores, "AudioLoggerSettings", System.IO.SearchOption.AllDirectories))
             System.IO.File.Delete(file);
         Assert.False(Settings.ReadSettingsFromFile());
+        int settingsTries = 0;
         using (Ui.Answer("SettingsUI", form =>
         {
+            if (Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "MessageBoxForm"))
+                return;
+            // A folder that isn't there is refused; the language box, where the focus is then, has the host's culture,
+            // so the corrected folder is taken.
+            Ui.Find<Control>(form, "cmbCulture").Focus();
             Ui.Type(form, "txtServer", saved.ServerName);
-            Ui.Type(form, "txtSavePath", saved.WorkingFolder);
+            Ui.Type(form, "txtSavePath", settingsTries++ == 0 ? saved.WorkingFolder + "-missing" : saved.WorkingFolder);
             Ui.Find<Button>(form, "btnOK").PerformClick();
         }))
         using (Ui.AnswerMessages(messages))
@@ -52,11 +58,13 @@ public class PresenterTests
         {
             Microsoft.Module.Forms.Witness.ShowWitness();
         }
-        Assert.Equal(new[] { "نام كاربري يا كلمه عبور نادرست است." }, messages);
+        Assert.Equal(new[] { "مسير ذخيره سازي وارد شده وجود ندارد.", "نام كاربري يا كلمه عبور نادرست است." }, messages);
+        Assert.Equal(2, settingsTries);
         Assert.Equal(new[] { "Radio 1", "Radio 2" }, radios);
         Assert.Equal("System Administrator", user);
         Assert.True(Settings.ReadSettingsFromFile());
         Assert.Equal(saved.WorkingFolder, Settings.Current.WorkingFolder);
+        Assert.Equal("fa-IR", Settings.Current.Culture);
     }
 
     /// <summary>The presenter on a window of its own, logged on as user, as a host that lets it log its user on.</summary>
