@@ -53,7 +53,8 @@ public class DeviceTests
             meter.Initialize(player.LeftMeter);
             player.Play();
             Assert.True(Audio.WaitFor(() => player.LeftMeter.GetRmsValue() > 10000));
-            Assert.Equal(0, player.RightMeter.GetMaxPeak());
+            // The silent channel peaks at 0 once its meter has taken a window.
+            Assert.True(Audio.WaitFor(() => player.RightMeter.GetMaxPeak() == 0));
 
             // The meter is lit in its normal range, below the critical one.
             Assert.True(Audio.WaitFor(() =>
