@@ -260,7 +260,7 @@ namespace DaldaRa
         {
             public volatile bool isSeeking;
 
-            private byte[] bufferToFill;
+            private volatile byte[] bufferToFill;
             private int offsetInBuffer;
             private int countToReadIntoBuffer;
             private DirectShowSampleFeed parent;
@@ -309,9 +309,11 @@ namespace DaldaRa
                 if (isClosed) return 0;
                 if (parent.isMediaEnded) return 0;
 
-                bufferToFill = buffer;
+                // The buffer, which tells the producer a request is there, is published last, so a
+                // producer woken by an earlier signal never completes a request of no bytes.
                 countToReadIntoBuffer = count;
                 offsetInBuffer = offset;
+                bufferToFill = buffer;
 
                 // Publishes the request and blocks until BufferCB fills it, or until a seek, close
                 // or end of media wakes the reader.
