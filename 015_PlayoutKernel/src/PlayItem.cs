@@ -535,7 +535,10 @@ namespace Playout.Kernel
                 LoadIntoPlayer();
             }
             else
-                underlyingPlayItem = underlyingPlayer.CurrentPlayingItem;
+            {
+                // The media the player went on to, or is about to.
+                underlyingPlayItem = underlyingPlayer.NextItem ?? underlyingPlayer.CurrentPlayingItem;
+            }
             
             underlyingPlayer.MediaReachedEnd += underlyingPlayer_MediaReachedEnd;
             underlyingPlayer.StatusChanged += underlyingPlayer_StatusChanged;

@@ -752,10 +752,11 @@ namespace Playout.Kernel {
                 SyncKernel.Trace.Information("Forcibly Setting Index As Current:{0}", index);
 
                 newItem = playlist[index];
-                // When the player plays another item than the current one's, it has gone on by
-                // itself to the queued next item: it is left playing it, and the item is not reloaded.
+                // The player goes on by itself to the queued next item: it has when it plays another
+                // item than the current one's, and is about to when the current one has just played to
+                // its end with the next still queued. It is left playing it, and the item is not reloaded.
                 bool playerWentOn = currentItem != null && index == currentItem.Index + 1 && underlyingPlayer.CurrentPlayingItem != null &&
-                    underlyingPlayer.CurrentPlayingItem != currentItem.UnderlyingPlayItem;
+                    (underlyingPlayer.CurrentPlayingItem != currentItem.UnderlyingPlayItem || (itemPlayedToEnd && underlyingPlayer.HasNextItem));
 
                 if (currentItem != null)
                 {
@@ -769,15 +770,17 @@ namespace Playout.Kernel {
 
                 newItem.AttachToPlayer(underlyingPlayer, !playerWentOn);
 
-                if (underlyingPlayer.CurrentPlayingItem != null)
+                // The new item's media in the player, playing or about to be.
+                DaldaRa.PlayItem media = newItem.UnderlyingPlayItem;
+                if (media != null && (media == underlyingPlayer.CurrentPlayingItem || media == underlyingPlayer.NextItem))
                 {
                     // Mark positions are stored as sample counts, e.g. a 2.5 s mark-in at 44100
                     // samples per second becomes sample 110250.
-                    underlyingPlayer.CurrentPlayingItem.MarkInSamplePos = (uint)(newItem.PlaybackInfo.MarkIn.TotalSeconds * underlyingPlayer.CurrentPlayingItem.SampleStreamFormat.SamplesPerSecond);
+                    media.MarkInSamplePos = (uint)(newItem.PlaybackInfo.MarkIn.TotalSeconds * media.SampleStreamFormat.SamplesPerSecond);
                     // TimeSpan.MaxValue marks an item with no mark-out, so the mark-out sample
                     // position is left as the player set it.
                     if (!newItem.PlaybackInfo.MarkOut.Equals(TimeSpan.MaxValue))
-                        underlyingPlayer.CurrentPlayingItem.MarkOutSamplePos = (uint)(newItem.PlaybackInfo.MarkOut.TotalSeconds * underlyingPlayer.CurrentPlayingItem.SampleStreamFormat.SamplesPerSecond);
+                        media.MarkOutSamplePos = (uint)(newItem.PlaybackInfo.MarkOut.TotalSeconds * media.SampleStreamFormat.SamplesPerSecond);
                 }
 
 
