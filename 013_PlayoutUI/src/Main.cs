@@ -24,6 +24,7 @@ namespace Playout.UI
         readonly FlowLayoutPanel[] faders = new FlowLayoutPanel[2];
         readonly LanroTia.SmallPlayer preview = new LanroTia.SmallPlayer { Dock = DockStyle.Bottom };
         readonly ToolStripStatusLabel status = new ToolStripStatusLabel();
+        readonly ToolStripStatusLabel state = new ToolStripStatusLabel();
         LanroTia.IPreviewable previewed;
 
         public Main()
@@ -46,6 +47,7 @@ namespace Playout.UI
                 split.Controls.Add(faders[i], i, 0);
             }
             var statusStrip = new StatusStrip();
+            statusStrip.Items.Add(state);
             statusStrip.Items.Add(status);
             Controls.Add(split);
             Controls.Add(preview);
@@ -144,7 +146,7 @@ namespace Playout.UI
         void ShowState()
         {
             User user = SyncKernel.Kernel.CurrentUser;
-            status.Text = SyncKernel.Kernel.CurrentMode + (user == null ? "" : " - " + user.UserName);
+            state.Text = SyncKernel.Kernel.CurrentMode + (user == null ? "" : " - " + user.UserName);
         }
 
         /// <summary>Asks for a user of the settings until one logs in or the program is left.</summary>
@@ -183,7 +185,7 @@ namespace Playout.UI
             int current = fader.CurrentItem == null ? -1 : fader.CurrentItem.Index;
             foreach (Playout.Kernel.PlayItem item in fader.GetPlayItems())
             {
-                var row = new PlayItemUI(item);
+                var row = new PlayItemUI(item) { CanNavigate = true };
                 row.Mode = item.Index < current ? PlayItemMode.Played : item.Index == current ? PlayItemMode.Current
                     : item.Index == current + 1 ? PlayItemMode.Next : PlayItemMode.InQueue;
                 row.PreviewRequested += row_PreviewRequested;
@@ -217,7 +219,7 @@ namespace Playout.UI
             }
             catch (Exception ex)
             {
-                status.Text = "The playlist could not be opened: " + ex.Message;
+                status.Text = "The playlist " + aplPath + " could not be opened: " + ex.Message;
                 return;
             }
             foreach (KernelPlayer fader in KernelPlayer.Players)

@@ -855,7 +855,12 @@ namespace Playout.Kernel {
                         //avoiding double loadups
                         if (!nextItem.Equals(nextLoadedItem))
                         {
-                            underlyingPlayer.SetNextItem(new DaldaRa.PlayItem(new MediaURI(nextItem.Path)));
+                            // The queued item carries its marks, in the file's samples, so it is heard
+                            // from its mark-in to its mark-out.
+                            WaveInfo sound = nextItem.SoundInfo;
+                            underlyingPlayer.SetNextItem(sound == null ? new DaldaRa.PlayItem(new MediaURI(nextItem.Path))
+                                : new DaldaRa.PlayItem(new MediaURI(nextItem.Path), (uint)(playInfo.MarkIn.TotalSeconds * sound.SamplesPerSecond),
+                                    playInfo.MarkOut.Equals(TimeSpan.MaxValue) ? uint.MaxValue : (uint)(playInfo.MarkOut.TotalSeconds * sound.SamplesPerSecond)));
                             nextLoadedItem = nextItem;
                         }
                         isNextItemSet = true;

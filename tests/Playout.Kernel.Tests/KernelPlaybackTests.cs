@@ -132,6 +132,47 @@ public class KernelPlaybackTests
         SyncKernel.Kernel.Stop(0);
     }
 
+    /// <summary>Plays a list of a and a continuous b with the marks given (seconds, 0 for none) and what it played.</summary>
+    int[] PlayMarked(double aIn, double aOut, double bIn, double bOut)
+    {
+        string apl = Apl.Write(Path.Combine(kernel.Folder, Guid.NewGuid().ToString("N") + ".apl"), new UTF8Encoding(false), new[] { a, b });
+        var items = AplHandler.OpenApl(apl).FaderPlayList[0].Items;
+        items[0].MarkIn = TimeSpan.FromSeconds(aIn);
+        items[0].MarkOut = TimeSpan.FromSeconds(aOut);
+        items[1].MarkIn = TimeSpan.FromSeconds(bIn);
+        items[1].MarkOut = TimeSpan.FromSeconds(bOut);
+        items[1].IsContinuous = true;
+        Assert.True(KernelPlayer.LoadApl(apl));
+        KernelPlayer fader = KernelPlayer.Players[0];
+        int before = kernel.Played().Length;
+        Assert.True(SyncKernel.Kernel.Play(0));
+        Assert.True(Audio.WaitFor(() => (fader.CurrentItem == null || fader.CurrentItem.Index == 1) && !fader.IsPlaying, 20));
+        SyncKernel.Kernel.Stop(0);
+        int[] played = kernel.Played();
+        int[] fresh = new int[played.Length - before];
+        Array.Copy(played, before, fresh, 0, fresh.Length);
+        return fresh;
+    }
+
+    [Fact]
+    public void AContinuousNextItemPlaysFromItsMarkInToItsMarkOut()
+    {
+        int[] played = PlayMarked(0.5, 1.0, 0.5, 1.5);
+        // b follows a at once, from its mark-in.
+        int aAt = Audio.Find(played, 2, (f, ch) => Audio.Signal(f, ch, 16), 2, 24000, 24000, 8);
+        Assert.NotEqual(-1, aAt);
+        Assert.Equal(aAt + 24000, Audio.Find(played, 2, (f, ch) => Audio.Signal(f, ch, 16), 2, 100000 + 24000, 47000, 8));
+        Assert.Equal(-1, Audio.Find(played, 2, (f, ch) => Audio.Signal(f, ch, 16), 2, 100000 + 72000, 1000, 8));
+    }
+
+    [Fact]
+    public void AContinuousNextItemPlaysAfterAnItemWithAMarkIn()
+    {
+        int[] played = PlayMarked(1.5, 0, 0, 0);
+        Assert.NotEqual(-1, Audio.Find(played, 2, (f, ch) => Audio.Signal(f, ch, 16), 2, 72000, 24000, 8));
+        Assert.NotEqual(-1, Audio.Find(played, 2, (f, ch) => Audio.Signal(f, ch, 16), 2, 100000, 95000, 8));
+    }
+
     [Fact]
     public void TheTransportMovesThroughTheFadersPlaylist()
     {

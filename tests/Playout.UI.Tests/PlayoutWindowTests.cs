@@ -123,12 +123,12 @@ public class PlayoutWindowTests
         // A playlist that isn't there is reported in the status bar, and the rows stay.
         window.Main.Open(Path.Combine(window.Folder, "missing.apl"));
         var status = (ToolStripStatusLabel)typeof(Main).GetField("status", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window.Main);
-        Assert.Contains("not found", status.Text);
+        Assert.Contains("missing.apl could not be opened: Apl file not found", status.Text);
         Assert.Equal(3, window.Rows(0).Length);
     }
 
     [Fact]
-    public void TheCurrentRowPlaysShowsItsTimesAndMetersSeeksPausesStopsAndMoves()
+    public void TheCurrentRowPlaysShowsItsTimesAndMetersPausesSeeksStopsAndMoves()
     {
         window.OpenFresh();
         Func<PlayItemUI> current = () => window.Row(0, PlayItemMode.Current);
@@ -140,13 +140,13 @@ public class PlayoutWindowTests
         var output = Path.Combine(window.Folder, "waveout-out.wav");
         Assert.True(Audio.WaitFor(() => File.Exists(output) && new FileInfo(output).Length > 100000));
 
-        var bar = Ui.Find<LanroTia.ColorProgressBar>(current(), "cpbPlaying");
-        bar.GetType().GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bar,
-            new object[] { new MouseEventArgs(MouseButtons.Left, 1, bar.Width / 2, 5, 0) });
-        Assert.True(Audio.WaitFor(() => fader.GetPlayPosition() >= 40000));
-
         Ui.Click(Ui.Find<Button>(current(), "btnPlayPause"));
         Assert.True(Audio.WaitFor(() => !fader.IsPlaying));
+        // A click at three quarters of the paused item's bar moves it there.
+        var bar = Ui.Find<LanroTia.ColorProgressBar>(current(), "cpbPlaying");
+        bar.GetType().GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bar,
+            new object[] { new MouseEventArgs(MouseButtons.Left, 1, bar.Width * 3 / 4, 5, 0) });
+        Assert.True(Audio.WaitFor(() => fader.GetPlayPosition() >= 60000));
         Ui.Click(Ui.Find<Button>(current(), "btnStop"));
         Ui.Click(Ui.Find<Button>(current(), "btnNext"));
         Assert.True(Audio.WaitFor(() => fader.CurrentItem.Index == 1 && window.Row(0, PlayItemMode.Current).Item.Index == 1));

@@ -1096,7 +1096,9 @@ namespace DaldaRa
 				else
 					ClearBufferWaitForAntiAliase();
 
-				BypassMessages( Message.MessageID.NoMoreDataOnCurrent, Message.MessageID.NextItemChanged,
+				// A queued next item is still taken: its message carries the item, which the seek
+				// doesn't replace.
+				BypassMessages( Message.MessageID.NoMoreDataOnCurrent,
 					Message.MessageID.PlayingItemLoopChanged );
 
 				// A seek cancels looped or buffered-to-end state. Buffering restarts from the new
