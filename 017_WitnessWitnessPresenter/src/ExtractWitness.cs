@@ -158,6 +158,9 @@ namespace Witness.WitnessPresenter
 					}
 
 					webResponse.Close();
+					// A cancelled program leaves neither its WAV nor an XML.
+					if (bytesRead != 0)
+						break;
 
 					CreateXML(folderPath, filePath.Substring(filePath.LastIndexOf('\\') + 1), scheduleAppointment.Subject, scheduleAppointment.UniqueID, scheduleAppointment.StartTime, scheduleAppointment.EndTime);
 

@@ -90,11 +90,19 @@ namespace ComponentFactory.Krypton.Toolkit
         public PaletteState StateCommon { get; private set; }
     }
 
-    /// <summary>A label that sizes itself to its text.</summary>
+    /// <summary>A label that keeps the width it is given and wraps its text in it, growing only in height.</summary>
     public class KryptonWrapLabel : Label
     {
-        public KryptonWrapLabel() { AutoSize = true; StateCommon = new PaletteState(this); }
+        public KryptonWrapLabel() { StateCommon = new PaletteState(this); }
         public PaletteState StateCommon { get; private set; }
+        protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); FitHeight(); }
+        protected override void OnFontChanged(EventArgs e) { base.OnFontChanged(e); FitHeight(); }
+        protected override void OnSizeChanged(EventArgs e) { base.OnSizeChanged(e); FitHeight(); }
+
+        void FitHeight()
+        {
+            Height = TextRenderer.MeasureText(Text, Font, new Size(Width - Padding.Horizontal, int.MaxValue), TextFormatFlags.WordBreak).Height + Padding.Vertical;
+        }
     }
 
     public class KryptonLinkLabel : LinkLabel

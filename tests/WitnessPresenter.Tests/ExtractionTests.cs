@@ -30,8 +30,11 @@ public class ExtractionTests
         provider.CommitChanges();
     }
 
-    /// <summary>Extracts the day's programs of the presenter's radio through its Extract menu; gives the closing text.</summary>
-    static string Extract(WitnessPresentorUI presenter, DateTime day)
+    /// <summary>
+    /// Extracts the day's programs of the presenter's radio through its Extract menu, with running called while it
+    /// runs; gives the closing text.
+    /// </summary>
+    static string Extract(WitnessPresentorUI presenter, DateTime day, Action<Form> running = null)
     {
         Ui.Field<ScheduleControl>(presenter, "scheduleControl1").Calendar.CalenderGrid.SetSelectionRange(day, day);
         string result = null;
@@ -52,6 +55,8 @@ public class ExtractionTests
                 result = link.Text;
                 form.Close();
             }
+            else if (running != null)
+                running(form);
         }))
             Ui.Field<ToolStripMenuItem>(presenter, "mnuRebuild").PerformClick();
         return result;
@@ -81,6 +86,34 @@ public class ExtractionTests
         using (Ui.AnswerMessages(messages))
             Assert.Equal(".هيچ برنامه اي استخراج نشد", Extract(presenter, tomorrow));
         Assert.Equal(new[] { "ضبط شاهدي براي اين راديو وجود ندارد." }, messages);
+        presenter.FindForm().Close();
+    }
+
+    [Fact]
+    public void ACancelledProgramLeavesNeitherItsWavNorItsXmlAndTheOnesBeforeItStay()
+    {
+        DateTime day = DateTime.Today.AddDays(-2);
+        AddProgram(1, day.AddHours(9), 2);
+        AddProgram(1, day.AddHours(12), 20 * 60);
+        WitnessPresentorUI presenter = PresenterTests.Open();
+        string folder = Path.Combine(server.Folder, day.ToString("yyyy-MM-dd", new Galrovel.Common.PersianCulture("fa-IR", true)));
+        string cancelled = Path.Combine(folder, "1-Radio 1-12-00-00~12-20-00");
+        var messages = new List<string>();
+        bool cancelling = false;
+        using (Ui.AnswerMessages(messages))
+            Assert.EndsWith("1", Extract(presenter, day, form =>
+            {
+                if (!cancelling && File.Exists(cancelled + ".wav"))
+                {
+                    cancelling = true;
+                    Ui.Find<Button>(form, "btnCancel").PerformClick();
+                }
+            }));
+        Assert.Single(messages);
+        Assert.True(File.Exists(Path.Combine(folder, "1-Radio 1-09-00-00~09-00-02.wav")));
+        Assert.True(File.Exists(Path.Combine(folder, "1-Radio 1-09-00-00~09-00-02.xml")));
+        Assert.False(File.Exists(cancelled + ".wav"));
+        Assert.False(File.Exists(cancelled + ".xml"));
         presenter.FindForm().Close();
     }
 }

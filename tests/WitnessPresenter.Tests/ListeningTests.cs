@@ -34,7 +34,9 @@ public class ListeningTests
             else if (stop.Enabled && DateTime.Now - since > TimeSpan.FromSeconds(1.5))
             {
                 Label date = Ui.Find<Label>(form, "lblDate");
-                clockShown = date.Text.Contains(":") && date.Height >= date.PreferredHeight && date.Width >= date.PreferredWidth;
+                // The date wraps in its width and keeps clear of the meters, within its group.
+                clockShown = date.Text.Contains(":") && date.Bottom <= date.Parent.ClientSize.Height && date.Height >= date.PreferredHeight
+                    && !date.Bounds.IntersectsWith(Ui.Find<DaldaRa.Meter>(form, "lMeter").Bounds) && !date.Bounds.IntersectsWith(Ui.Find<DaldaRa.Meter>(form, "rMeter").Bounds);
                 stop.PerformClick();
             }
             else if (start.Enabled && since != DateTime.MaxValue)
