@@ -58,7 +58,7 @@ namespace Witness.WitnessPresenter {
             this.domainDataGridViewTextBoxColumn = new ComponentFactory.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn();
             this.dirPathBSource = new System.Windows.Forms.BindingSource(this.components);
             this.label3 = new ComponentFactory.Krypton.Toolkit.KryptonWrapLabel();
-            this.dataGridView1 = new ComponentFactory.Krypton.Toolkit.KryptonDataGridView();
+            this.dataGridView1 = new Galrovel.Common.BoundDataGridView();
             this.iDDataGridViewTextBoxColumn = new ComponentFactory.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn();
             this.titleDataGridViewTextBoxColumn = new ComponentFactory.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn();
             this.radioBindingSource = new System.Windows.Forms.BindingSource(this.components);
@@ -577,7 +577,7 @@ namespace Witness.WitnessPresenter {
         private ComponentFactory.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn iDDataGridViewTextBoxColumn;
         private ComponentFactory.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn titleDataGridViewTextBoxColumn;
         private ComponentFactory.Krypton.Toolkit.KryptonButton btnDeleteRadio;
-        private ComponentFactory.Krypton.Toolkit.KryptonDataGridView dataGridView1;
+        private Galrovel.Common.BoundDataGridView dataGridView1;
         private System.Windows.Forms.BindingSource radioBindingSource;
         private System.Windows.Forms.SaveFileDialog saveFileDialog1;
         private ComponentFactory.Krypton.Toolkit.KryptonDataGridView grdBackup;

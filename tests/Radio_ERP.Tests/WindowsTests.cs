@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Microsoft.Module.Forms;
@@ -279,6 +280,31 @@ public class WindowsTests : IClassFixture<FtpServer>
             var grid = Find<DataGridView>(form, "grdPrograms");
             Assert.Equal(new object[] { "Music", true, "News", false }, grid.Rows.Cast<DataGridViewRow>().SelectMany(r => new[] { r.Cells["Title"].Value, r.Cells["Suspended"].Value }));
         }
+    }
+
+    [Fact]
+    public void ARowTypedIntoTheNewRowOfTheSortedSchedulingTableIsSavedOnce()
+    {
+        DateTime day = new DateTime(2026, 3, 21);
+        data.Schedule.Rows.Add(1L, 1L, day.AddHours(8), 30, 0);
+        data.AcceptChanges();
+        using (Ui.AnswerMessages(new List<string>()))
+        using (var form = new SchedulingTableForm(settings))
+        {
+            form.Show();
+            form.Day = day;
+            var grid = Find<DataGridView>(form, "grdSchedule");
+            grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["Duration"];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = "45";
+            grid.NotifyCurrentCellDirty(true);
+            typeof(DataGridView).GetMethod("ProcessTabKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { Keys.Tab });
+            Assert.Equal(new object[] { 30, 45, null }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Duration"].Value));
+            Find<Button>(form, "btnSave").PerformClick();
+        }
+        DataRow added = data.Schedule.Select("Duration = 45").Single();
+        Assert.Equal(new object[] { DataRowState.Added, day }, new[] { added.RowState, added["StartTime"] });
+        Assert.Equal(2, data.Schedule.Rows.Count);
     }
 
     [Fact]

@@ -17,7 +17,7 @@ namespace Microsoft.Module.Forms
 
         public UserManagementForm()
         {
-            grdUsers = new DataGridView { Name = "grdUsers", Dock = DockStyle.Fill, DataSource = new DataModule.EditView(DataModule.the.@global.Character, "", "") };
+            grdUsers = new Galrovel.Common.BoundDataGridView { Name = "grdUsers", Dock = DockStyle.Fill, DataSource = new DataModule.EditView(DataModule.the.@global.Character, "", "") };
             btnSave = new Button { Name = "btnSave", Text = "Save", Dock = DockStyle.Right };
             btnClose = new Button { Name = "btnClose", Text = "Close", Dock = DockStyle.Right, DialogResult = DialogResult.Cancel };
             btnSave.Click += new EventHandler(btnSave_Click);
