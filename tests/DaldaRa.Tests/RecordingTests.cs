@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using DaldaRa;
 using Xunit;
 
@@ -58,6 +59,43 @@ public class RecordingTests
         }
         finally
         {
+            AsioAudioManager.CloseAudioDriver();
+        }
+    }
+
+    class HeldStream : MemoryStream
+    {
+        public readonly ManualResetEvent Entered = new ManualResetEvent(false), Released = new ManualResetEvent(false);
+
+        public override void Write(byte[] buffer, int offset, int count)
+        {
+            Entered.Set();
+            Released.WaitOne();
+            base.Write(buffer, offset, count);
+        }
+    }
+
+    [Fact]
+    public void AnAsioInputStopsOnlyOnceTheBufferSwitchInProgressHasWritten()
+    {
+        // The recorder tells its buffer that no more data comes right after its input has stopped.
+        AsioAudioManager.InitializeAudioDriver(AsioAudioManager.DriverManager.GetDriverNames()[0]);
+        var held = new HeldStream();
+        try
+        {
+            AsioInputProcessor input = AsioAudioManager.CreateStereoRecorder(0, 1, 16, 48000);
+            input.Streams["Stereo"].UnderlyingStream = held;
+            input.Status = ProcessorStatus.Processing;
+            Assert.True(held.Entered.WaitOne(5000));
+            Task stop = Task.Run(() => input.Status = ProcessorStatus.Stopped);
+            Assert.False(stop.Wait(300));
+            held.Released.Set();
+            Assert.True(stop.Wait(5000));
+            input.Dispose();
+        }
+        finally
+        {
+            held.Released.Set();
             AsioAudioManager.CloseAudioDriver();
         }
     }

@@ -160,6 +160,7 @@ namespace DaldaRa
     {
         readonly List<InputOutputChannelPack[]> pflChannels = new List<InputOutputChannelPack[]>();
         readonly int bytesToWrite;
+        readonly object processing = new object();
         byte[] samples;
 
         internal AsioInputProcessor(ChannelStreamBinding[] streams, short bitsPerSample)
@@ -177,12 +178,28 @@ namespace DaldaRa
 
         public bool PflEnabled { get; set; }
 
+        /// <summary>
+        /// A status change waits for a buffer switch in progress, so no samples are written after the recorder has
+        /// stopped and told its buffer that no more data comes.
+        /// </summary>
+        public override ProcessorStatus Status
+        {
+            get { return base.Status; }
+            set { lock (processing) base.Status = value; }
+        }
+
         public void AddPflChannel(InputOutputChannelPack input, InputOutputChannelPack output)
         {
             pflChannels.Add(new[] { input, output });
         }
 
         protected override void ProcessSamples(int doubleBufferIndex, bool directProcess)
+        {
+            lock (processing)
+                ProcessInputs(doubleBufferIndex);
+        }
+
+        void ProcessInputs(int doubleBufferIndex)
         {
             if (!ShouldProcessSamples)
                 return;
