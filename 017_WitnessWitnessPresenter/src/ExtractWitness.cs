@@ -149,18 +149,16 @@ namespace Witness.WitnessPresenter
 
 					} while (!backgroundWorker1.CancellationPending);
 
-					// if processing is Cancelled
+					webResponse.Close();
+
+					// if processing is Cancelled, the program leaves neither its WAV nor an XML.
 
 					if(bytesRead != 0)
 					{
 						writeStream.Close();
 						File.Delete(filePath);
-					}
-
-					webResponse.Close();
-					// A cancelled program leaves neither its WAV nor an XML.
-					if (bytesRead != 0)
 						break;
+					}
 
 					CreateXML(folderPath, filePath.Substring(filePath.LastIndexOf('\\') + 1), scheduleAppointment.Subject, scheduleAppointment.UniqueID, scheduleAppointment.StartTime, scheduleAppointment.EndTime);
 
