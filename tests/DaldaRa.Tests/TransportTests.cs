@@ -145,6 +145,32 @@ public class TransportTests
     }
 
     [Fact]
+    public void AStopAfterASeekOnAPausedItemLeavesThePlayerWaitingForItsNextLoad()
+    {
+        Player player = NewPlayer();
+        string file = File("a.wav", 480000);
+        for (int pass = 0; pass < 5; pass++)
+        {
+            Assert.True(player.Load(new PlayItem(new MediaURI(file))));
+            player.Play();
+            Thread.Sleep(50);
+            player.Pause();
+            Thread.Sleep(30);
+            player.Seek((uint)100000);
+            Thread.Sleep(300);
+            player.Stop(false);
+            Assert.True(Audio.WaitFor(() => player.Status == AudioUnitStatus.Stopped));
+        }
+        // A load after those stops plays its item.
+        int before = Played().Length;
+        Assert.True(player.Load(new PlayItem(new MediaURI(file))));
+        player.Play();
+        Assert.True(Audio.WaitFor(() => Played().Length > before + 2 * 24000));
+        player.Stop(false);
+        player.Dispose();
+    }
+
+    [Fact]
     public void AWriterReleasedJustBeforeItWaitsOnAFullBufferIsReleased()
     {
         var buffer = new XStreams.CircularBuffer(8);

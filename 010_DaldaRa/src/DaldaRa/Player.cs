@@ -635,7 +635,8 @@ namespace DaldaRa
 
                                 // A message processed during the Write (for example through
                                 // CallByBlockedWriterThread) cleared the buffer, so this block is
-                                // dropped and the outer loop restarts with the new stream state.
+                                // dropped and the outer loop restarts with the new stream state;
+                                // after a Stop there is no item left to buffer.
                                 if ( callBeginANewStream ) break;
 
                                 bytesReadThisCall += bytesReadFromSampleStream;
@@ -644,7 +645,7 @@ namespace DaldaRa
 
 
                             } while ( bytesReadFromSampleStream > 0 && bytesReadThisCall < bufferFillBlockSize );
-                        } while ( callBeginANewStream );
+                        } while ( callBeginANewStream && bufferingItem != null );
 
                         // Zero bytes from the last read means the item is drained up to its
                         // mark-out. The mark-out captured for this pass is sent along so later
