@@ -12,7 +12,8 @@ namespace Galrovel.Common
     /// rebuild its rows under the cell being entered; and a view that reports the committed new row as added
     /// once more is shown twice. Here the source's new item is added once, above the new row, and becomes
     /// current; a row is committed before the next is entered, and dropped where it is the new item and
-    /// nothing was typed into it (as also when the grid is left).
+    /// nothing was typed into it (as also when the grid is left). A removed last row leaves the current on the
+    /// row above, not in the new row.
     /// </summary>
     public class BoundDataGridView : DataGridView
     {
@@ -88,6 +89,13 @@ namespace Galrovel.Common
                 LeaveRow(AddedUntouched);
                 rowIndex = entered == null ? NewRowIndex : Rows.Cast<DataGridViewRow>().First(r => r.DataBoundItem == entered).Index;
             }
+            else if (rows != null && CurrentCell != null && rowIndex >= 0 && rowIndex == NewRowIndex && BoundRows > rows.Count)
+            {
+                // The grid moves a removed last row's current cell into the new row, which would add an item: it
+                // goes on from the row above instead (false, so that the grid doesn't select the new row).
+                base.SetCurrentCellAddressCore(columnIndex, CurrentCell.RowIndex - 1, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
+                return false;
+            }
             return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
         }
 
@@ -108,7 +116,10 @@ namespace Galrovel.Common
                 rows.EndCurrentEdit();
         }
 
-        /// <summary>A committed new row that the source reports as added once more is shown once.</summary>
+        /// <summary>
+        /// A committed new row that the source reports as added once more is shown once; after a removal the
+        /// current cell is selected.
+        /// </summary>
         private void list_ListChanged(object sender, ListChangedEventArgs e)
         {
             if (e.ListChangedType == ListChangedType.ItemAdded && BoundRows > rows.Count)
@@ -116,6 +127,8 @@ namespace Galrovel.Common
                 CurrentCell = null;
                 rows.Refresh();
             }
+            else if (e.ListChangedType == ListChangedType.ItemDeleted && CurrentCell != null && SelectedCells.Count == 0)
+                CurrentCell.Selected = true;
         }
     }
 }

@@ -54,7 +54,12 @@ namespace Witness.Server
         public void RemoveRadio(int radioID)
         {
             lock (Store.Lock)
+            {
+                // Its schedule and auto-export go with it, so a radio added later under its ID starts anew.
                 Store.Radios.RemoveAll(r => r.ID == radioID);
+                Store.Schedules.Remove(radioID);
+                Store.AutoExports.RemoveAll(c => c.RadioID == radioID);
+            }
             Store.Log("Radio " + radioID + " removed");
         }
 

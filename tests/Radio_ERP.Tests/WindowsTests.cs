@@ -308,6 +308,31 @@ public class WindowsTests : IClassFixture<FtpServer>
     }
 
     [Fact]
+    public void DeletingTheLastRowOfTheSchedulingTableLeavesTheRowsAboveAndAddsNone()
+    {
+        DateTime day = new DateTime(2026, 3, 21);
+        data.Schedule.Rows.Add(1L, 1L, day.AddHours(8), 30, 0);
+        data.Schedule.Rows.Add(2L, 2L, day.AddHours(9.5), 30, 0);
+        data.Schedule.Rows.Add(3L, 1L, day.AddHours(11), 30, 0);
+        data.AcceptChanges();
+        using (Ui.AnswerMessages(new List<string>()))
+        using (var form = new SchedulingTableForm(settings))
+        {
+            form.Show();
+            form.Day = day;
+            var grid = Find<DataGridView>(form, "grdSchedule");
+            grid.CurrentCell = grid.Rows[2].Cells["StartTime"];
+            grid.Rows[2].Selected = true;
+            typeof(DataGridView).GetMethod("ProcessDeleteKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { Keys.Delete });
+            Assert.Equal(new object[] { 1L, 2L, null }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["ProgramId"].Value));
+            Assert.Equal(new[] { grid.CurrentCell }, grid.SelectedCells.Cast<DataGridViewCell>());
+            Assert.Equal(1, grid.CurrentCell.RowIndex);
+            Find<Button>(form, "btnSave").PerformClick();
+        }
+        Assert.Equal(new[] { DataRowState.Unchanged, DataRowState.Unchanged, DataRowState.Deleted }, data.Schedule.Rows.Cast<DataRow>().Select(r => r.RowState).ToArray());
+    }
+
+    [Fact]
     public void SavingWithTheNewRowEnteredCommitsItOnlyOnceFilled()
     {
         DateTime day = new DateTime(2026, 3, 21);
