@@ -17,6 +17,8 @@ public class BroadcastKernel : IDisposable
 
     public BroadcastKernel()
     {
+        // Each run starts as the kernel's first start, without the settings an earlier run saved beside it.
+        File.Delete(Path.Combine(Path.GetDirectoryName(typeof(SyncKernel).Assembly.Location), "Settings.bin"));
         Environment.SetEnvironmentVariable("RADIO_AUDIO_OUT", Folder);
         IntPtr handle = owner.Handle;
         A = Wave("a.wav", 0);

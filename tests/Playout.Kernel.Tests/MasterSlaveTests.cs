@@ -92,7 +92,7 @@ public class MasterSlaveTests
 
         // The partner, the slave, starts in a domain of its own, based in a copy of this folder.
         string slaveBase = Audio.TempFolder();
-        foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+        foreach (string file in Directory.GetFiles(Path.GetDirectoryName(typeof(PartnerKernel).Assembly.Location)))
             File.Copy(file, Path.Combine(slaveBase, Path.GetFileName(file)));
         AppDomain slaveDomain = AppDomain.CreateDomain("slave", null, new AppDomainSetup { ApplicationBase = slaveBase });
         try
