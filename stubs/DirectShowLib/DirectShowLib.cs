@@ -1,9 +1,11 @@
 // Stand-in for DirectShowLib (the managed DirectShow interfaces) and its Utils, which no package registry serves and
 // whose COM filters don't exist here. Its filter graph renders a PCM WAV file of any rate, bit depth and channel count:
-// while it runs, it hands the file's samples to the sample grabber's callback as a running graph does, keeps its
-// position, seeks, and raises the completion event at the end of the samples.
+// while it runs, it hands the file's samples to the sample grabber's callback as a running graph does, a buffer no sooner
+// than its time since the last Run (counted from the position it ran from; one the reader was late for goes at once),
+// keeps its position, seeks, and raises the completion event at the end of the samples.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -175,7 +177,8 @@ namespace DirectShowLib
         readonly object state = new object();
         WaveFormatEx format;
         byte[] data;
-        long position;
+        long position, runFrom, runAt;
+        readonly Stopwatch clock = Stopwatch.StartNew();
         int generation;
         bool running, complete, pumping;
         Thread pump;
@@ -266,6 +269,8 @@ namespace DirectShowLib
             lock (state)
             {
                 running = true;
+                runFrom = position;
+                runAt = clock.ElapsedMilliseconds;
                 if (!pumping)
                 {
                     pumping = true;
@@ -318,6 +323,12 @@ namespace DirectShowLib
                                 completion.Set();
                             }
                             Monitor.Wait(state);
+                        }
+                        long due = runAt + (position - runFrom) * 1000 / format.nAvgBytesPerSec - clock.ElapsedMilliseconds;
+                        if (due > 0)
+                        {
+                            Monitor.Wait(state, (int)due);
+                            continue;
                         }
                         at = position;
                         seen = generation;

@@ -31,6 +31,9 @@ public class MediaTests
             bool ended = false;
             player.MediaReachedEnd += delegate { ended = true; };
             Assert.True(player.Load(item));
+            // Cued first, as a playout does: the graph decodes at its clock's pace, so an item played at once can underrun
+            // at its start, and ASIO then fades in anew.
+            Thread.Sleep(200);
             player.Play();
             Assert.True(Audio.WaitFor(() => ended && player.Status == AudioUnitStatus.Stopped));
         }
