@@ -2,7 +2,8 @@
 // whose COM filters don't exist here. Its filter graph renders a PCM WAV file of any rate, bit depth and channel count:
 // while it runs, it hands the file's samples to the sample grabber's callback as a running graph does, a buffer no sooner
 // than its time since the last Run (counted from the position it ran from; one the reader was late for goes at once),
-// keeps its position, seeks, and raises the completion event at the end of the samples.
+// keeps its position, seeks (as a flush does, only once a buffer being handed on is back from the callback), and raises
+// the completion event at the end of the samples.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -180,7 +181,7 @@ namespace DirectShowLib
         long position, runFrom, runAt;
         readonly Stopwatch clock = Stopwatch.StartNew();
         int generation;
-        bool running, complete, pumping;
+        bool running, complete, pumping, handing;
         Thread pump;
 
         public int AddFilter(IBaseFilter filter, string name)
@@ -333,14 +334,19 @@ namespace DirectShowLib
                         at = position;
                         seen = generation;
                         count = (int)Math.Min(chunk.Length, data.Length - at);
+                        handing = true;
                     }
                     Marshal.Copy(data, (int)at, buffer, count);
                     SampleGrabber grabber = Grabber;
                     if (grabber != null && grabber.Callback != null)
                         grabber.Callback.BufferCB((double)at / format.nAvgBytesPerSec, buffer, count);
                     lock (state)
+                    {
+                        handing = false;
+                        Monitor.PulseAll(state);
                         if (seen == generation)
                             position = at + count;
+                    }
                 }
             }
             finally
@@ -366,6 +372,8 @@ namespace DirectShowLib
         {
             lock (state)
             {
+                while (handing)
+                    Monitor.Wait(state);
                 position = Math.Min(data.Length, (long)(time * format.nSamplesPerSec) * format.nBlockAlign);
                 complete = false;
                 generation++;
