@@ -107,6 +107,25 @@ public class TransportTests
     }
 
     [Fact]
+    public void LoopTurnedOnOnceTheNextItemIsBufferedPlaysTheItemAgain()
+    {
+        Player player = NewPlayer();
+        Assert.True(player.Load(new PlayItem(new MediaURI(File("a.wav", 96000)))));
+        player.SetNextItem(new PlayItem(new MediaURI(File("b.wav", 48000, 100000))));
+        player.Play();
+        Assert.True(Audio.WaitFor(() => player.HasNextItemLoaded));
+        player.Loop = true;
+        Assert.True(Audio.WaitFor(() => Played().Length >= 2 * 140000, 15));
+        player.Stop(false);
+        player.Dispose();
+        // Item a from its start again, within two device halves of where its first pass ends.
+        int[] played = Played();
+        int[] after = new int[played.Length - 2 * 90000];
+        Array.Copy(played, 2 * 90000, after, 0, after.Length);
+        Assert.InRange(Audio.Find(after, 2, (f, c) => Audio.Signal(f, c, 16), 2, 0, 20000), 0, 6000 + 2 * 4096);
+    }
+
+    [Fact]
     public void CallsMadeWhileAnItemEndsDoNotEndThePlayer()
     {
         Player player = NewPlayer();

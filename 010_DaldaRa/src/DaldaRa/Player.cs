@@ -1449,6 +1449,10 @@ namespace DaldaRa
 					if ( !bufferedToEnd )
 						return;
 
+					// The next item's bytes are dropped while the end notification they follow is
+					// still in the buffer.
+					if ( HasPrebufferingOccured() )
+						ClearFutureBytesInBuffer();
 					CircularBuffer.ClearNotifications();
 					BypassMessages( Message.MessageID.BufferTrigger );
 					bufferedToEnd = false;
@@ -1456,15 +1460,15 @@ namespace DaldaRa
 					if ( !HasPrebufferingOccured() )
 						return;
 
-					ClearFutureBytesInBuffer();
 					SetItemToSamplePos( playingItem, playingItem.MarkOutSamplePos );
 					SetAsBufferingItem( playingItem );
 				}
 				else
 				{
 					// Turning loop off drops the looped-in data and resumes reading after the
-					// mark-out, so the item runs to its end normally.
-					if ( !loopedInBuffer )
+					// mark-out, so the item runs to its end normally. Once the loop point has been
+					// played past, the pass now playing is the last: its queued trigger ends the loop.
+					if ( !loopedInBuffer || notificationHandle.IsDisposed )
 						return;
 
 					ClearFutureBytesInBuffer();
