@@ -21,7 +21,9 @@ public class PlayoutWindow : IDisposable
     public PlayoutWindow()
     {
         Environment.SetEnvironmentVariable("RADIO_AUDIO_OUT", Folder);
-        string[] waves = Enumerable.Range(0, 3).Select(i => Audio.Write(Path.Combine(Folder, "w" + i + ".wav"), 48000, 16, 2, 96000,
+        // 10 s items: the window rebuilds its rows when an item starts (up to 1.5 s under Mono), and the current row's
+        // times are read while its item still plays.
+        string[] waves = Enumerable.Range(0, 3).Select(i => Audio.Write(Path.Combine(Folder, "w" + i + ".wav"), 48000, 16, 2, 480000,
             (f, c) => Audio.Signal(f + 100000 * i, c, 16))).ToArray();
         this.waves = waves;
         int tries = 0;
