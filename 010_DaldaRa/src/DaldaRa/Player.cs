@@ -850,8 +850,12 @@ namespace DaldaRa
 
 			CircularBuffer.ReleaseWriterThread();
 			// Drops every byte written after the end notification point, so the data of the
-			// playing item up to that point is kept.
-			CircularBuffer.UndoWrittenBytes( notificationHandle );
+			// playing item up to that point is kept. Once the reader has passed that point (the
+			// handle is disposed), every unread byte was written after it.
+			if ( notificationHandle.IsDisposed )
+				CircularBuffer.UndoWrittenBytes( CircularBuffer.AvailableBytesToRead );
+			else
+				CircularBuffer.UndoWrittenBytes( notificationHandle );
 			callBeginANewStream = true;
 		}
 
