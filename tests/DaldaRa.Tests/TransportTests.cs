@@ -126,6 +126,30 @@ public class TransportTests
     }
 
     [Fact]
+    public void AMarkOutMovedOnceTheNextItemIsBufferedPlaysTheItemOnToIt()
+    {
+        Player player = NewPlayer();
+        int ends = 0;
+        player.MediaReachedEnd += delegate { ends++; };
+        var item = new PlayItem(new MediaURI(File("a.wav", 96000)), 0, 60000);
+        Assert.True(player.Load(item));
+        player.SetNextItem(new PlayItem(new MediaURI(File("b.wav", 48000, 100000))));
+        player.Play();
+        Assert.True(Audio.WaitFor(() => player.HasNextItemLoaded));
+        item.MarkOutSamplePos = 90000;
+        Assert.True(Audio.WaitFor(() => ends == 2 && player.Status == AudioUnitStatus.Stopped, 15));
+        player.Dispose();
+        // Item a with no skip on to its new mark-out (its frames repeat after 60000), then item b.
+        int[] played = Played();
+        Assert.Equal(0, Audio.Find(played, 2, (f, c) => Audio.Signal(f, c, 16), 2, 0, 59000));
+        int b = Audio.Find(played, 2, (f, c) => Audio.Signal(f, c, 16), 2, 100000, 48000);
+        Assert.InRange(b, 89000, 90000 + 4096);
+        int[] before = new int[2 * 30000];
+        Array.Copy(played, 2 * (b - 30000), before, 0, before.Length);
+        Assert.InRange(Audio.Find(before, 2, (f, c) => Audio.Signal(f, c, 16), 2, 60000, 25000), 0, 5000);
+    }
+
+    [Fact]
     public void CallsMadeWhileAnItemEndsDoNotEndThePlayer()
     {
         Player player = NewPlayer();

@@ -1337,6 +1337,12 @@ namespace DaldaRa
 
 			try
 			{
+				// Once the reader has passed the buffered end (its handle disposed), the end has
+				// been played and its queued trigger moves on: the new mark-out comes too late. This
+				// comes first, as the buffering item is then the next item.
+				if ( bufferedToEnd && notificationHandle.IsDisposed )
+					return;
+
 				// The new mark-out is copied before the branches, since the amount of undo depends
 				// on it.
 				bufferingItemMarkoutSamplePos = playingItem.MarkOutSamplePos;
@@ -1349,10 +1355,10 @@ namespace DaldaRa
 				}
 				else if ( bufferedToEnd )
 				{
-					CircularBuffer.ClearNotifications();
-
 					bufferedToEnd = false;
 
+					// The next item's bytes are dropped while the end notification they follow is
+					// still in the buffer, so the playing item's unread tail is kept.
 					if ( HasPrebufferingOccured() )
 					{
 						ClearFutureBytesInBuffer();
@@ -1363,6 +1369,8 @@ namespace DaldaRa
 						HasNextItemLoaded = false;
 						SetAsBufferingItem( playingItem );
 					}
+
+					CircularBuffer.ClearNotifications();
 				}
 				else
 				{
