@@ -65,7 +65,7 @@ namespace ArchiveOCX
 					int tmp_Index;
 					// Read once before the loop, because the removal below changes Count and the
 					// last-subscriber test needs the count from before it.
-					int tmp_Count = m_aEventSinkHelpers.Count;
+					int tmp_Count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					for (tmp_Index = 0; tmp_Index < tmp_Count; tmp_Index++)
 					{
 						IArchiveOCXEvents_SinkHelper tmp_SinkHelper;
@@ -125,7 +125,7 @@ namespace ArchiveOCX
 				lock(this)
 				{
 					int tmp_Index;
-					int tmp_Count = m_aEventSinkHelpers.Count;
+					int tmp_Count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					for (tmp_Index = 0; tmp_Index < tmp_Count; tmp_Index++)
 					{
 						IArchiveOCXEvents_SinkHelper tmp_SinkHelper;
@@ -170,7 +170,7 @@ namespace ArchiveOCX
 				lock(this)
 				{
 					int tmp_Index;
-					int tmp_Count = m_aEventSinkHelpers.Count;
+					int tmp_Count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					for (tmp_Index = 0; tmp_Index < tmp_Count; tmp_Index++)
 					{
 						IArchiveOCXEvents_SinkHelper tmp_SinkHelper;
@@ -215,7 +215,7 @@ namespace ArchiveOCX
 				lock(this)
 				{
 					int tmp_Index;
-					int tmp_Count = m_aEventSinkHelpers.Count;
+					int tmp_Count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					for (tmp_Index = 0; tmp_Index < tmp_Count; tmp_Index++)
 					{
 						IArchiveOCXEvents_SinkHelper tmp_SinkHelper;
@@ -260,7 +260,7 @@ namespace ArchiveOCX
 				lock(this)
 				{
 					int tmp_Index;
-					int tmp_Count = m_aEventSinkHelpers.Count;
+					int tmp_Count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					for (tmp_Index = 0; tmp_Index < tmp_Count; tmp_Index++)
 					{
 						IArchiveOCXEvents_SinkHelper tmp_SinkHelper;
@@ -305,7 +305,7 @@ namespace ArchiveOCX
 				lock(this)
 				{
 					int tmp_Index;
-					int tmp_Count = m_aEventSinkHelpers.Count;
+					int tmp_Count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					for (tmp_Index = 0; tmp_Index < tmp_Count; tmp_Index++)
 					{
 						IArchiveOCXEvents_SinkHelper tmp_SinkHelper;
@@ -350,7 +350,7 @@ namespace ArchiveOCX
 				lock(this)
 				{
 					int tmp_Index;
-					int tmp_Count = m_aEventSinkHelpers.Count;
+					int tmp_Count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					for (tmp_Index = 0; tmp_Index < tmp_Count; tmp_Index++)
 					{
 						IArchiveOCXEvents_SinkHelper tmp_SinkHelper;
@@ -395,7 +395,7 @@ namespace ArchiveOCX
 				lock(this)
 				{
 					int tmp_Index;
-					int tmp_Count = m_aEventSinkHelpers.Count;
+					int tmp_Count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					for (tmp_Index = 0; tmp_Index < tmp_Count; tmp_Index++)
 					{
 						IArchiveOCXEvents_SinkHelper tmp_SinkHelper;
@@ -440,7 +440,7 @@ namespace ArchiveOCX
 				lock(this)
 				{
 					int tmp_Index;
-					int tmp_Count = m_aEventSinkHelpers.Count;
+					int tmp_Count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					for (tmp_Index = 0; tmp_Index < tmp_Count; tmp_Index++)
 					{
 						IArchiveOCXEvents_SinkHelper tmp_SinkHelper;
@@ -485,7 +485,7 @@ namespace ArchiveOCX
 				lock(this)
 				{
 					int tmp_Index;
-					int tmp_Count = m_aEventSinkHelpers.Count;
+					int tmp_Count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					for (tmp_Index = 0; tmp_Index < tmp_Count; tmp_Index++)
 					{
 						IArchiveOCXEvents_SinkHelper tmp_SinkHelper;
@@ -530,7 +530,7 @@ namespace ArchiveOCX
 				lock(this)
 				{
 					int tmp_Index;
-					int tmp_Count = m_aEventSinkHelpers.Count;
+					int tmp_Count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					for (tmp_Index = 0; tmp_Index < tmp_Count; tmp_Index++)
 					{
 						IArchiveOCXEvents_SinkHelper tmp_SinkHelper;
@@ -575,7 +575,7 @@ namespace ArchiveOCX
 				lock(this)
 				{
 					int tmp_Index;
-					int tmp_Count = m_aEventSinkHelpers.Count;
+					int tmp_Count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					for (tmp_Index = 0; tmp_Index < tmp_Count; tmp_Index++)
 					{
 						IArchiveOCXEvents_SinkHelper tmp_SinkHelper;
@@ -620,7 +620,7 @@ namespace ArchiveOCX
 				lock(this)
 				{
 					int tmp_Index;
-					int tmp_Count = m_aEventSinkHelpers.Count;
+					int tmp_Count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					for (tmp_Index = 0; tmp_Index < tmp_Count; tmp_Index++)
 					{
 						IArchiveOCXEvents_SinkHelper tmp_SinkHelper;
@@ -665,7 +665,7 @@ namespace ArchiveOCX
 				lock(this)
 				{
 					int tmp_Index;
-					int tmp_Count = m_aEventSinkHelpers.Count;
+					int tmp_Count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					for (tmp_Index = 0; tmp_Index < tmp_Count; tmp_Index++)
 					{
 						IArchiveOCXEvents_SinkHelper tmp_SinkHelper;
@@ -710,7 +710,7 @@ namespace ArchiveOCX
 				lock(this)
 				{
 					int tmp_Index;
-					int tmp_Count = m_aEventSinkHelpers.Count;
+					int tmp_Count = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
 					for (tmp_Index = 0; tmp_Index < tmp_Count; tmp_Index++)
 					{
 						IArchiveOCXEvents_SinkHelper tmp_SinkHelper;
