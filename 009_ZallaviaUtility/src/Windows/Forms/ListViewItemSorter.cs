@@ -38,8 +38,8 @@ namespace Zallavia.Utility.Windows.Forms
                 yt = ((ListViewItem)x).SubItems[column].Text;
             }
 
-            // An empty cell sorts before everything, but two empty cells return -1 rather than 0.
-            if (xt == "") return -1;
+            // An empty cell sorts before everything, and two empty cells compare as equal.
+            if (xt == "") return yt == "" ? 0 : -1;
             if (yt == "") return 1;
 
             // Parses with the current culture. A non-empty cell that is not a number or date
