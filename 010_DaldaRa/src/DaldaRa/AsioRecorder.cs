@@ -38,7 +38,8 @@ namespace DaldaRa
 		protected override void OnMonitorEnabledChanged(EventArgs e)
 		{
 			// Forward the flag so PFL follows the monitor switch.
-			inputProcessor.PflEnabled = MonitorEnabled;
+			if (inputProcessor != null)
+				inputProcessor.PflEnabled = MonitorEnabled;
 			base.OnMonitorEnabledChanged(e);
 		}
 		protected override void OnStatusChanged(StatusChangedEventArgs e)
@@ -106,6 +107,7 @@ namespace DaldaRa
 		private void DisposeProcessor()
 		{
 			inputProcessor.Dispose();
+			inputProcessor = null;
 		}
 
 		private AsioInputProcessor inputProcessor;
