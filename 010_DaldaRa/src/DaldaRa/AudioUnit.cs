@@ -174,6 +174,18 @@ namespace DaldaRa
                 // The event args hold the old status, so they are built before the field is
                 // overwritten.
                 StatusChangedEventArgs e = new StatusChangedEventArgs(status, value);
+                EventHandler<StatusChangedEventArgs> preHandler = PreStatusChangedEvent;
+                if (preHandler != null)
+                {
+                    if (HasEventSynchronizer)
+                    {
+                        InvokeDelegateOnEventSynchronizer(preHandler, new object[] { this, e });
+                    }
+                    else
+                    {
+                        preHandler(this, e);
+                    }
+                }
                 status = value;
                 OnStatusChanged(e);
             }
