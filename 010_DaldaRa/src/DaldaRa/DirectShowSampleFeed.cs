@@ -83,7 +83,7 @@ namespace DaldaRa
         {
             // Close returns early on a feed that was never processed, because there is no graph to
             // tear down.
-            if (!isProcessed)return;
+            if (!isProcessed || isDisposed)return;
 
             // Set first so the completion loop and Seek see the shutdown before the graph is
             // stopped.
@@ -296,6 +296,8 @@ namespace DaldaRa
             {
                 // Clears a fill signal left by BeginSeek so the next request waits for real data.
                 waitForBufferToBeFilled.Reset();
+                bufferToFill = null;
+                countToReadIntoBuffer = 0;
                 isSeeking = false;
             }
 
@@ -334,7 +336,7 @@ namespace DaldaRa
             {
                 // Data that arrives during a seek is dropped, because it belongs to the old
                 // position.
-                if (isSeeking) return 0;
+                if (isSeeking || isClosed) return 0;
 
                 int countToProduce = bufferLen;
                 
