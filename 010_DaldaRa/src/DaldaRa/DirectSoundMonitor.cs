@@ -26,6 +26,11 @@ namespace DaldaRa
         private bool             isThreadStarted;
 
         /// <summary>
+        /// Guards buffer, bufferHalfLength and secondaryBuffer between the fill thread and enable.
+        /// </summary>
+        private readonly object fillLock = new object();
+
+        /// <summary>
         /// One event per buffer half: index 0 fires at the end of the first half, index 1 at the
         /// end of the second.
         /// </summary>
@@ -65,8 +70,11 @@ namespace DaldaRa
 
                 // Buffer creation must come before the refill because the refill writes into the
                 // secondary buffer and uses buffer and bufferHalfLength.
-                UpdateSecondaryBuffer();
-                RefillSecondaryBuffer();
+                lock (fillLock)
+                {
+                    UpdateSecondaryBuffer();
+                    RefillSecondaryBuffer();
+                }
 
                 // The fill loop never exits, so it is queued only on the first enable; a second
                 // loop would read the stream twice per notification.
@@ -153,8 +161,11 @@ namespace DaldaRa
             {
                 int index = WaitHandle.WaitAny(aResetEvent);
                 
-                ReadBytes(buffer, 0, bufferHalfLength);
-                secondaryBuffer.Write(index * bufferHalfLength, buffer, 0, bufferHalfLength);
+                lock (fillLock)
+                {
+                    ReadBytes(buffer, 0, bufferHalfLength);
+                    secondaryBuffer.Write(index * bufferHalfLength, buffer, 0, bufferHalfLength);
+                }
             }
         }
     }  
