@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.Threading;
 using DaldaRa.ManagedDirectX;
 
@@ -141,11 +142,11 @@ namespace DaldaRa
 					}
 					catch(Exception ex)
 					{
-						// A write error is rethrown only if writing is still allowed; errors
+						// A write error is reported only if writing is still allowed; errors
 						// raised while recording is ending are dropped.
 						if(this.CanWriteDateOnBuffer)
 						{
-							throw new ApplicationException("Unable to write to InBufferStream. Check inner exception.",ex);
+							Trace.WriteLine(new ApplicationException("Unable to write to InBufferStream. Check inner exception.",ex).ToString());
 			
 						}
 					}
