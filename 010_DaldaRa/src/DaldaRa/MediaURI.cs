@@ -26,8 +26,8 @@ namespace DaldaRa
         {
             get
             {
-                // This is only a prefix check, so "https" and "ftps" count too. Any such URI is
-                // cast to HttpWebRequest, so an ftp URI fails with InvalidCastException.
+                // This is only a prefix check, so "https" and "ftps" count too. Both http and
+                // ftp URIs are read through a StreamWrapper, which seeks by requesting anew.
                 return uri.StartsWith("ftp", StringComparison.OrdinalIgnoreCase) ||
                        uri.StartsWith("http", StringComparison.OrdinalIgnoreCase);
             }
@@ -45,13 +45,17 @@ namespace DaldaRa
         {
             if (IsOverNetwork)
             {
-                HttpWebRequest req;
+                WebRequest req;
                 try
                 {
-                   req = (HttpWebRequest)WebRequest.Create(uri);
-                   req.UserAgent = "Mozilla/4.0 (compatible; MSIE 7.0; Windows NT 5.1;.NET CLR 2.0.50727)";
-                   req.CookieContainer = new CookieContainer();
-                   req.ContentType = "audio/wav";
+                   req = WebRequest.Create(uri);
+                   HttpWebRequest httpReq = req as HttpWebRequest;
+                   if (httpReq != null)
+                   {
+                       httpReq.UserAgent = "Mozilla/4.0 (compatible; MSIE 7.0; Windows NT 5.1;.NET CLR 2.0.50727)";
+                       httpReq.CookieContainer = new CookieContainer();
+                       httpReq.ContentType = "audio/wav";
+                   }
                    return new StreamWrapper(req); 
                 }
                 catch(WebException ex)
