@@ -65,10 +65,20 @@ namespace DaldaRa
 			scaleBrush = new SolidBrush(ForeColor);
 			pickDelayBrush = new SolidBrush(pickDelayColor);
 
+			UpdateMarkers();
+
+			UpdateBrush();
+			UpdateGravities();
+
+			CalculateX0();
+		}
+
+		private void UpdateMarkers()
+		{
 			// init RightToLeft markers
 			rightToLeftMarkers = new string[range * -1 + 1];
-			// Index i holds the label for -i dB, so the arrays cover 0 to -range as set at
-			// construction. Right-to-left labels put the minus after the digits.
+			// Index i holds the label for -i dB, so the arrays cover 0 to -range; the Range
+			// setter rebuilds them. Right-to-left labels put the minus after the digits.
 			leftToRightMarkers = new string[range * -1 + 1];
 			leftToRightMarkers[0] = rightToLeftMarkers[0] = "0";
 			for (int i = 1; i <= -range; ++i)
@@ -76,11 +86,6 @@ namespace DaldaRa
 				leftToRightMarkers[i] = (-i).ToString();
 				rightToLeftMarkers[i] = i.ToString() + "-";
 			}
-
-			UpdateBrush();
-			UpdateGravities();
-
-			CalculateX0();
 		}
 
 		public void Initialize(MeterOutput output)
@@ -420,6 +425,7 @@ namespace DaldaRa
 				if (value > -10)
 					throw new ArgumentException("Range cannot be larger than -10;");
 				range = value;
+				UpdateMarkers();
 				// x0 must be updated before UpdateBrush, which places the color step with
 				// GetPoint.
 				CalculateX0();
