@@ -186,7 +186,8 @@ public abstract class Recorder : AudioUnit {
 	#endregion
 
 	/// <summary>
-	/// On Stop, the drain thread is told that no more data will come. The call then blocks until
+	/// On Stop, the drain thread is told that no more data will come. Unless made on the drain thread
+	/// itself, the call then blocks until
 	/// the thread sets recorderBufferFlushed, so the buffered samples are written and the media
 	/// stream is closed before listeners see Stopped.
 	/// </summary>
@@ -194,7 +195,7 @@ public abstract class Recorder : AudioUnit {
 		if(e.CurrentStatus == AudioUnitStatus.Stopped) {
 			CircularBuffer.SetNoMoreDataToWrite(true);
 			recorderBufferFlushed = false;
-			while(!recorderBufferFlushed) {
+			while(!recorderBufferFlushed && Thread.CurrentThread != bufferDrainThread) {
 				Thread.Sleep(200);
 			}
 		}
@@ -421,6 +422,8 @@ public abstract class Recorder : AudioUnit {
 			CircularBuffer.Reset();
 			InBufferStream.BeginWritingANewSoundStream();
 			while(true) {
+				if(d == null)
+					d = GetDriveInfo();
 				// Recording stops while at least ten blocks of disk space remain, so header
 				// updates and closing the file can still succeed.
 				if(d != null && d.TotalFreeSpace <= (bufferDrainBlockSize*10)) {
