@@ -54,6 +54,7 @@ namespace XStreams
 				if(this.responseStream.CanSeek)
 				{
 					this.responseStream.Position = value;
+					this.position = value;
 				}
 				else
 				{
@@ -106,7 +107,8 @@ namespace XStreams
 			}
 			if(this.responseStream.CanSeek)
 			{
-				return this.responseStream.Seek(offset,origin);
+				this.position = this.responseStream.Seek(offset,origin);
+				return this.position;
 			}
 			long newPosition = offset;
 			switch(origin)
