@@ -83,7 +83,7 @@ namespace XStreams {
 			if (p+count>this.length) {
 				count=(int)(this.length-p);
 			}
-			if (count==0) {
+			if (count<=0) {
 				return 0;
 			}
 			return baseStream.Read (buffer, offset, count);
@@ -104,9 +104,9 @@ namespace XStreams {
 					this.BaseStream.Seek(this.baseStream.Position+offset,SeekOrigin.Begin);
 					break;
 				case SeekOrigin.End:
-					// Offset counts back from the window end, so a positive value moves toward the
+					// Offset is relative to the window end, so a negative value moves toward the
 					// start.
-					offset = this.length - offset;
+					offset = this.length + offset;
 					if (offset<0) {
 						throw new ArgumentOutOfRangeException();
 					}
