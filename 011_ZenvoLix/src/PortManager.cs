@@ -226,8 +226,7 @@ namespace ZenvoLix
         /// frame.Response. The loop repeats while nTry is nonzero, stepping it modulo
         /// ErrorRetryCount: a send error or bad reply adds 1, a timeout adds 2. With
         /// ErrorRetryCount 4, four bad replies in a row give 1, 2, 3, 0 and the loop ends; two
-        /// timeouts give 2, 0. A good reply leaves nTry unchanged, so it ends the loop only when
-        /// nTry was still 0.
+        /// timeouts give 2, 0. A good reply sets nTry to 0 and ends the loop.
         /// </summary>
         private bool SendWaitingForResponse(SerialFrame frame)
         {
@@ -299,6 +298,10 @@ namespace ZenvoLix
                         // gave error, so retry
                         nTry = (nTry + 1) % ErrorRetryCount;
                     }
+                    else
+                    {
+                        nTry = 0;
+                    }
                 }
             } while (nTry > 0);
 
@@ -360,7 +363,7 @@ namespace ZenvoLix
         AutoResetEvent scanPortBlockAR = new AutoResetEvent(false);
         /// <summary>
         /// Reads the port byte by byte on its own thread and cuts frames out of the stream. The
-        /// start byte begins (or restarts) a frame, a carriage return ends it, and bytes outside a
+        /// start byte begins (or restarts) a frame, the end byte ends it, and bytes outside a
         /// frame are dropped; the start and end bytes are never stored.
         /// </summary>
         private void ScanPort(object obj)
@@ -395,7 +398,7 @@ namespace ZenvoLix
                 {
                     currentState = StateRecieving;
                 }
-                else if (current == '\r')
+                else if (current == endOfFrame)
                 {
                     if (currentState == StateRecieving)
                     {
@@ -462,7 +465,9 @@ namespace ZenvoLix
                 // returns false.
                 this.portNumber = int.Parse(basePort.PortName.Substring(3));
                 basePort.ReceivedBytesThreshold = 1;
-                // The given port is not opened here; the scanner waits until it is open.
+                // The given port is not opened here; the scanner waits until it is open and data
+                // arrives.
+                basePort.DataReceived += delegate { scanPortBlockAR.Set(); };
                 scanPort = true;
                 scanPortBlockAR.Set();
                 return true;
@@ -510,9 +515,11 @@ namespace ZenvoLix
             {
                 // Stops the scanner from reading while the port object is replaced.
                 scanPort = false;
+                if (basePort != null)
+                    basePort.Close();
 
                 // Opening a port that is busy or missing throws and the method returns false;
-                // basePort then already points to the new, unopened port.
+                // basePort then points to the new port, which is disposed.
                 basePort = new SerialPort("COM" + portNumber.ToString(),
                     configInfo.Baudrate, configInfo.Parity, configInfo.DataBits, configInfo.StopBits);
 
@@ -527,6 +534,8 @@ namespace ZenvoLix
             }
             catch
             {
+                if (basePort != null)
+                    basePort.Dispose();
                 return false;
             }
         }
@@ -567,26 +576,32 @@ namespace ZenvoLix
             // port throws here after the counter was raised.
             lock (basePort)
             {
-                if (!IsOpen)
+                try
                 {
-                    frame.SetResponse(ResponseStatus.Error, "Communication error while trying to send. Port is closed.");
-                }
-                else
-                {
-                    if (frame.WaitForResponse)
+                    if (!IsOpen)
                     {
-                        result = SendWaitingForResponse(frame);
+                        frame.SetResponse(ResponseStatus.Error, "Communication error while trying to send. Port is closed.");
                     }
                     else
                     {
-                        result = SendFrame(frame);
+                        if (frame.WaitForResponse)
+                        {
+                            result = SendWaitingForResponse(frame);
+                        }
+                        else
+                        {
+                            result = SendFrame(frame);
+                        }
                     }
+                    return result; // if sending threads are over, notify
                 }
-                // Decremented inside the lock, before the lock is released, and the event set so a
-                // waiting ClosePort can check again.
-                Interlocked.Decrement(ref sendingThreadCount);
-                sendingThreadsRE.Set();
-                return result; // if sending threads are over, notify
+                finally
+                {
+                    // Decremented inside the lock, before the lock is released, and the event set so a
+                    // waiting ClosePort can check again.
+                    Interlocked.Decrement(ref sendingThreadCount);
+                    sendingThreadsRE.Set();
+                }
             }
         }
         #endregion
@@ -624,9 +639,8 @@ namespace ZenvoLix
         public event FrameRecievedHandler FrameRecieved;
 
         /// <summary>
-        /// Raised on the sending thread, or through Owner.Invoke when the owner has a live handle.
-        /// Invoke blocks the sender until the UI thread runs the handler, and a sender on the UI
-        /// thread itself runs it directly.
+        /// Raised on the sending thread, or posted through Owner.BeginInvoke when the owner has a
+        /// live handle, so the sender does not wait for the UI thread to run the handler.
         /// </summary>
         protected void OnTimout()
         {
@@ -637,7 +651,7 @@ namespace ZenvoLix
 
             if (Owner != null && Owner.IsHandleCreated && !Owner.IsDisposed)
             {
-                Owner.Invoke(Timeout, this, EventArgs.Empty);
+                Owner.BeginInvoke(Timeout, this, EventArgs.Empty);
             }
             else
             {
@@ -646,8 +660,8 @@ namespace ZenvoLix
         }
 
         /// <summary>
-        /// Same thread rules as OnTimout, but here the caller is the scanner thread, so a busy UI
-        /// thread holds up reading.
+        /// Raised on the scanner thread, or through Owner.Invoke when the owner has a live handle,
+        /// so a busy UI thread holds up reading.
         /// </summary>
         protected void OnFrameRecieved(byte[] frame)
         {
@@ -674,6 +688,16 @@ namespace ZenvoLix
         {
             base.Dispose();
             ClosePort(true);
+        }
+
+        /// <summary>
+        /// Closes the Base Port when disposed through IDisposable or a container.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                ClosePort(true);
+            base.Dispose(disposing);
         }
     }
     #endregion
