@@ -28,6 +28,11 @@ namespace LanroTia
             set { 
                 blink = value;
                 timer1.Enabled = value;
+                if (!value && blinkIsOff)
+                {
+                    blinkIsOff = false;
+                    Status = status;
+                }
             }
         }
 
