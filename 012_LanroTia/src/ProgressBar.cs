@@ -36,8 +36,8 @@ namespace LanroTia
             get { return maximum; }
             set
             {
-                // Resize only marks the rectangles dirty; they are rebuilt here on the next
-                // Maximum, Minimum or Value set.
+                // Resize only marks the rectangles dirty; they are rebuilt on the next paint or
+                // the next Maximum, Minimum or Value set.
                 if (rectanglesAreDirty) UpdateRectangles();
                 if (value == maximum)
                 {
@@ -145,6 +145,7 @@ namespace LanroTia
         protected override void OnPaint(PaintEventArgs e)
         {
             Graphics g = e.Graphics;
+            if (rectanglesAreDirty) UpdateRectangles();
             // Clip to the block rectangles so both the dark background and the fill show only
             // inside blocks, leaving the gaps unpainted.
             if (style == ProgressStyle.Blocked)
