@@ -761,7 +761,7 @@ namespace Playout.UI
         {
             cpbPlaying.Value = 0;
             tmvPlayingElapsed.Duration = TimeSpan.Zero;
-            tmvPlayingRemainig.Duration = item.SoundInfo.Duration;
+            tmvPlayingRemainig.Duration = item.SoundInfo == null ? TimeSpan.Zero : item.SoundInfo.Duration;
             timBlink.Enabled = false;
             grpBoxPlayInfo.BackColor = currentColor;
             UpdateCurrentPlayCountCue();
