@@ -24,21 +24,23 @@ namespace Playout.Kernel {
 		List<FileCopyProgressMonitor> transactionMonitors = new List<FileCopyProgressMonitor>();
 
 		public FileCopyProgressMonitor GetTransactionMonitor(string path) {
-			List<FileCopyProgressMonitor> garbage = new List<FileCopyProgressMonitor>();
-			foreach (FileCopyProgressMonitor monitor in transactionMonitors) {
-				if (monitor.IsDisposed) {
-					garbage.Add(monitor);
-					continue;
+			lock (transactionMonitors) {
+				List<FileCopyProgressMonitor> garbage = new List<FileCopyProgressMonitor>();
+				foreach (FileCopyProgressMonitor monitor in transactionMonitors) {
+					if (monitor.IsDisposed) {
+						garbage.Add(monitor);
+						continue;
+					}
+					if (monitor.Path == path && !monitor.IsDisposed) {
+						return monitor;
+					}
 				}
-				if (monitor.Path == path && !monitor.IsDisposed) {
-					return monitor;
+				Trace.Verbose("Garbaging {0} of Total {1} of Transaction monitors.", garbage.Count, transactionMonitors.Count);
+				foreach (FileCopyProgressMonitor monitor in garbage) {
+					transactionMonitors.Remove(monitor);
 				}
+				return null;
 			}
-			Trace.Verbose("Garbaging {0} of Total {1} of Transaction monitors.", garbage.Count, transactionMonitors.Count);
-			foreach (FileCopyProgressMonitor monitor in garbage) {
-				transactionMonitors.Remove(monitor);
-			}
-			return null;
 		}
 		public DateTime GetCreationDate(string path) {
 			try {
@@ -157,7 +159,9 @@ namespace Playout.Kernel {
 		public event EventHandler<FileTransactionEventArgs> FileTransaction;
 
 		protected void OnFileTransaction(string path, FileCopyProgressMonitor monitor) {
-			transactionMonitors.Add(monitor);
+			lock (transactionMonitors) {
+				transactionMonitors.Add(monitor);
+			}
 			lock (eventsQueue) {
 				eventsQueue.Enqueue(new FileTransactionEventArgs(path,monitor));
 			}
