@@ -492,8 +492,9 @@ namespace Playout.Kernel
             {
                 remoteFile = SyncKernel.RemoteFileSystem.OpenRead(this.path);
             }
-            catch
+            catch (Exception ex)
             {
+                SyncKernel.Trace.Error("Unable to open remote media file:{0}", ex, this.path);
                 if (localFile != null)
                 {
                     localFile.Close();
@@ -502,6 +503,7 @@ namespace Playout.Kernel
                 {
                     remoteFile.Close();
                 }
+                this.MediaStatus = DeduceLocalMediaStatus();
                 return;
             }
             // The local file is created only after the remote read has opened, so a failed open
