@@ -421,6 +421,13 @@ namespace Playout.Kernel {
                         continue;
                     }
 
+                    if (i >= currentLoadedApl.FaderPlayList.Count)
+                    {
+                        SyncKernel.Trace.Verbose("apl holds no fader playlist for this player, so no item will be added to this player.");
+                        result.Add(new AplItem[0]);
+                        continue;
+                    }
+
                     //keep current and loaded items, replace the rest.
                     int insertIndex;
                     // New items go after the current item and the item already loaded as next, so
@@ -955,9 +962,10 @@ namespace Playout.Kernel {
                     underlyingPlayer.Loop = info.FaderCloseBehavior == FaderCloseBehavior.Loop && info.Continuous;
 
                     underlyingPlayer.CurrentPlayingItem.MarkInSamplePos = (uint)(info.MarkIn.TotalSeconds * underlyingPlayer.CurrentPlayingItem.SampleStreamFormat.SamplesPerSecond);
-                    // Unlike ForceSetIndexAsCurrent, MaxValue is not skipped here, so an item with
-                    // no mark-out is also converted to samples.
-                    underlyingPlayer.CurrentPlayingItem.MarkOutSamplePos = (uint)(info.MarkOut.TotalSeconds * underlyingPlayer.CurrentPlayingItem.SampleStreamFormat.SamplesPerSecond);
+                    // MaxValue marks an item with no mark-out, which the player takes as uint.MaxValue,
+                    // as for the queued next item.
+                    underlyingPlayer.CurrentPlayingItem.MarkOutSamplePos = info.MarkOut.Equals(TimeSpan.MaxValue) ? uint.MaxValue
+                        : (uint)(info.MarkOut.TotalSeconds * underlyingPlayer.CurrentPlayingItem.SampleStreamFormat.SamplesPerSecond);
                 }
 
 
@@ -1132,9 +1140,8 @@ namespace Playout.Kernel {
             if (!isInBroadcastMode)
                 return false;
 
-            // Throws NullReferenceException when there is no current item, as in a finished
-            // playlist.
-            if (currentItem.MediaStatus != MediaStatus.Ok)
+            // Nothing is played when there is no current item, as in a finished playlist.
+            if (currentItem == null || currentItem.MediaStatus != MediaStatus.Ok)
                 return false;
 
             try
