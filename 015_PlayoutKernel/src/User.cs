@@ -122,23 +122,23 @@ namespace Playout.Kernel
             User ret = (User)Clone();
 
             if (ret.name.TimeStamp < obj.name.TimeStamp)
-                ret.Name = obj.Name;
+                ret.name = obj.name;
 
             if (ret.family.TimeStamp < obj.family.TimeStamp)
-                ret.Family = obj.Family;
+                ret.family = obj.family;
 
 
             if (ret.password.TimeStamp < obj.password.TimeStamp)
-                ret.Password = obj.Password;
+                ret.password = obj.password;
 
             if (ret.proffession.TimeStamp < obj.proffession.TimeStamp)
-                ret.Proffession = obj.Proffession;
+                ret.proffession = obj.proffession;
 
             if (ret.permission.TimeStamp < obj.permission.TimeStamp)
-                ret.Permission = obj.Permission;
+                ret.permission = obj.permission;
 
             if (ret.empID.TimeStamp < obj.empID.TimeStamp)
-                ret.EmpID = obj.EmpID;
+                ret.empID = obj.empID;
 
             foreach (string path in obj.folders)
             {
