@@ -142,10 +142,10 @@ namespace Radio_ERP.VER_3_0
             Type t = objValue.GetType();
             if (t != typeof(System.DBNull))
             {
-                // The filter is built as "column=value" with the value's ToString, so it matches
-                // only values that need no quoting, such as numbers; a row with no match paints an
-                // empty cell.
-                arrRows = ((DataTable)cbSource).Select(cbValue + "=" + objValue.ToString());
+                // The filter is built as "column=value"; text values are quoted, other values use
+                // their ToString; a row with no match paints an empty cell.
+                string strFilterValue = objValue is string ? "'" + ((string)objValue).Replace("'", "''") + "'" : objValue.ToString();
+                arrRows = ((DataTable)cbSource).Select(cbValue + "=" + strFilterValue);
             }
             else
             {
