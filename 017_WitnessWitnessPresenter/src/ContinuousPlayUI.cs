@@ -28,7 +28,8 @@ namespace Witness.WitnessPresenter
                 WitnessPresentorUI.LoggedOnUser.Radios; 
 
             cmbRadio.DataSource =ServiceLocator.Locator.RadiosService.GetRadiosIfAssociatedWithRecorder(radios.Select(p => p.ID).ToArray());
-            cmbRadio.SelectedIndex = 0;
+            if (cmbRadio.Items.Count > 0)
+                cmbRadio.SelectedIndex = 0;
         }
 
         private Player internalPlayer;
