@@ -56,6 +56,11 @@ namespace Witness.WitnessPresenter
 			return true;
 		}
 
+		private DialogResult ShowMessage(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+		{
+			return (DialogResult)Invoke(new Func<DialogResult>(() => KryptonMessageBox.Show(this, text, caption, buttons, icon)));
+		}
+
 		private void backgroundWorker1_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
 		{
 			IScheduleAppointmentList appointments = (IScheduleAppointmentList)e.Argument;
@@ -74,7 +79,7 @@ namespace Witness.WitnessPresenter
 			int count = 0;
 
 			totalItems = appointments.Count;
-			DriveInfo saveDrive = new DriveInfo(Path.GetDirectoryName(saveDirectory));
+			DriveInfo saveDrive = new DriveInfo(Path.GetPathRoot(saveDirectory));
 
 			for (int i = 0; i < appointments.Count; i++)
 			{
@@ -108,7 +113,7 @@ namespace Witness.WitnessPresenter
 					// skipping to the next program.
 					if(saveDrive.AvailableFreeSpace <= webResponse.ContentLength)
 					{
-						KryptonMessageBox.Show(this, ml.ml_string(231, "فضاي كافي روي ديسك براي ادامه بازسازي وجود ندارد."), ml.ml_string(230, "توقف بازسازي"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+						ShowMessage(ml.ml_string(231, "فضاي كافي روي ديسك براي ادامه بازسازي وجود ندارد."), ml.ml_string(230, "توقف بازسازي"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 						break;
 					}
 
@@ -198,19 +203,19 @@ namespace Witness.WitnessPresenter
 					// exists for this radio, so there is nothing to retry and the export ends.
 					if (response != null && response.StatusCode == HttpStatusCode.NotAcceptable && response.StatusDescription.Contains("No Witness") == true)
 					{
-						KryptonMessageBox.Show(this, ml.ml_string(128, "ضبط شاهدي براي اين راديو وجود ندارد."), ml.ml_string(26, "عدم امكان"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+						ShowMessage(ml.ml_string(128, "ضبط شاهدي براي اين راديو وجود ندارد."), ml.ml_string(26, "عدم امكان"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 						break;
 					}
 
 					// Any other failure leaves the choice to the user; answering anything but Yes
 					// stops the export with the count reached so far.
-					if(KryptonMessageBox.Show(this, ml.ml_string(129, " خطا در هنگام بازسازي برنامه") + i.ToString() + 
+					if(ShowMessage(ml.ml_string(129, " خطا در هنگام بازسازي برنامه") + i.ToString() + 
 						ml.ml_string(131, ". آيا تمايل به ادامه فرايند داريد؟"), ml.ml_string(132, "بروز خطا"), MessageBoxButtons.YesNo, MessageBoxIcon.Error) != DialogResult.Yes)
 						break;
 				}
 				catch(Exception exp)
 				{
-					if (KryptonMessageBox.Show(this, ml.ml_string(129, " خطا در هنگام بازسازي برنامه") + i.ToString() +
+					if (ShowMessage(ml.ml_string(129, " خطا در هنگام بازسازي برنامه") + i.ToString() +
 						ml.ml_string(134, ". آيا تمايل به ادامه فرايند داريد؟"), ml.ml_string(132, "بروز خطا"), MessageBoxButtons.YesNo, MessageBoxIcon.Error) != DialogResult.Yes)
 						break;
 				}
@@ -232,7 +237,7 @@ namespace Witness.WitnessPresenter
 			XmlNode conductorNode = metaDataNode.AppendChild(doc.CreateElement("Conductor"));
 
 			conductorNode.AppendChild(doc.CreateElement("Date")).InnerText = startDate.ToString("yyyy/MM/dd");
-			conductorNode.AppendChild(doc.CreateElement("Time")).InnerText = startDate.ToString("hh:mm:ss");
+			conductorNode.AppendChild(doc.CreateElement("Time")).InnerText = startDate.ToString("HH:mm:ss");
 
 			XmlNode fileNode = metaDataNode.AppendChild(doc.CreateElement("File"));
 
@@ -247,8 +252,8 @@ namespace Witness.WitnessPresenter
 
 			XmlNode programNode = metaDataNode.AppendChild(doc.CreateElement("Program"));
 
-			conductorNode.AppendChild(doc.CreateElement("Id")).InnerText = programId > 0 ? programId.ToString() : string.Empty;
-			conductorNode.AppendChild(doc.CreateElement("Name")).InnerText = programName;
+			programNode.AppendChild(doc.CreateElement("Id")).InnerText = programId > 0 ? programId.ToString() : string.Empty;
+			programNode.AppendChild(doc.CreateElement("Name")).InnerText = programName;
 
 			doc.Save(directoryPath + "\\" + waveFileName.Split('.')[0] + ".xml");
 		}
