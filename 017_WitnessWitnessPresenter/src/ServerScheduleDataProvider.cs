@@ -95,7 +95,7 @@ namespace Witness.WitnessPresenter
             foreach (ScheduleAppointment appointment in MasterList)
             {
                 if ((appointment.StartTime.Date >= startDay && appointment.StartTime.Date <= endDay) ||
-                   (appointment.EndTime.AddMinutes(-1).Date > startDay && appointment.EndTime.Date <= endDay))
+                   (appointment.StartTime.Date <= endDay && appointment.EndTime.AddMinutes(-1).Date >= startDay))
                 {
                     list.Add(appointment);
                 }
@@ -110,7 +110,7 @@ namespace Witness.WitnessPresenter
             day = day.Date;
             foreach (ScheduleAppointment appointment in MasterList)
             {
-                if (appointment.StartTime.Date == day || (appointment.EndTime.Date == day && appointment.EndTime > day))
+                if (appointment.StartTime.Date == day || (appointment.StartTime < day && appointment.EndTime > day))
                 {
                     list.Add(appointment);
                 }
