@@ -313,7 +313,10 @@ namespace Witness.WitnessPresenter
                     int indexToSelect = lstUsers.SelectedIndices[0]-1;
                     this.lstUsers.Items.Remove(item);
                     lstUsers.SelectedIndices.Clear();
-                    lstUsers.SelectedIndices.Add(Math.Max(indexToSelect,0));
+                    if (lstUsers.Items.Count > 0)
+                    {
+                        lstUsers.SelectedIndices.Add(Math.Max(indexToSelect,0));
+                    }
                     break;
 
                 // Failure is shown as the user not existing; any other result shows no message.
@@ -339,7 +342,7 @@ namespace Witness.WitnessPresenter
             ListViewItem item = lstUsers.SelectedItems[0];
             User u = (User)item.Tag;
             // Enabled is flipped before the update and flipped back when the service returns
-            // anything but Success.
+            // anything but Success or the call is cancelled.
             u.Enabled = !u.Enabled;
             try
             {
@@ -354,6 +357,7 @@ namespace Witness.WitnessPresenter
             }
             catch (ServiceCallCancelledException)
             {
+                u.Enabled = !u.Enabled;
                 return;
             }
             // Row text and buttons change only after a successful update.
