@@ -119,14 +119,8 @@ namespace Witness.WitnessPresenter
         }
         public override void CommitChanges()
         {
-            try
-            {
-                SaveToServer();
-                this.IsDirty = false;
-            }
-            catch (ServiceCallCancelledException)
-            {
-            }
+            SaveToServer();
+            this.IsDirty = false;
         }
         public override bool IsDirty
         {

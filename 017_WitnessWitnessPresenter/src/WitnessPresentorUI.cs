@@ -302,6 +302,10 @@ namespace Witness.WitnessPresenter
             try
             {
                 LogOff();
+                if (this.User != null)
+                {
+                    return;
+                }
                 Login login = new Login();
                 ExitRequestedEventArgs exitEventArgs = new ExitRequestedEventArgs();
                 // Cancelling the login raises ExitRequested with ExitConfirmed preset to true. A
@@ -412,14 +416,8 @@ namespace Witness.WitnessPresenter
         }
         private void Save()
         {
-            try
-            {
-                scheduleControl1.DataSource.CommitChanges();
-                mnuSave.Enabled = btnSave.Enabled = scheduleControl1.DataSource.IsDirty;
-            }
-            catch (ServiceCallCancelledException)
-            {
-            }
+            scheduleControl1.DataSource.CommitChanges();
+            mnuSave.Enabled = btnSave.Enabled = scheduleControl1.DataSource.IsDirty;
         }
         private void btnRefresh_Click(object sender, EventArgs e)
         {
