@@ -103,7 +103,7 @@ namespace PlayOutX
             {
                 // The count is read before any removal. This is why len == 1 below means the list
                 // has just become empty.
-                int len = m_aEventSinkHelpers.Count;
+                int len = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < len); i++)
                 {
                     IPlayOutEvents_SinkHelper sinkHelper = ((IPlayOutEvents_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -173,7 +173,7 @@ namespace PlayOutX
             System.Threading.Monitor.Enter(this);
             try
             {
-                int len = m_aEventSinkHelpers.Count;
+                int len = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < len); i++)
                 {
                     IPlayOutEvents_SinkHelper sinkHelper = ((IPlayOutEvents_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -233,7 +233,7 @@ namespace PlayOutX
             System.Threading.Monitor.Enter(this);
             try
             {
-                int len = m_aEventSinkHelpers.Count;
+                int len = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < len); i++)
                 {
                     IPlayOutEvents_SinkHelper sinkHelper = ((IPlayOutEvents_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -292,7 +292,7 @@ namespace PlayOutX
             System.Threading.Monitor.Enter(this);
             try
             {
-                int len = m_aEventSinkHelpers.Count;
+                int len = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < len); i++)
                 {
                     IPlayOutEvents_SinkHelper sinkHelper = ((IPlayOutEvents_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -351,7 +351,7 @@ namespace PlayOutX
             System.Threading.Monitor.Enter(this);
             try
             {
-                int len = m_aEventSinkHelpers.Count;
+                int len = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < len); i++)
                 {
                     IPlayOutEvents_SinkHelper sinkHelper = ((IPlayOutEvents_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -410,7 +410,7 @@ namespace PlayOutX
             System.Threading.Monitor.Enter(this);
             try
             {
-                int len = m_aEventSinkHelpers.Count;
+                int len = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < len); i++)
                 {
                     IPlayOutEvents_SinkHelper sinkHelper = ((IPlayOutEvents_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -469,7 +469,7 @@ namespace PlayOutX
             System.Threading.Monitor.Enter(this);
             try
             {
-                int len = m_aEventSinkHelpers.Count;
+                int len = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < len); i++)
                 {
                     IPlayOutEvents_SinkHelper sinkHelper = ((IPlayOutEvents_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -528,7 +528,7 @@ namespace PlayOutX
             System.Threading.Monitor.Enter(this);
             try
             {
-                int len = m_aEventSinkHelpers.Count;
+                int len = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < len); i++)
                 {
                     IPlayOutEvents_SinkHelper sinkHelper = ((IPlayOutEvents_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -587,7 +587,7 @@ namespace PlayOutX
             System.Threading.Monitor.Enter(this);
             try
             {
-                int len = m_aEventSinkHelpers.Count;
+                int len = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < len); i++)
                 {
                     IPlayOutEvents_SinkHelper sinkHelper = ((IPlayOutEvents_SinkHelper)(m_aEventSinkHelpers[i]));
@@ -646,7 +646,7 @@ namespace PlayOutX
             System.Threading.Monitor.Enter(this);
             try
             {
-                int len = m_aEventSinkHelpers.Count;
+                int len = (m_aEventSinkHelpers == null) ? 0 : m_aEventSinkHelpers.Count;
                 for (int i = 0; (i < len); i++)
                 {
                     IPlayOutEvents_SinkHelper sinkHelper = ((IPlayOutEvents_SinkHelper)(m_aEventSinkHelpers[i]));
