@@ -92,9 +92,9 @@ namespace Playout.Kernel
 
             Bumper ret = (Bumper)Clone();
             if (ret.image.TimeStamp < obj.image.TimeStamp)
-                ret.Image = obj.Image;
+                ret.image = obj.image;
             if (ret.title.TimeStamp < obj.title.TimeStamp)
-                ret.Title = obj.Title;
+                ret.title = obj.title;
             return ret;
         }
     }
