@@ -462,9 +462,8 @@ namespace DaldaRa
                         ds.Seek(PosToDur(ds.totalBytesReadFromBeginOfMedia + offset));
                         break;
                     case SeekOrigin.End:
-                        // The End case moves back from the end for a positive offset, which is the
-                        // opposite of the usual Stream convention.
-                        ds.Seek(PosToDur(Length - offset));
+                        // Offset is relative to the end, so a negative value moves toward the start.
+                        ds.Seek(PosToDur(Length + offset));
                         break;
                 }
                 return ds.totalBytesReadFromBeginOfMedia;
