@@ -81,7 +81,10 @@ public class InteropTests
     {
         var point = new FakeConnectionPoint();
         var events = (ArchiveOCX.IArchiveOCXEvents_Event)Provider(typeof(ArchiveOCX.IArchiveOCXEvents_Event), point);
-        events.ItemInsert += delegate (ref string name) { name = name.ToUpper(); };
+        ArchiveOCX.IArchiveOCXEvents_ItemInsertEventHandler upper = delegate (ref string name) { name = name.ToUpper(); };
+        // Removing a handler before any was added leaves the provider as it was.
+        events.ItemInsert -= upper;
+        events.ItemInsert += upper;
         Assert.Equal(new Guid("406A27EC-4C5E-446B-9BC4-CF521DBAED73"), point.Asked);
 
         string file = "song.wav";

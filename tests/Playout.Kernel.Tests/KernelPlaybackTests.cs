@@ -179,6 +179,8 @@ public class KernelPlaybackTests
     public void TheTransportMovesThroughTheFadersPlaylist()
     {
         Assert.True(KernelPlayer.LoadApl(Apl.Write(Path.Combine(kernel.Folder, "moves.apl"), new UTF8Encoding(false), new[] { a, b, c })));
+        // The second fader has no playlist in the file, so no current item to play.
+        Assert.False(SyncKernel.Kernel.Play(1));
         KernelPlayer fader = KernelPlayer.Players[0];
         Assert.Equal(0, fader.CurrentItem.Index);
         Assert.True(SyncKernel.Kernel.Play(0));

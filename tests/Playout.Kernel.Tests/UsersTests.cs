@@ -67,8 +67,13 @@ public class UsersTests
         var older = new User { UserName = "u", Name = "old name", Password = "old" };
         Thread.Sleep(20);
         var newer = new User { UserName = "u", Name = "new name" };
+        Thread.Sleep(20);
+        var later = new User { UserName = "u", Name = "later name" };
+        Thread.Sleep(20);
         User merged = older.MergeWith(newer);
         Assert.Equal("new name", merged.Name);
+        // The merged name keeps its own time, so a name set after it but before the merge wins.
+        Assert.Equal("later name", merged.MergeWith(later).Name);
         Assert.Equal("", merged.Password);
         Assert.Throws<ArgumentException>(() => older.MergeWith(new User { UserName = "other" }));
     }

@@ -81,6 +81,7 @@ public class ExtractionTests
         var xml = new XmlDocument();
         xml.Load(Path.Combine(folder, "1-Radio 1-10-00-00~10-00-02.xml"));
         Assert.Equal("00:00:02", xml.SelectSingleNode("/Metadata/File/Duration").InnerText);
+        Assert.Equal("Morning", xml.SelectSingleNode("/Metadata/Program/Name").InnerText);
 
         var messages = new List<string>();
         using (Ui.AnswerMessages(messages))

@@ -119,5 +119,19 @@ public class ScheduleTests
         provider.CommitChanges();
         Assert.EndsWith("1 saved, 0 deleted", LastLogLine());
         Assert.Equal("Edited again", OnServer(2, day.AddDays(1)).Single().Subject);
+
+        // A program that starts the day before and ends the day after belongs, once loaded with the day it starts
+        // on, to the day between.
+        DateTime night = day.AddDays(10);
+        var overnight = (DbScheduleAppointment)writer.NewScheduleAppointment();
+        overnight.Subject = "Overnight";
+        overnight.StartTime = night.AddHours(-2);
+        overnight.EndTime = night.AddDays(1).AddHours(2);
+        writer.AddItem(overnight);
+        writer.CommitChanges();
+        var reader = new ServerScheduleDataProvider("localhost", 2);
+        Assert.Equal(1, reader.GetScheduleForDay(night.AddDays(-1)).Count);
+        Assert.Equal(1, reader.GetScheduleForDay(night).Count);
+        Assert.Equal(1, reader.GetSchedule(night, night.AddHours(23)).Count);
     }
 }

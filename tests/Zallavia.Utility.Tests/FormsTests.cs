@@ -29,6 +29,7 @@ public class FormsTests
             list.Items.CopyTo(items, 0);
             Array.Sort(items, asc);
             Assert.Equal(new[] { "", "9", "10", "100" }, Array.ConvertAll(items, i => i.SubItems[1].Text));
+            Assert.Equal(0, asc.Compare(items[0], items[0]));
 
             var desc = new ListViewItemSorter(1, asc, typeof(decimal));
             Assert.True(desc.Desc);
