@@ -686,8 +686,8 @@ namespace ZenvoLix
         /// </summary>
         public new void Dispose()
         {
+            // Component.Dispose closes the port through Dispose(bool).
             base.Dispose();
-            ClosePort(true);
         }
 
         /// <summary>
