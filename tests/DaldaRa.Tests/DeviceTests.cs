@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using DaldaRa;
@@ -78,5 +79,28 @@ public class DeviceTests
             Assert.InRange(player.LeftMeter.GetRmsValue(), 145, 155);
             player.Dispose();
         }
+    }
+
+    [Fact]
+    public void AMeterTakesAResetBeforeItsFormatAndASmallerBlockAfterData()
+    {
+        Player player = Player.CreatePlayer(16384, 32, WMPlayer.GetOutputChannels(false)[0]);
+        MeterOutput meter = player.LeftMeter;
+        // Before a format has been set there is no window for the reset to clear; the meter's thread takes the
+        // reset all the same.
+        FieldInfo resetting = typeof(MeterOutput).GetField("requestReset", BindingFlags.NonPublic | BindingFlags.Instance);
+        meter.Reset();
+        Assert.True(Audio.WaitFor(() => !(bool)resetting.GetValue(meter)));
+
+        meter.SetParameters(2, 48000, 1024, 576);
+        meter.Enabled = true;
+        meter.WriteToBufferHalf(new byte[2048], 0, 1024);
+        meter.WriteToBufferHalf(new byte[2048], 0, 1024);
+        meter.Enabled = false;
+        // A smaller buffer after data was written starts its writes anew.
+        meter.SetParameters(2, 48000, 256, 576);
+        meter.Enabled = true;
+        meter.WriteToBufferHalf(new byte[512], 0, 256);
+        player.Dispose();
     }
 }

@@ -51,6 +51,11 @@ public class MediaTests
         // The graph's first samples may come a device half late.
         Assert.InRange(Audio.Find(played, 2, (f, c) => Audio.Signal(f, c, 16), 2, 0, 30000), 0, 2 * 4096);
 
+        // An item made from a stream has no URI for the graph: its stream is read as it is.
+        played = PlayToEnd(WMPlayer.GetOutputChannels(false)[0], new PlayItem(File.OpenRead(file44)), "waveout-out.wav", out rate);
+        Assert.Equal(44100, rate);
+        Assert.Equal(0, Audio.Find(played, 2, (f, c) => Audio.Signal(f, c, 16), 2, 0, 30000));
+
         AsioAudioManager.InitializeAudioDriver(AsioAudioManager.DriverManager.GetDriverNames()[0]);
         try
         {

@@ -65,4 +65,33 @@ public class PlaybackTests
             AsioAudioManager.CloseAudioDriver();
         }
     }
+
+    [Fact]
+    public void AThirtyTwoBitAsioOutputFadesANegativeSampleInAsNegative()
+    {
+        string folder = Audio.TempFolder();
+        Environment.SetEnvironmentVariable("RADIO_AUDIO_OUT", folder);
+        var samples = new MemoryStream();
+        for (int i = 0; i < 48000; i++)
+            samples.Write(BitConverter.GetBytes(-1000000), 0, 4);
+        samples.Position = 0;
+        AsioAudioManager.InitializeAudioDriver(AsioAudioManager.DriverManager.GetDriverNames()[0]);
+        try
+        {
+            AsioOutputProcessor output = AsioAudioManager.CreateMonoPlayer(0, 1, 32, 48000);
+            output.Streams["Mono"].UnderlyingStream = samples;
+            output.Status = ProcessorStatus.Processing;
+            Thread.Sleep(500);
+            output.Status = ProcessorStatus.Stopped;
+            output.Dispose();
+        }
+        finally
+        {
+            AsioAudioManager.CloseAudioDriver();
+        }
+        int rate, bits, channels;
+        int[] played = Audio.Read(Path.Combine(folder, "asio-out.wav"), out rate, out bits, out channels);
+        Assert.Contains(played, s => s < 0 && s > -1000000);
+        Assert.DoesNotContain(played, s => s > 0);
+    }
 }

@@ -101,6 +101,23 @@ public class RecordingTests
     }
 
     [Fact]
+    public void AnAsioRecorderRefusedABusyChannelLeavesItsOtherChannelFree()
+    {
+        AsioAudioManager.InitializeAudioDriver(AsioAudioManager.DriverManager.GetDriverNames()[0]);
+        try
+        {
+            AsioInputProcessor right = AsioAudioManager.CreateMonoRecorder(1, 16, 48000);
+            Assert.Throws<InvalidOperationException>(() => AsioAudioManager.CreateStereoRecorder(0, 1, 16, 48000));
+            right.Dispose();
+            AsioAudioManager.CreateStereoRecorder(0, 1, 16, 48000).Dispose();
+        }
+        finally
+        {
+            AsioAudioManager.CloseAudioDriver();
+        }
+    }
+
+    [Fact]
     public void ARecordingGoesOnAfterTheKeptPartOfAFileAndCarriesItsCustomChunk()
     {
         var format = new WaveFormat(2, 16, 48000);

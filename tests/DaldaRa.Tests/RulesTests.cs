@@ -45,6 +45,20 @@ public class RulesTests
         halfer.Apply(new MemoryStream(Pcm16(100, 200, 300)), output, 3);
         halfer.Apply(new MemoryStream(Pcm16(500)), output, 1);
         Assert.Equal(Pcm16(150, 400), output.ToArray());
+
+        // An empty chain passes the samples on and counts blocks, as a filter does.
+        var neutral = new FilterCollection();
+        neutral.SetInputFormat(new WaveFormat(2, 16, 48000));
+        output.SetLength(0);
+        Assert.Equal(2, neutral.Apply(new MemoryStream(Pcm16(1, 2, 3, 4)), output, 2));
+        Assert.Equal(Pcm16(1, 2, 3, 4), output.ToArray());
+
+        // A negative 32-bit sample keeps its sign and is halved exactly.
+        var volume32 = new VolumeFilter { Volume = 0.5f };
+        volume32.SetInputFormat(new WaveFormat(1, 32, 48000));
+        output.SetLength(0);
+        volume32.Apply(new MemoryStream(BitConverter.GetBytes(-1000000)), output, 1);
+        Assert.Equal(-500000, BitConverter.ToInt32(output.ToArray(), 0));
     }
 
     [Fact]
@@ -90,6 +104,28 @@ public class RulesTests
         Assert.Equal(new object[] { "at 100", "at 150" }, raised.ToArray());
         Assert.Equal(150, buffer.Read(new byte[150], 0, 150));
         Assert.Equal(new object[] { "at 100", "at 150", "at 300" }, raised.ToArray());
+    }
+
+    [Fact]
+    public void AnUndoIsNotHeldUpByAWaitingReadOrAFailedSkip()
+    {
+        // A reader waiting for data lets the writer undo bytes and then write what it waits for.
+        var buffer = new CircularBuffer(1000) { ReaderBusyWaitingSleepDuration = 5 };
+        buffer.Write(new byte[10], 0, 10);
+        var read = System.Threading.Tasks.Task.Run(() => buffer.Read(new byte[100], 0, 100));
+        Thread.Sleep(100);
+        Assert.True(System.Threading.Tasks.Task.Run(() => buffer.UndoWrittenBytes(10)).Wait(2000));
+        buffer.Write(new byte[100], 0, 100);
+        Assert.True(read.Wait(2000));
+        Assert.Equal(100, read.Result);
+
+        // A skip over a held notification fails, and gives the undo lock back.
+        var held = new CircularBuffer(1000) { NonConfiningReaderThread = true };
+        held.Write(new byte[300], 0, 300);
+        Assert.True(held.LockNotificationHandle(held.SetNotification(200)));
+        held.SkipBytes(50);
+        Assert.Throws<InvalidOperationException>(() => held.Read(new byte[10], 0, 10));
+        Assert.True(System.Threading.Tasks.Task.Run(() => held.UndoWrittenBytes(10)).Wait(2000));
     }
 
     [Fact]

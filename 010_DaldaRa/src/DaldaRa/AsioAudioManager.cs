@@ -169,9 +169,15 @@ namespace DaldaRa
             foreach (InputOutputChannelPack p in Packs)
             {
                 if (p.SampleType != SampleType.ASIOSTInt32LSB)
+                {
+                    Dispose();
                     throw new NotSupportedException("Sample type: " + p.SampleType + " is not supported.");
+                }
                 if (!p.IsInput)
+                {
+                    Dispose();
                     throw new ArgumentException("An output type channel, cannot be passed to the recorder.");
+                }
             }
             bytesToWrite = bitsPerSample / 8;
         }

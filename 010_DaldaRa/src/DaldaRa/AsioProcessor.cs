@@ -46,12 +46,16 @@ namespace DaldaRa
 
             this.bitsPerSample = bitsPerSample;
 
-            // If a pack is already engaged, the exception leaves the packs claimed before it still
-            // engaged, and the handler below is never attached.
+            // If a pack is already engaged, the packs claimed before it are given back before the
+            // exception, and the handler below is never attached.
             for (int i = 0; i != packs.Length; i++)
             {
                 if (packs[i].IsEngaged)
+                {
+                    while (i-- != 0)
+                        packs[i].IsEngaged = false;
                     throw new InvalidOperationException("Channel is already engaged.");
+                }
                 else
                     packs[i].IsEngaged = true;
             }
@@ -204,10 +208,18 @@ namespace DaldaRa
             {
                 // The alignment arithmetic below assumes 4-byte little-endian hardware samples, so
                 // any other sample type is rejected.
+                // A refused pack ends the construction, so the packs and the handler the base
+                // constructor took are given back first.
                 if (p.SampleType != SampleType.ASIOSTInt32LSB)
+                {
+                    Dispose();
                     throw new NotSupportedException("Sample type: " + p.SampleType + " is not supported.");
+                }
                 if (p.IsInput)
+                {
+                    Dispose();
                     throw new ArgumentException("An input type channel, cannot be passed to the player.");
+                }
             }
             // most soundcards store their samples in little endian.
             // Lets us assume we intend to play à 3bit sample. We pick each 3-byte chunk and write it to a 4-byte chunk,
@@ -243,7 +255,7 @@ namespace DaldaRa
         double sum;
         int tempInt;
         bool fallingAntiAliase = false;
-        int powHolder = 1;
+        long powHolder = 1;
         protected override void  ProcessSamples(int doubleBufferIndex, bool directProcess)
         {
             //Obtain a value indiciating whether the current play status is 'playing'.

@@ -301,9 +301,10 @@ namespace DaldaRa
 
         public uint QueryInputSampleCount(uint outputSampleCount)
         {
-            foreach (ISoundFilter fil in filters)
+            // From the last filter back to the first, as QueryInputLength.
+            for (int i = filters.Count - 1; i >= 0; i--)
             {
-                outputSampleCount = fil.QueryInputSampleCount(outputSampleCount);
+                outputSampleCount = filters[i].QueryInputSampleCount(outputSampleCount);
             }
             return outputSampleCount;
         }
@@ -404,9 +405,8 @@ namespace DaldaRa
                      
                      output.Write(internalBuffer, 0, totalBytesRead);
                     
-                     // With no filters this returns a byte count, while filters return block
-                     // counts.
-                     return totalBytesRead;
+                     // A block count, as the filters return.
+                     return totalBytesRead / inputSampleFormat.BlockAlign;
                  }
                  else if (filters.Count == 1)
                  {

@@ -100,6 +100,8 @@ namespace DaldaRa {
 			// OpenSpaceInInternalBuffer throws.
 			this.internalBufferLength = sendBlockSampleSize * 4 * bytesPerSample;
 			this.internalBuffer = new byte[ this.internalBufferLength ];
+			// The indices of the old buffer don't fit the new one.
+			this.iRead = this.iWrite = this.iAvailableBytesToRead = 0;
 			// Full-scale count for the sample width, e.g. 65536 for 2 bytes; a sample with the top
 			// bit set is mirrored against it to get its magnitude.
 			this.largestValue = (int)Math.Pow(2, this.bytesPerSample * 8);
@@ -163,7 +165,8 @@ namespace DaldaRa {
 					}
 				}
 				this.iWrite = (this.iWrite + this.bytesPerSample)%this.internalBufferLength;
-				this.iAvailableBytesToRead+=this.bytesPerSample;
+				// The drain thread lowers the count at the same time, so both sides change it whole.
+				Interlocked.Add(ref this.iAvailableBytesToRead, this.bytesPerSample);
 			}
 			// Starts the drain clock on the first write so the thread does not count time spent
 			// idle before data arrived.
@@ -222,7 +225,10 @@ namespace DaldaRa {
 				// Resets run on this thread so the buffer indices are never cleared in the middle
 				// of a drain.
 				if (this.requestReset) {
-					Array.Clear(this.window,0,this.window.Length);
+					// Before SetParameters there is no window to clear.
+					if (this.window != null) {
+						Array.Clear(this.window,0,this.window.Length);
+					}
 					this.iRead = this.iWrite = this.iAvailableBytesToRead = 0;
 					this.requestReset = false;
 				}
@@ -260,7 +266,7 @@ namespace DaldaRa {
 					if (this.internalBuffer[(this.iRead+this.bytesPerSample-1)%this.internalBufferLength]>=128) {
 						value = this.largestValue - value;
 					}
-					this.iAvailableBytesToRead-=this.bytesPerSample;
+					Interlocked.Add(ref this.iAvailableBytesToRead, -this.bytesPerSample);
 					this.iRead = (this.iRead + this.bytesPerSample)%this.internalBufferLength;
 					i+=this.bytesPerSample;
 					this.window[this.indexInWindow] = (decimal)Math.Pow(value,2);
@@ -285,7 +291,7 @@ namespace DaldaRa {
 			if (diff<=0) {
 				return;
 			}
-			this.iAvailableBytesToRead-=this.diff;
+			Interlocked.Add(ref this.iAvailableBytesToRead, -this.diff);
 			this.iRead = (this.iRead + this.diff)%this.internalBuffer.Length;
 		}
 

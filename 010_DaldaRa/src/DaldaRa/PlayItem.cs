@@ -377,8 +377,9 @@ namespace DaldaRa
                     WaveInfo info = WaveInfo.OpenWave(mediaStream);
 
                     // Corrupt or unsupported formats are decoded with DirectShow from the URI;
-                    // this path needs a URI, because the stream has just been closed.
-                    if (info.IsFormatCorrupt || ShouldProcessUsingDirectShow(info.MediaFormat))
+                    // this path needs a URI, because the stream has just been closed. A stream
+                    // item has none, so its stream is kept and read as it is.
+                    if (!uri.Equals(MediaURI.Empty) && (info.IsFormatCorrupt || ShouldProcessUsingDirectShow(info.MediaFormat)))
                     {
                         mediaStream.Close();
                         //do direct show processing
@@ -396,8 +397,7 @@ namespace DaldaRa
                         return isMediaProcessed = true;
                     }
 
-                    // The first branch already handles corrupt formats, so this check is never
-                    // reached.
+                    // Only a corrupt stream item reaches this check; its stream stays open.
                     if (info.IsFormatCorrupt)
                     {
                         CloseIfCanReopen();

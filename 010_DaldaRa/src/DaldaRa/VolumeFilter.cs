@@ -158,8 +158,8 @@ namespace DaldaRa
 		int len;
 		short bytesPerSample;
 
-		int sum;
-		int powHolder;
+		long sum;
+		long powHolder;
 
 		int bytesToReadFromInput;
 		int totalBytesRead;

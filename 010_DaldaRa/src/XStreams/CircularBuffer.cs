@@ -528,15 +528,24 @@ namespace XStreams
                 size = internalBuffer.Length;
             }
 
-            // Holding the undo lock for the whole read keeps writeHead from moving back under the
-            // copy.
+            // Holding the undo lock while the read counts and copies keeps writeHead from moving
+            // back under the copy.
             while (Interlocked.CompareExchange(ref undoBytesLock, 1, 0) != 0)
             {
                 //do nothing and just wait until the lock is released.
             }
 
             // A pending skip is applied before counting data, so skipped bytes are never returned.
-            this.ProcessSkip();
+            // A skip that fails gives the undo lock back, so later reads and undos can go on.
+            try
+            {
+                this.ProcessSkip();
+            }
+            catch
+            {
+                undoBytesLock = 0;
+                throw;
+            }
 
             if (hasDataWriteFinished && availableBytesToRead == 0)
             {
@@ -616,14 +625,18 @@ namespace XStreams
                         return 0;
                     }
 
-                    // resetLock is released while waiting so Reset can run and the writer is not
-                    // held up.
+                    // resetLock and the undo lock are released while waiting so Reset can run and
+                    // the writer is not held up, not even by an undo.
                     Monitor.Exit(resetLock);
+                    undoBytesLock = 0;
 
                     if (this.synchronizationMode == SynchronizationMode.WaitForEventThread)
                     {
                         requiredSpaceByReaderThread = size;
-                        this.readLocker.WaitOne();
+                        // Bytes written before the size was set woke no one, so they are counted
+                        // again before waiting.
+                        if (availableBytesToRead < size)
+                            this.readLocker.WaitOne();
                         requiredSpaceByReaderThread = -1;
                     }
                     else if (readerBusyWaitingSleepDuration != 0)
@@ -631,6 +644,9 @@ namespace XStreams
                         Thread.Sleep(readerBusyWaitingSleepDuration);
                     }
 
+                    while (Interlocked.CompareExchange(ref undoBytesLock, 1, 0) != 0)
+                    {
+                    }
                     Monitor.Enter(resetLock);
                     localAvailableBytesToRead = availableBytesToRead;
                 }
@@ -693,7 +709,15 @@ namespace XStreams
                 //do nothing and just wait until the lock is released.
             }
 
-            this.ProcessSkip();
+            try
+            {
+                this.ProcessSkip();
+            }
+            catch
+            {
+                undoBytesLock = 0;
+                throw;
+            }
 
             if (hasDataWriteFinished && availableBytesToRead == 0)
             {
@@ -764,11 +788,13 @@ namespace XStreams
                     }
 
                     Monitor.Exit(resetLock);
+                    undoBytesLock = 0;
 
                     if (this.synchronizationMode == SynchronizationMode.WaitForEventThread)
                     {
                         requiredSpaceByReaderThread = size;
-                        this.readLocker.WaitOne();
+                        if (availableBytesToRead < size)
+                            this.readLocker.WaitOne();
                         requiredSpaceByReaderThread = -1;
                     }
                     else if (readerBusyWaitingSleepDuration != 0)
@@ -776,6 +802,9 @@ namespace XStreams
                         Thread.Sleep(readerBusyWaitingSleepDuration);
                     }
 
+                    while (Interlocked.CompareExchange(ref undoBytesLock, 1, 0) != 0)
+                    {
+                    }
                     Monitor.Enter(resetLock);
                     localAvailableBytesToRead = availableBytesToRead;
                 }
@@ -868,8 +897,10 @@ namespace XStreams
                     // The reader uses this value to decide when enough room exists to Set
                     // writeLocker.
                     requiredSpaceByWriterThread = size;
-                    // let the Reader thread to move buffer's reader head.
-                    writeLocker.WaitOne();
+                    // let the Reader thread to move buffer's reader head; room it made before the
+                    // size was set woke no one, so it is counted again before waiting.
+                    if (internalBuffer.Length - availableBytesToRead < size)
+                        writeLocker.WaitOne();
                     requiredSpaceByWriterThread = -1;
                 }
                 else if(writerBusyWaitingSleepDuration != 0)
@@ -951,8 +982,10 @@ namespace XStreams
                 if (this.synchronizationMode == SynchronizationMode.WaitForEventThread)
                 {
                     requiredSpaceByWriterThread = size;
-                    // let the Reader thread to move buffer's reader head.
-                    writeLocker.WaitOne();
+                    // let the Reader thread to move buffer's reader head; room it made before the
+                    // size was set woke no one, so it is counted again before waiting.
+                    if (internalBuffer.Length - availableBytesToRead < size)
+                        writeLocker.WaitOne();
                     requiredSpaceByWriterThread = -1;
                 }
                 else if (writerBusyWaitingSleepDuration != 0)
