@@ -312,7 +312,9 @@ namespace Playout.Kernel
                     // × timeOut after it arrived, e.g. 1500 ms for timeOut 1000.
                     Thread.Sleep(timeOut / 2); // sleeps half the timeout time 
 
-                    if (responseFrame.Tag == null)
+                    // Read once, since a faulty frame may clear it on the serial thread meanwhile.
+                    object tag = responseFrame.Tag;
+                    if (tag == null)
                     {
                         IsCorrupt = true;
                     }
@@ -320,7 +322,7 @@ namespace Playout.Kernel
                     {
                         // Tag holds the receive time of the last correct frame; a faulty frame
                         // sets it to null, which counts as corrupt above.
-                        double df = DateTime.Now.Subtract((DateTime)responseFrame.Tag).TotalMilliseconds; // time passed from the last response
+                        double df = DateTime.Now.Subtract((DateTime)tag).TotalMilliseconds; // time passed from the last response
                         IsCorrupt = df > timeOut;
                     }
 
@@ -398,9 +400,9 @@ namespace Playout.Kernel
                 {
                     case 0: RemoteSystemAvailable = false;
                         break;
-                    case 1: RemoteSystemAvailable = systemType == SystemType.Slave;
+                    case 1: RemoteSystemAvailable = systemType == SystemType.Master;
                         break;
-                    case 2: RemoteSystemAvailable = systemType == SystemType.Master;
+                    case 2: RemoteSystemAvailable = systemType == SystemType.Slave;
                         break;
                     case 3: RemoteSystemAvailable = true;
                         break;

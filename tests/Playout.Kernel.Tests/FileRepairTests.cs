@@ -37,7 +37,8 @@ public class FileRepairTests
             // A copy whose source is already gone comes first; it must not hold up the repair.
             FileStream gone = File.Create(Path.Combine(local, "gone.wav"));
             gone.Close();
-            FileCopier.AddToCopyQueue(gone, File.Create(Path.Combine(local, "never.wav")));
+            FileStream never = File.Create(Path.Combine(local, "never.wav"));
+            FileCopier.AddToCopyQueue(gone, never);
 
             FileStream source = remote.OpenRead(Path.Combine(partner, "news.wav"));
             var localFileSystem = new FileSystemMediator();
@@ -53,6 +54,8 @@ public class FileRepairTests
             Assert.True(Audio.WaitFor(() => { try { return File.ReadAllBytes(target).Length == content.Length; } catch (IOException) { return false; } }, 10));
             Assert.Equal(content, File.ReadAllBytes(target));
             Assert.True(progress.Count > 1);
+            // The copy that could not be made closed the stream it was handed.
+            Assert.False(never.CanWrite);
         }
         finally
         {

@@ -17,8 +17,14 @@ public class PartnerKernel : MarshalByRefObject
     const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Static;
     Form owner;
 
-    /// <summary>What the changeover switch tells this machine: whether its partner is there (the output stays on the master).</summary>
+    /// <summary>What the changeover switch tells this machine: whether its partner, of the other type, is there (the output stays on the master).</summary>
     public static void PartnerPresent(SystemType type, bool present)
+    {
+        SwitchSays(type, present ? (type == SystemType.Master ? "11" : "12") : "10");
+    }
+
+    /// <summary>A status from the changeover switch: the machine with the output (1 the master), then the partner's type (1 slave, 2 master, 0 away).</summary>
+    public static void SwitchSays(SystemType type, string status)
     {
         Type changeOver = typeof(ChangeOver);
         if (changeOver.GetField("responseFrame", Hidden).GetValue(null) == null)
@@ -26,7 +32,7 @@ public class PartnerKernel : MarshalByRefObject
         changeOver.GetField("systemType", Hidden).SetValue(null, type);
         changeOver.GetField("isCorrupt", Hidden).SetValue(null, (bool?)false);
         ConstructorInfo frame = typeof(ZenvoLix.FrameRecievedEventArgs).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(byte[]) }, null);
-        changeOver.GetMethod("portMan_FrameRecieved", Hidden).Invoke(null, new object[] { null, frame.Invoke(new object[] { Encoding.ASCII.GetBytes(present ? "130000" : "100000") }) });
+        changeOver.GetMethod("portMan_FrameRecieved", Hidden).Invoke(null, new object[] { null, frame.Invoke(new object[] { Encoding.ASCII.GetBytes(status + "0000") }) });
     }
 
     /// <summary>Sets this kernel up as the given machine and publishes it, as the Playout program does.</summary>
@@ -117,6 +123,10 @@ public class MasterSlaveTests
             // The partner goes away.
             PartnerKernel.PartnerPresent(SystemType.Master, false);
             Assert.True(Audio.WaitFor(() => SyncKernel.Kernel.CurrentMode == SynchronizationMode.Standalone, 15));
+
+            // A partner that the switch reports as a master too (a crash) is not taken as the partner.
+            PartnerKernel.SwitchSays(SystemType.Master, "22");
+            Assert.False(Audio.WaitFor(() => SyncKernel.Kernel.CurrentMode != SynchronizationMode.Standalone, 3));
         }
         finally
         {

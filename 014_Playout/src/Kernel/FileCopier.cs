@@ -90,6 +90,7 @@ namespace Playout.Kernel
                 {
                     FileSystemMediator.Trace.Error("File copier:Could not reach source stream.", exp);
                     lock (queue) queue.Dequeue();
+                    try { copyItem.destination.Close(); } catch { }
                     continue;
                 }
                 #endregion
@@ -103,6 +104,7 @@ namespace Playout.Kernel
                 {
                     FileSystemMediator.Trace.Error("FileCopier:File copier:Could not reach destination stream.", exp);
                     lock (queue) queue.Dequeue();
+                    try { copyItem.source.Close(); } catch { }
                     continue;
                 }
                 #endregion
