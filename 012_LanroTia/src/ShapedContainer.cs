@@ -378,8 +378,9 @@ namespace LanroTia
                     // client origin.
                     textureBrush.TranslateTransform(-1 * Left - BorderWidth, -1 * Top - (Parent.Height - Parent.ClientRectangle.Height - BorderWidth));
                     brush = textureBrush;
-                    e.Graphics.FillRectangle(brush, ClientRectangle);
                 }
+                // The snapshot is painted on every paint, not only when it is taken.
+                e.Graphics.FillRectangle(brush, ClientRectangle);
             }
             else
             {

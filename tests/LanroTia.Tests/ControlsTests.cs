@@ -123,6 +123,24 @@ public class ControlsTests
     }
 
     [Fact]
+    public void AnAntiAliasedShapeShowsWhatIsBehindItsCornersOnEveryPaint()
+    {
+        using (var form = new Form { BackColor = Color.Red, ClientSize = new Size(200, 100) })
+        {
+            var shape = new ShapedContainer { Bounds = new Rectangle(20, 20, 100, 50), ShapePadding = new Padding(20), VerboseAntiAliase = true, BackColor = Color.Blue };
+            form.Controls.Add(shape);
+            form.Show();
+            for (int paint = 0; paint < 2; paint++)
+                using (var shot = new Bitmap(shape.Width, shape.Height))
+                {
+                    shape.DrawToBitmap(shot, new Rectangle(0, 0, shape.Width, shape.Height));
+                    Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(1, 1).ToArgb());
+                    Assert.Equal(Color.Blue.ToArgb(), shot.GetPixel(50, 25).ToArgb());
+                }
+        }
+    }
+
+    [Fact]
     public void TheSmallPlayerPlaysAFileOnTheChannelItIsGiven()
     {
         string folder = Path.Combine(Path.GetTempPath(), "lanrotia-" + Guid.NewGuid().ToString("N"));
