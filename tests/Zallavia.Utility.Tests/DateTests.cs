@@ -43,6 +43,11 @@ public class DateTests
         prev.PerformClick();
         Assert.Equal(new DateTime(2024, 3, 27), panel.Date);
         Assert.Equal(1, changed);
+
+        // The other calendars show the date stepped to.
+        panel.DateType = DateType.Miladi;
+        Assert.Equal(new DateTime(2024, 3, 27), panel.Date);
+        Assert.Equal("2024/03/27", panel.DateString);
     }
 
     [Fact]
@@ -50,6 +55,10 @@ public class DateTests
     {
         var input = new ShamsiDateInput();
         input.Date = new DateTime(2024, 3, 20);
+        // The steps are kept before the pop-up is first made.
+        Assert.Equal(1, input.NextDayStep);
+        input.PrevDayStep = 7;
+        Assert.Equal(7, input.PrevDayStep);
         var text = (TextBox)input.Controls[0];
         MethodInfo leave = typeof(ShamsiDateInput).GetMethod("text_Leave", BindingFlags.NonPublic | BindingFlags.Instance);
 
@@ -64,6 +73,11 @@ public class DateTests
             text.Text = "20";
             leave.Invoke(input, new object[] { text, EventArgs.Empty });
             Assert.Equal("1403/05/20", input.SolarDate);
+
+            typeof(ShamsiDateInput).GetMethod("text_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(input, new object[] { text, EventArgs.Empty });
+            var popUp = (DateForm)typeof(ShamsiDateInput).GetField("f", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(input);
+            Assert.Equal(7, popUp.PrevDayStep);
+            popUp.Close();
         });
     }
 }

@@ -238,6 +238,9 @@ namespace Zallavia.Utility.Date
             if (loading)
                 return;
 
+            // The other calendars follow the shown one, so switching DateType keeps the date.
+            this.Date = ((DatePanelBase) sender).Date;
+
             if (_OnDateChanged != null)
                 _OnDateChanged(this, e);
         }   // Date_Changed

@@ -10,6 +10,8 @@ namespace Zallavia.Utility.Date
 	{
 		protected System.DateTime date;
 		protected DateForm f;
+		// The steps are kept here until the pop-up is made on the first click.
+		private int nextDayStep = 1, prevDayStep = 1;
 		private System.Windows.Forms.TextBox text;
 		private System.EventHandler onDateChanged;
 		private System.ComponentModel.Container components;
@@ -95,6 +97,8 @@ namespace Zallavia.Utility.Date
             {	// if
                 f = new DateForm(date);
 				f.BackColor = this.BackColor;
+				f.NextDayStep = nextDayStep;
+				f.PrevDayStep = prevDayStep;
                 f.OnDateChanged += new EventHandler(f_OnDateChanged);
 
 				Point loc = this.PointToScreen(new Point(this.Width, this.Height));
@@ -216,12 +220,14 @@ namespace Zallavia.Utility.Date
 		{	// NextDayStep
 			get
 			{	// get
-				return f.NextDayStep;
+				return nextDayStep;
 			}	// get
 			
 			set
 			{	// set
-				f.NextDayStep = value;
+				nextDayStep = value;
+				if(f != null)
+					f.NextDayStep = value;
 			}	// set
 		}	// NextDayStep
 
@@ -231,12 +237,14 @@ namespace Zallavia.Utility.Date
 		{	// PrevDayStep
 			get
 			{	// get
-				return f.PrevDayStep;
+				return prevDayStep;
 			}	// get
 			
 			set
 			{	// set
-				f.PrevDayStep = value;
+				prevDayStep = value;
+				if(f != null)
+					f.PrevDayStep = value;
 			}	// set
 		}	// PrevDayStep
 	}
