@@ -26,7 +26,7 @@ namespace Radio_ERP
             if (IsMouseDown)
             {
                 this.AllowDrop = false;
-                DoDragDrop(new DataObject("",OnGetFilename()), DragDropEffects.Copy);
+                DoDragDrop(new DataObject(DataFormats.FileDrop,OnGetFilename()), DragDropEffects.Copy);
                 this.AllowDrop = true;
 
             }

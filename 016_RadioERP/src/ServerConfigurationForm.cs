@@ -371,7 +371,7 @@ namespace Radio_ERP
 
 		private void OnOkClick(object sender, EventArgs e)
 		{
-			DataModule.SaveServerConfig((long)cmbProductionManager.SelectedValue, (long)cmbPlayoutManager.SelectedValue, (long)cmbArchiveManager.SelectedValue, (long)cmbSyncManager.SelectedValue, (long)cmbSystemAdmin.SelectedValue, txtMediaPath.Text, txtHost.Text, "", "", "", (long)nudUserFtpLimit.Value, txtLivePath.Text);
+			DataModule.SaveServerConfig((long)(cmbProductionManager.SelectedValue ?? DataModule.ProductionManagerId), (long)(cmbPlayoutManager.SelectedValue ?? DataModule.PlayoutManagerId), (long)(cmbArchiveManager.SelectedValue ?? DataModule.ArchiveManagerId), (long)(cmbSyncManager.SelectedValue ?? DataModule.SyncManagerId), (long)(cmbSystemAdmin.SelectedValue ?? DataModule.SystemAdminId), txtMediaPath.Text, txtHost.Text, "", "", "", (long)nudUserFtpLimit.Value, txtLivePath.Text);
 			Close();
 		}
 		private void OnCancelClick(object sender, EventArgs e)

@@ -168,8 +168,11 @@ public class MainFormTests : IClassFixture<FtpServer>
             production.SelectedValue = 7L;
             Ui.Find<TextBox>(form, "uuyoOeqQr").Text = "/media2";
             Ui.Find<Button>(form, "cu").PerformClick();
+            // A manager with nothing chosen does not stop the save.
+            production.SelectedIndex = -1;
+            Ui.Find<Button>(form, "cu").PerformClick();
         }
-        Assert.Equal(new[] { "The database did not take the change." }, messages);
+        Assert.Equal(new[] { "The database did not take the change.", "The database did not take the change." }, messages);
         Assert.Equal(8, DataModule.ProductionManagerId);
         Assert.Equal("/media", DataModule.MediaPath);
     }

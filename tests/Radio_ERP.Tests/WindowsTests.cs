@@ -374,4 +374,38 @@ public class WindowsTests : IClassFixture<FtpServer>
         // Only the filled rows and the suspension were sent, and the unregistered database refused each.
         Assert.Equal(3, messages.Count);
     }
+
+    [Fact]
+    public void AComboColumnShowsTheNameOfItsValueAndAnEmptyCellBlank()
+    {
+        var names = new DataTable();
+        names.Columns.Add("Id", typeof(long));
+        names.Columns.Add("Name", typeof(string));
+        names.Rows.Add(1L, "Reza");
+        var rows = new DataTable();
+        rows.Columns.Add("Manager", typeof(long));
+        rows.Rows.Add(1L);
+        rows.Rows.Add(DBNull.Value);
+        var column = new Radio_ERP.VER_3_0.MyComboColumn(names, "Name", "Id", true);
+        var source = (CurrencyManager)new BindingContext()[rows];
+        column.PropertyDescriptor = source.GetItemProperties()["Manager"];
+        MethodInfo paint = typeof(Radio_ERP.VER_3_0.MyComboColumn).GetMethod("Paint", BindingFlags.NonPublic | BindingFlags.Instance,
+            null, new[] { typeof(System.Drawing.Graphics), typeof(System.Drawing.Rectangle), typeof(CurrencyManager), typeof(int), typeof(System.Drawing.Brush), typeof(System.Drawing.Brush), typeof(bool) }, null);
+        Func<int, int> inked = row =>
+        {
+            using (var cell = new System.Drawing.Bitmap(80, 20))
+            using (var g = System.Drawing.Graphics.FromImage(cell))
+            {
+                paint.Invoke(column, new object[] { g, new System.Drawing.Rectangle(0, 0, 80, 20), source, row, System.Drawing.Brushes.White, System.Drawing.Brushes.Black, false });
+                int count = 0;
+                for (int x = 0; x < 80; x++)
+                    for (int y = 0; y < 20; y++)
+                        if (cell.GetPixel(x, y).R < 128)
+                            count++;
+                return count;
+            }
+        };
+        Assert.True(inked(0) > 0);
+        Assert.Equal(0, inked(1));
+    }
 }

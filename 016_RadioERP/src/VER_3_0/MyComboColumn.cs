@@ -149,9 +149,8 @@ namespace Radio_ERP.VER_3_0
             }
             else
             {
-                // A DBNull cell selects every row, so it paints the display text of the first row
-                // in the source, not a blank.
-                arrRows = ((DataTable)cbSource).Select();
+                // A DBNull cell has no row in the source, so it paints a blank.
+                arrRows = new DataRow[0];
             }
 
 
