@@ -82,7 +82,7 @@ public class DeviceTests
     }
 
     [Fact]
-    public void AMeterTakesAResetBeforeItsFormatAndASmallerBlockAfterData()
+    public void AMeterTakesAResetBeforeItsFormatASmallerBlockAfterDataAndThirtyTwoBitSamples()
     {
         Player player = Player.CreatePlayer(16384, 32, WMPlayer.GetOutputChannels(false)[0]);
         MeterOutput meter = player.LeftMeter;
@@ -101,6 +101,16 @@ public class DeviceTests
         meter.SetParameters(2, 48000, 256, 576);
         meter.Enabled = true;
         meter.WriteToBufferHalf(new byte[512], 0, 256);
+
+        // A negative 32-bit sample reads as its magnitude.
+        meter.Enabled = false;
+        meter.SetParameters(4, 48000, 256, 576);
+        meter.Enabled = true;
+        byte[] samples = new byte[1024];
+        for (int i = 0; i < samples.Length; i += 4)
+            BitConverter.GetBytes(-1000000).CopyTo(samples, i);
+        meter.WriteToBufferHalf(samples, 0, 256);
+        Assert.True(Audio.WaitFor(() => meter.GetMaxPeak() == 1000000));
         player.Dispose();
     }
 }

@@ -12,7 +12,7 @@ namespace DaldaRa {
 		private int internalSampleBufferSampleSize;
 		private decimal[] window;
 		private int indexInWindow;
-		private int largestValue;
+		private long largestValue;
 		private bool enabled;
 		private int sampleRate = 48000;
 		private int peakValue = int.MinValue;
@@ -25,7 +25,7 @@ namespace DaldaRa {
 		private DateTime lastWindowUpdate = DateTime.MinValue;
 		private bool requestReset;
 		private AutoResetEvent enabledAutoRE = new AutoResetEvent(false);
-		private int sum;
+		private long sum;
 		private float volumeFactor = 1f;
 		private EventHandler ParametersChangedEvent;
 		private int diff;
@@ -104,7 +104,7 @@ namespace DaldaRa {
 			this.iRead = this.iWrite = this.iAvailableBytesToRead = 0;
 			// Full-scale count for the sample width, e.g. 65536 for 2 bytes; a sample with the top
 			// bit set is mirrored against it to get its magnitude.
-			this.largestValue = (int)Math.Pow(2, this.bytesPerSample * 8);
+			this.largestValue = (long)Math.Pow(2, this.bytesPerSample * 8);
 			if (this.ParametersChangedEvent != null) {
 				ParametersChangedEvent(this,new EventArgs());
 			}
@@ -133,7 +133,7 @@ namespace DaldaRa {
 			}
 			// Drops the oldest unread bytes first so the write never overtakes the reader.
 			this.OpenSpaceInInternalBuffer(sampleCount*this.bytesPerSample);
-			int a;
+			long a;
 			for (int i=0;i<sampleCount;i++) {
 				Array.Copy(samples,offset+(i*nonPureLength*multiplier)+(nonPureLength-this.bytesPerSample),this.internalBuffer,this.iWrite,this.bytesPerSample);
 				if (this.volumeFactor<1f) {
@@ -259,7 +259,7 @@ namespace DaldaRa {
 					if (this.requestReset) {
 						break;
 					}
-					int value = 0;
+					long value = 0;
 					for (int j=this.bytesPerSample-1;j>=0;j--) {
 						value = value * 256 + this.internalBuffer[(this.iRead + j)%this.internalBufferLength];
 					}
@@ -272,10 +272,10 @@ namespace DaldaRa {
 					this.window[this.indexInWindow] = (decimal)Math.Pow(value,2);
 					this.indexInWindow = (this.indexInWindow + 1)%this.window.Length;
 					if (value > this.peakValue) {
-						this.peakValue = value;
+						this.peakValue = (int)value;
 					}
 					if (value < this.lowPeakValue) {
-						this.lowPeakValue = value;
+						this.lowPeakValue = (int)value;
 					}
 				}
 			}
