@@ -129,6 +129,22 @@ public class RulesTests
     }
 
     [Fact]
+    public void AResetDropsASkipNotYetApplied()
+    {
+        var buffer = new CircularBuffer(100) { NonConfiningReaderThread = true };
+        buffer.Write(new byte[50], 0, 50);
+        buffer.SkipBytes(10);
+        buffer.Reset();
+        var data = new byte[60];
+        for (int i = 0; i < data.Length; i++)
+            data[i] = (byte)i;
+        buffer.Write(data, 0, 60);
+        var read = new byte[10];
+        Assert.Equal(10, buffer.Read(read, 0, 10));
+        Assert.Equal(new byte[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 }, read);
+    }
+
+    [Fact]
     public void ALevelRisesAtOnceOrByItsFactorAndFallsToItsFloor()
     {
         var level = new FreeFallNumber(-100) { G = 0.01f };

@@ -497,7 +497,7 @@ namespace XStreams
 
         /// <summary>
         /// Notifications are cleared before the heads are zeroed under resetLock, so a reader
-        /// holding that lock finishes first.
+        /// holding that lock finishes first. A skip not yet applied is dropped with the data.
         /// </summary>
         public void Reset()
         {
@@ -507,6 +507,7 @@ namespace XStreams
             lock (resetLock)
             {
                 this.readHead = this.writeHead = this.availableBytesToRead = 0;
+                this.bytesRequestedToBeLeftAfterSkip = -1;
                 this.hasDataWriteFinished = false;
             }
         }
